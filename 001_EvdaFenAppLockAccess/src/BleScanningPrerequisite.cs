@@ -1,0 +1,11 @@
+namespace EvdaFen.AppLockAccess
+{
+    /// <summary>
+    /// Conditions that must hold before a Bluetooth scan can run.
+    /// </summary>
+    public enum BleScanningPrerequisite
+    {
+        Bluetooth,
+        Location
+    }
+}

@@ -1,0 +1,73 @@
+namespace EvdaFen.Enums
+{
+  /// <summary>
+  /// Door size codes. Nothing between 55 and 61 is defined, so 56 to 60 are not valid values.
+  /// </summary>
+  public enum DoorSizeCode
+  {
+    P = 1,
+    A = 2,
+    AW = 3,
+    B = 4,
+    BW = 5,
+    C = 6,
+    CW = 7,
+    D = 8,
+    DW = 9,
+    F = 10,
+    LBMK6 = 11,
+    LBMK7ALU = 12,
+    LBMK7BLL = 13,
+    LBMK7CSU = 14,
+    LBMK7DSL = 15,
+    LBMK7AplusBLC = 16,
+    LBMK7AplusBSR = 17,
+    LBMK7CplusDSC = 18,
+    LBMK7SSR = 19,
+    LBMK6DBCB = 20,
+    LBMK6DB2B = 21,
+    LBVirtual = 22,
+    LBMultiAorB = 23,
+    LBMultiCorD = 24,
+    LBMultiAplusB = 25,
+    LBMultiCplusD = 26,
+    LBSub = 27,
+    LBDeepfld = 28,
+    LBPIP = 29,
+    LBESV = 30,
+    LBNoScnAorB = 31,
+    LBNoScnAplusB = 32,
+    LBNoScnCorD = 33,
+    LBNoScnCplusD = 34,
+    LBDXBox = 35,
+    LBMultiMK6 = 36,
+    LBNoScnMK6 = 37,
+    LBMSDSub = 38,
+    LBMK7ABCD = 39,
+    LBMK7CSR = 40,
+    F1 = 41,
+    F2 = 42,
+    BM = 43,
+    S = 44,
+    L = 45,
+    N = 46,
+    M = 47,
+    A4 = 48,
+    D4 = 49,
+    LBVirtNB = 50,
+    LBMK8LU = 51,
+    LBMK8LL = 52,
+    ELBLarge = 53,
+    ELBMedium = 54,
+    ELBSmall = 55,
+    /// <summary>
+    /// AppBox1 to AppBox6 use 61 to 66, which leaves a gap after ELBSmall at 55.
+    /// </summary>
+    AppBox1 = 61,
+    AppBox2 = 62,
+    AppBox3 = 63,
+    AppBox4 = 64,
+    AppBox5 = 65,
+    AppBox6 = 66
+  }
+}

@@ -1,0 +1,185 @@
+namespace EvdaFen.Enums
+{
+    /// <summary>
+    /// Identifies different reports.
+    /// </summary>
+    public enum FieldCompanyReportType
+    {
+        /// <summary>
+        /// Each number is stored in the database, so an existing value must never be renumbered or
+        /// reused; new reports take an unused number.
+        /// </summary>
+        FailedDeliveryReport = 1,
+        ConsolidatedFailedDeliveryReport = 2,
+        ManualPodReport = 3,
+        SelsanexGrnReport = 4,
+        DailyDeliveryReport = 5,
+        UtlSkyHomeDeliveryReport = 6,
+        JalviRoDailyWarrantyPreAlert = 7,
+        DorrobexGoldfishDailyFailures = 8,
+        NtlStockCheckReport = 9,
+        BlackStripeReport = 10,
+        SalesWeeklyHealthcheck = 11,
+        SiemensEnergyGasOrderImportExceptionsReport = 12,
+        OutOfStockReport = 13,
+        MonthlyUnusedBoxReport = 14,
+        UncollectedDeliveriesReportByTeamGroup = 15,
+        TornerioCrcRmaReport = 16,
+        TornerioANovoRmaReport = 17,
+        TestReportType = 18,
+        WeeklyStockMovementSummary = 19,
+        WeeklyStockMovementDetail = 20,
+        DailyStockPositionReport = 21,
+        TornerioInboundReport = 22,
+        /// <summary>
+        /// There is no member with value 23, so a stored 23 casts to an unnamed value rather than
+        /// failing.
+        /// </summary>
+        OrderExportReport = 24,
+        CableWirelessProductImport = 25,
+        OrderImportReport = 26,
+        TornerioReturnsReport = 27,
+        RacReceivedOrderFile = 28,
+        PreAdviceImportFileProcessing = 29,
+        TornerioDispatchReport = 30,
+        TornerioTheseusRmaReport = 31,
+        CableWirelessDailyDeliveryReport = 32,
+        NtlImportOutOfAreaErrorReport = 33,
+        CableWirelessFailedDeliveryReport = 34,
+        CableAndWirelessDailyUncollectedReturnsReport = 35,
+        CableWirelessUncollectedDeliveriesReport = 36,
+        PelvitiaDailyExportErrorReport = 37,
+        CableAndWirelessWeeklyUncollectedReturnsReport = 38,
+        CableAndWirelessMonthlyUncollectedReturnsReport = 39,
+        CableAndWirelessWeeklyDeliveryReport = 40,
+        CableAndWirelessMonthlyDeliveryReport = 41,
+        CableAndWirelessWeeklyFailedDeliveryReport = 42,
+        CableAndWirelessMonthlyFailedDeliveryReport = 43,
+        CableAndWirelessMonthlyUncollectedDeliveriesReport = 44,
+        CableAndWirelessWeeklyUncollectedDeliveriesReport = 45,
+        WorkflowOrderConfirmationEmail = 46,
+        PelvitiaOrderImportErrorReport = 47,
+        SiemensEnergyElectricityOrderImportExceptionsReport = 48,
+        MspUtlSkyBackOrderRemovalExceptionsReport = 49,
+        OrderDespatchesReport = 50,
+        PelvitiaPartRequestUpdateErrorReport = 51,
+        PelvitiaPartlistFileSentViaEmailForFranceOnly = 52,
+        FslReplen = 53,
+        StockPositionReportDetail = 54,
+        PickCompletionReport = 55,
+        OutboundPerformanceReport = 56,
+        SiemensEnergyElectricityOrderImportSuccessful = 57,
+        SiemensEnergyGasOrderImportSuccessful = 58,
+        DailyOrderStatusReport = 59,
+        WarehouseTransactionBatchInterface = 60,
+        WeeklyBondedEventsReport = 61,
+        WeeklyBondedStatusReport = 62,
+        WebOrderPortalOrderProcessingRequiredAuthorisationEmail = 63,
+        LlgWeeklyExpiryReport = 64,
+        PelvitiaNdcBackOrderReport = 65,
+        LlgBackOrderReport = 66,
+        CydetiaOrderAuditReport = 67,
+        SkyFailedDeliveryReportAt1130am = 68,
+        CybeDorExNtlTelInboundExceptionReport = 69,
+        CybeDorExNtlTwReturnOutOfAreasReport = 70,
+        WelleroSupplierOrderImportException = 71,
+        SyvozaDispatchReport = 72,
+        TechGuysMissingReturnsReport = 73,
+        EvdafenUatSupplierOrderImport = 74,
+        ConcordeLogisticsWeeklyReturnReport = 75,
+        CybeDorReturnsImportingOf7900CapturedReturnsData = 76,
+        DorrobexWeeklyDeliveryReport = 77,
+        CWAssureProjectExpiriesReport = 78,
+        PelvitiaAutoUpload = 79,
+        PurchaseOrderReplen = 80,
+        TheTechGuysOrderImportProcessExceptionReport = 81,
+        CableWirelessAssureProjectExpiriesReport = 82,
+        DailyExpiryReport = 83,
+        /// <summary>
+        /// There is no member with value 84, so a stored 84 has no name here.
+        /// </summary>
+        OrderImportErrorReport = 85,
+        SelsanexOrderImport = 86,
+        AdhocDeliveryItemEventImport = 87,        
+        almeVanJobExportImport = 88,        
+        almeVanJobCancellations = 89,
+		SyvozaJalnevoTransactionBatchInterface = 90,
+		SupplierOrderImport = 91,
+		MITADORBackOrderReport = 92,
+		MITADORWeeklyExpiryReport = 93,
+        CustomerIntegrationImport = 94,
+        CustomerIntegrationExport = 95,
+        RicoEventExport = 96,
+        VelvaNoPreadviceReport = 97,
+        GenericOrderImport = 98,
+        LeisureProjectsBackOrderReport = 99,
+        LeisureProjectsWeeklyExpiryReport = 100,
+        NdcReplen = 101,
+        PelvitiaFranceXelusExportErrors = 102,
+        PelvitiaFranceFrDailyExportErrorReport = 103,
+        PelvitiaFranceFrOrderImportErrorReport = 104,
+        PelvitiaFranceFrPartRequestUpdateErrorReport = 105,
+        PelvitiaFranceFrFtpErrorReport = 106,
+        PelvitiaFranceFrMinMaxImportErrorReport = 107,
+        BackOrderProcessingSearchesForAlternativeSuccessorPartsWithStock = 108,
+        PelvitiaFranceFrReturnToPudoGoodToBadWithDayBetween = 109,
+        G4SGoodsInExport = 110,
+        CableAndWirelessTir = 111,
+        AdditionalBillingData = 112,
+
+        /// <summary>
+        /// Values jump from 112 to 201, so members added later must avoid both the 113 to 119 block
+        /// and this range.
+        /// </summary>
+        CokeDailyReport = 201,
+        SyvozaJalnevoDailyReport = 202,
+        DailyLockboxCapacityReport = 203,
+        PelvitiaDailyRepairRerouteFR = 204,
+        PelvitiaFranceBlankLocationsReport = 205,
+        PelvitiaUkBlankLocationsReport = 206,
+        DailyIboxUsageReport = 207,
+        JalviRoOrderReport = 208,
+        ElbFileGeneratorFailures = 209,
+        ElbFileTransferFailures = 210,
+        GenericOrderImportV2 = 211,
+        PlanningLockerManagementAdmin = 212,
+
+        // Selsanex for allregions
+        SelsanexDailyReportForAllRegions = 21420,
+        SelsanexDailyReportForRegion1 = 21421,
+        SelsanexDailyReportForRegion2 = 21422,
+        SelsanexDailyReportForRegion3 = 21423,
+        SelsanexDailyReportForRegion4 = 21424,
+        SelsanexDailyReportForRegion5 = 21425,
+        SelsanexDailyReportForRegion6 = 21426,
+        SelsanexDailyReportForRegion7 = 21427,
+        SelsanexDailyReportForRegion8 = 21428,
+        SelsanexDailyReportForRegion9 = 21429,
+
+        // Lynx Tech Reports
+        LynxTechDailyReportForLynx17 = 102000,
+        LynxTechDailyReportForLynx18 = 102001,
+        LynxTechDailyReportForLynx30 = 103176,
+        LynxTechDailyReportForLynx57Box6 = 105114,
+        LynxTechDailyReportForLynx62 = 105136,
+        LynxTechDailyReportForLynx34 = 105499,
+        LynxTechDailyReportForLynx38 = 105502,
+
+		NtlTornerioWeeklyStbReport = 105503,
+        NtlTornerioMonthlyFailedDeliverySummary = 105504,
+
+        RacDailyUrnPickReport = 105505,
+
+        /// <summary>
+        /// These sit after the large values but fill 113 to 119, so the next low number free after
+        /// them is 120.
+        /// </summary>
+        SydaTiaEvents = 113,
+        TransactionalBilling = 114,
+        BillingEngineerReport = 115,
+        SydaTiaCustomerExtract = 116,
+        DhlOpsFeed = 117,
+        TortenorRejectedItems = 118,
+        ElderioTir = 119, 
+	}
+}

@@ -1,0 +1,7 @@
+namespace EvdaFen.Enums
+{
+    public enum FieldPersonStockTakeType
+    {
+        VanventoryStockTake = 1
+    }
+}

@@ -1,0 +1,22 @@
+namespace EvdaFen.Konnect.Core.Lock.Locks.Capabilities
+{
+    /// <summary>
+    /// These are explicit indexes starting at 0, not flags, so they cannot be combined with OR.
+    /// </summary>
+    public enum LockCapabilities
+    {
+        SecondaryKeys = 0,
+        CustomData = 1,
+        CustomDataInAdvertisingData = 2,
+        ChangeBleAdvertisingRate = 3,
+        OTABootLoader = 4,
+        BatteryLevelsInAdvertisingData = 5,
+        BatteryLevel200Percent = 6,
+        RandomNumberInAdvertisingData = 7,
+        BatteryLevelVoltageAvailable = 8,
+        LockSession = 9,
+        MLockHub = 10,
+        MLockBus = 11,
+        MLockConfigurable = 12
+    }
+}

@@ -1,0 +1,12 @@
+namespace EvdaFen.Konnect.Core.Lock.Operations
+{
+    public enum ModifySecondaryKeyMode
+    {
+        /// <summary>
+        /// Remove is zero, so an unset mode would remove the key.
+        /// </summary>
+        Remove = 0,
+        DeActivate = 1,
+        Activate = 2,
+    }
+}

@@ -1,0 +1,19 @@
+using EvdaFen.SelfServe.App.Pages;
+
+using Xamarin.Forms.Xaml;
+
+namespace EvdaFen.SelfServe.App.Features.OTA
+{
+    [XamlFilePath(nameof(Features) + "/" + nameof(OTA) + "/" + nameof(DoorStillOpenPage) + ".xaml")]
+    public partial class DoorStillOpenPage : ExtendedContentPage<DoorStillOpenPageViewModel>
+    {
+        /// <summary>
+        /// Unlike the open-door and error pages, OnBackButtonPressed is not overridden here.
+        /// </summary>
+        public DoorStillOpenPage(object initData) : base(initData)
+        {
+            InitializeComponent();
+            BindingContext = ViewModel;
+        }
+    }
+}

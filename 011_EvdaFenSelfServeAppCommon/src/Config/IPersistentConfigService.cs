@@ -1,0 +1,12 @@
+using EvdaFen.SelfServe.Core.Lockers;
+namespace EvdaFen.SelfServe.App.Common.Config
+{
+    /// <summary>
+    /// Read-only access to the stored config.
+    /// </summary>
+    public interface IPersistentConfigService
+    {
+        PersistentConfig Config { get; }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvdaFen.SelfServe.App.Common.Enums
+{
+	public enum DoorOpenMode
+	{
+		Collection,
+		Return
+	}
+}

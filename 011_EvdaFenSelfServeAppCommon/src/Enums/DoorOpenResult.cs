@@ -1,0 +1,14 @@
+namespace EvdaFen.SelfServe.App.Common.Enums
+{
+    public enum DoorOpenResult
+    {
+        Success,
+        Error,
+        FatalError,
+        Cancelled,
+        NoMoreDoors,
+        UnableToConnect,
+        SignInFailed,
+        NoLongerAvailableForOperation
+    }
+}

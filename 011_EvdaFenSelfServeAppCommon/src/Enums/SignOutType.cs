@@ -1,0 +1,9 @@
+namespace EvdaFen.SelfServe.App.Common.Enums
+{
+	public enum SignOutType
+	{
+		Manual,
+		Auto,
+        AutoErrorInConfig
+	}
+}

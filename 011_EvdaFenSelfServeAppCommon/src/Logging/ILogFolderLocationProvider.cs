@@ -1,0 +1,8 @@
+namespace EvdaFen.SelfServe.App.Common.Logging
+{
+    public interface ILogFolderLocationProvider
+    {
+        string[] GetOldPaths();
+        string GetFolderLocation();
+    }
+}

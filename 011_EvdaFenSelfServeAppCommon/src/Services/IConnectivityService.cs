@@ -1,0 +1,7 @@
+namespace EvdaFen.SelfServe.App.Common.Services
+{
+	public interface IConnectivityService
+	{
+		bool IsConnected { get; }
+	}
+}
