@@ -7,6 +7,7 @@ namespace EvdaFen.Enums
 	{
 		Item = 0,
 		Engineer = 1,
-		Order = 2
+		Order = 2,
+		SingleItemOrMultipleTote = 3
 	}
 }
