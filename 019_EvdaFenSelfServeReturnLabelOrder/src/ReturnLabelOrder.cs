@@ -42,15 +42,15 @@ namespace EvdaFen.SelfServe.ReturnLabelOrdering
             // OrderType is a plain int, so a value outside ReturnLabelOrderType matches neither
             // label kind and both Includes checks return false.
             var orderType = (ReturnLabelOrderType)OrderType;
-            return orderType == ReturnLabelOrderType.RETURN_AND_BLACK_STRIPE ||
-                   orderType == ReturnLabelOrderType.JUST_RETURN_LABELS;
+            return orderType == ReturnLabelOrderType.ReturnAndBlackStripeLabels ||
+                   orderType == ReturnLabelOrderType.ReturnLabels;
         }
 
         public bool IncludesBlackStripeLabels()
         {
             var orderType = (ReturnLabelOrderType)OrderType;
-            return orderType == ReturnLabelOrderType.RETURN_AND_BLACK_STRIPE ||
-                   orderType == ReturnLabelOrderType.JUST_BLACK_STRIPE;
+            return orderType == ReturnLabelOrderType.ReturnAndBlackStripeLabels ||
+                   orderType == ReturnLabelOrderType.BlackStripeLabels;
         }
 
         public bool DeliverToSiteRequested()
@@ -58,15 +58,15 @@ namespace EvdaFen.SelfServe.ReturnLabelOrdering
             // Any int casts to the enum without a check, so an undefined value makes both delivery
             // questions false rather than throwing.
             var destination = (DeliveryDestination)DeliveryDestination;
-            return destination == EvdaFen.Enums.DeliveryDestination.FieldPeopleFindDeliver ||
-                   destination == EvdaFen.Enums.DeliveryDestination.DeliverToSiteForFieldCompany;
+            return destination == EvdaFen.Enums.DeliveryDestination.CurrentSite ||
+                   destination == EvdaFen.Enums.DeliveryDestination.OtherSite;
         }
 
         public bool DeliverToAddressRequested()
         {
             var destination = (DeliveryDestination)DeliveryDestination;
-            return destination == EvdaFen.Enums.DeliveryDestination.FieldPersonAddress ||
-                   destination == EvdaFen.Enums.DeliveryDestination.FieldCompanyAddress;
+            return destination == EvdaFen.Enums.DeliveryDestination.HomeAddress ||
+                   destination == EvdaFen.Enums.DeliveryDestination.OtherAddress;
         }
 
         public override string ToString()

@@ -1,0 +1,7 @@
+namespace EvdaFen.Barcodes.PackageBarcodes
+{
+    public interface IConsignmentCodeParser
+    {
+        IConsignmentCode Parse(string consignmentCodeString);
+    }
+}
