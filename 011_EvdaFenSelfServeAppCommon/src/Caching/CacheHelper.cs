@@ -59,7 +59,7 @@ namespace EvdaFen.SelfServe.App.Common.Caching
 
             // A new salt is created for every write, so storing the same value twice gives
             // different ciphertext.
-            var cryptoProvider = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES, _cryptoConfiguration);
+            var cryptoProvider = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES256, _cryptoConfiguration);
             var salt = cryptoProvider.CreateSalt();
 
             var encryptedData = new EncryptedCacheData
@@ -107,7 +107,7 @@ namespace EvdaFen.SelfServe.App.Common.Caching
                 if (encryptedData == null)
                     return default(T);
 
-                cryptoProvider = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES, _cryptoConfiguration);
+                cryptoProvider = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES256, _cryptoConfiguration);
                 decryptedData = cryptoProvider.Decrypt(encryptedData.Salt, encryptedData.CipherText);
 
                 
