@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using EvdaFen.Enums;
 using EvdaFen.Konnect.Core.Lock;
+using Semver = EvdaFen.Konnect.Core.Common.Semver;
 using EvdaFen.AppLockAccess.Operations;
 
 namespace EvdaFen.AppLockAccess

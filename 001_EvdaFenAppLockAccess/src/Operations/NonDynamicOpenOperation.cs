@@ -24,12 +24,12 @@ namespace EvdaFen.AppLockAccess.Operations
         public bool Supports(LockInfo lockInfo)
         {
             // A lock without PinMethod is always supported; a PIN lock is supported only while its
-            // dynamic state is Static.
+            // dynamic state is NotDynamic (static).
             if (lockInfo.LockCapabilities.Contains(LockCapabilities.PinMethod))
             {
                 var customData = new DynamicCustomData(lockInfo.CustomData);
 
-                return customData.DynamicState == Enums.DynamicLockerState.Static;
+                return customData.DynamicState == Enums.DynamicLockerState.NotDynamic;
             }
 
             return true;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using EvdaFen.Konnect.Core.Ble;
 using EvdaFen.Konnect.Core.Common;
 

@@ -62,13 +62,14 @@ namespace EvdaFen.Konnect.Core.Lock
             switch (LockType)
             {
                 case LockType.Elelock1:
-                    capabilites.Add(LockCapabilities.OTABootLoader);
+                    capabilites.Add(Locks.Capabilities.LockCapabilities.OTABootLoader);
                     break;
                 case LockType.Elelock2:
                 case LockType.Elelock3:
                 case LockType.Bruce:
                 case LockType.Cam2AppLock:
                 case LockType.Hulk:
+                case LockType.Eleven:
                     // These types need at least 15 bytes of manufacturer data. Shorter data is
                     // downgraded to Unknown, and it is given no capabilities.
                     if (DeviceInfo.ManufacturerData.Length < 15)
@@ -80,21 +81,26 @@ namespace EvdaFen.Konnect.Core.Lock
                         IsOnDemandLock = LockType == LockType.Bruce || LockType == LockType.Hulk;
                         CustomDataMax = 1;
                         MaxSecondaryKeys = 8;
-                        capabilites.Add(LockCapabilities.OTABootLoader);
-                        capabilites.Add(LockCapabilities.ChangeBleAdvertisingRate);
-                        capabilites.Add(LockCapabilities.SecondaryKeys);
-                        capabilites.Add(LockCapabilities.CustomData);
-                        capabilites.Add(LockCapabilities.CustomDataInAdvertisingData);
-                        capabilites.Add(LockCapabilities.RandomNumberInAdvertisingData);
-                        capabilites.Add(LockCapabilities.BatteryLevelsInAdvertisingData);
-                        capabilites.Add(LockCapabilities.BatteryLevel200Percent);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.OTABootLoader);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.ChangeBleAdvertisingRate);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.SecondaryKeys);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.CustomData);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.CustomDataInAdvertisingData);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.RandomNumberInAdvertisingData);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.BatteryLevelsInAdvertisingData);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.BatteryLevel200Percent);
                         if (FirmwareVersion.Gte(Consts.FIRMWARE_ELELOCK2_1_0))
                         {
-                            capabilites.Add(LockCapabilities.BatteryLevelVoltageAvailable);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.BatteryLevelVoltageAvailable);
                         }
                         if (FirmwareVersion.Gte(Consts.FIRMWARE_ELELOCK2_2_0))
                         {
-                            capabilites.Add(LockCapabilities.LockSession);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.LockSession);
+                        }
+                        if (LockType == LockType.Eleven)
+                        {
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.Dynamic);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.PinMethod);
                         }
                         SetExtendedInfo(capabilites);
                     }
@@ -114,15 +120,15 @@ namespace EvdaFen.Konnect.Core.Lock
                     IsMLock2 = FirmwareVersion.Gte(Consts.FIRMWARE_MLOCK2);
                     if (IsMLock2)
                     {
-                        capabilites.Add(LockCapabilities.MLockBus);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.MLockBus);
                         if (FirmwareVersion.Gte(Consts.FIRMWARE_MLOCK2_CONFIGURABLE))
                         {
-                            capabilites.Add(LockCapabilities.MLockConfigurable);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.MLockConfigurable);
                         }
                     }
                     else
                     {
-                        capabilites.Add(LockCapabilities.MLockHub);
+                        capabilites.Add(Locks.Capabilities.LockCapabilities.MLockHub);
                     }
 
                     switch (LockType)
@@ -131,7 +137,7 @@ namespace EvdaFen.Konnect.Core.Lock
                         case LockType.MLockMode6:
                             CustomDataMax = 8;
                             MaxSecondaryKeys = 8;
-                            capabilites.Add(LockCapabilities.SecondaryKeys);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.SecondaryKeys);
                             break;
                         default:
                             break;
@@ -139,20 +145,20 @@ namespace EvdaFen.Konnect.Core.Lock
 
                     // These capabilities apply to every MLock mode. The advertising-data extras
                     // depend on the mode.
-                    capabilites.Add(LockCapabilities.OTABootLoader);
-                    capabilites.Add(LockCapabilities.ChangeBleAdvertisingRate);
-                    capabilites.Add(LockCapabilities.CustomData);
-                    capabilites.Add(LockCapabilities.BatteryLevelVoltageAvailable);
+                    capabilites.Add(Locks.Capabilities.LockCapabilities.OTABootLoader);
+                    capabilites.Add(Locks.Capabilities.LockCapabilities.ChangeBleAdvertisingRate);
+                    capabilites.Add(Locks.Capabilities.LockCapabilities.CustomData);
+                    capabilites.Add(Locks.Capabilities.LockCapabilities.BatteryLevelVoltageAvailable);
 
                     switch (LockType)
                     {
                         case LockType.MLockMode2:
-                            capabilites.Add(LockCapabilities.CustomDataInAdvertisingData);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.CustomDataInAdvertisingData);
                             break;
                         case LockType.MLockMode1:
                         case LockType.MLockMode3:
                         case LockType.MLockMode6:
-                            capabilites.Add(LockCapabilities.RandomNumberInAdvertisingData);
+                            capabilites.Add(Locks.Capabilities.LockCapabilities.RandomNumberInAdvertisingData);
                             break;
                         default:
                             break;
@@ -206,8 +212,8 @@ namespace EvdaFen.Konnect.Core.Lock
 
             // Bytes 4 and 5 are read as voltages only when the firmware supports it and byte 16 is
             // 1. Otherwise they are percentages.
-            var isBatteryLevelVoltage = lockCapabilities.Contains(LockCapabilities.BatteryLevelVoltageAvailable) &&
-                lockCapabilities.Contains(LockCapabilities.BatteryLevelsInAdvertisingData) &&
+            var isBatteryLevelVoltage = lockCapabilities.Contains(Locks.Capabilities.LockCapabilities.BatteryLevelVoltageAvailable) &&
+                lockCapabilities.Contains(Locks.Capabilities.LockCapabilities.BatteryLevelsInAdvertisingData) &&
                 DeviceInfo.ManufacturerData.Length > 16 &&
                 DeviceInfo.ManufacturerData[16] == 1;
 

@@ -210,7 +210,7 @@ namespace EvdaFen.Konnect.Core.Lock
             var lockInfo = new LockInfo(deviceInfo);
             // Adverts that do not parse to a non-zero Id and a known lock type are dropped before
             // taking the lock.
-            if (lockInfo.Id == 0 || lockInfo.LockType == LockType.Unspecified) return;
+            if (lockInfo.Id == 0 || lockInfo.LockType == LockType.Unknown) return;
             
             // Serialises creation so that two adverts from the same address cannot both miss the
             // address lookup in CreateLock and create two locks.

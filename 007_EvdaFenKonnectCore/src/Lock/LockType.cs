@@ -20,6 +20,20 @@ namespace EvdaFen.Konnect.Core.Lock
         MLockMode3 = 11,
         MLockMode4 = 12,
         MLockMode5 = 13,
-        MLockMode6 = 14
+        MLockMode6 = 14,
+        /// <summary>
+        /// A lock of the EleLock2 family whose custom data carries the dynamic locker state, so it
+        /// also opens by PIN method and takes part in dynamic collection and return.
+        /// </summary>
+        Eleven = 15,
+        /// <summary>
+        /// Roles of the parts of an MLock installation; they set the MLock strategy timings.
+        /// </summary>
+        MLockController = 16,
+        MLockExtender = 17,
+        MLockExtenderDoor = 18,
+        MLockDoor = 19,
+        MLockPostDoor = 20,
+        MLockServiceDoor = 21
     }
 }

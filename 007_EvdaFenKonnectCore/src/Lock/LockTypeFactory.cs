@@ -12,6 +12,9 @@ namespace EvdaFen.Konnect.Core.Lock {
     public static LockType Build(Semver firmwareVersion, byte[] manufacturerData) {
       if (firmwareVersion.GetSortableVersion().GetValueOrDefault() == 0) {
         return LockType.Unknown;
+      } else if (firmwareVersion.Major == Consts.FIRMWARE_ELEVEN.Major) {
+        // Raw MLock majors are nibble-packed (10.x advertises 0xA0 + x), so 11 is never an MLock.
+        return LockType.Eleven;
       } else if (firmwareVersion.Gte(Consts.FIRMWARE_MLOCK)) {
         // MLock types need at least 20 bytes of manufacturer data. A null array throws here, so
         // callers that pass null must not reach this branch.

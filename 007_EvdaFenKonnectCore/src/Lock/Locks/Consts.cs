@@ -37,6 +37,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
         public static Semver FIRMWARE_BRUCE = new Semver(4, 0, 0);
         public static Semver FIRMWARE_CAM2APPLOCK = new Semver(5, 0, 0);
         public static Semver FIRMWARE_HULK = new Semver(6, 0, 0);
+        public static Semver FIRMWARE_ELEVEN = new Semver(11, 0, 0);
         /// <summary>
         /// Minimum firmware versions; compare a lock's reported version against these before
         /// relying on a feature they gate.
@@ -143,7 +144,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
         public static byte LOCK_RESULT_MODIFY_SECONDARYKEY_COMPLETE = 0x64;
         public static byte LOCK_RESULT_MODIFY_SECONDARYKEY_FAILED = 0x65;
         public static byte LOCK_RESULT_GETSECONDARY_LOCKSTATUS_EXTENDED = 0x66;
-        public static byte LOCK_RESULT_SET_CUSTOMDATA = 0x67;
+        public const byte LOCK_RESULT_SET_CUSTOMDATA = 0x67;
         public static byte LOCK_RESULT_SET_BATTERYUNIT_ADVERTISING = 0x68;
         public static byte LOCK_RESULT_SET_DEFAULT_LOCKSESSION_COMPLETE = 0x69;
         public static byte MLOCK_RESULT_GET_CUSTOMDATA = 0x70;

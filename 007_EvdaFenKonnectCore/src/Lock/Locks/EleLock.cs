@@ -5,7 +5,6 @@ using EvdaFen.Konnect.Core.Ble;
 using EvdaFen.Konnect.Core.Common;
 using EvdaFen.Konnect.Core.Events;
 using EvdaFen.Konnect.Core.Logging;
-using EvdaFen.Konnect.Core.Providers;
 using static EvdaFen.Konnect.Core.Lock.Locks.Consts;
 
 namespace EvdaFen.Konnect.Core.Lock.Locks

@@ -146,7 +146,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
 
             // Late notifications after a finished operation are consumed so that neither the
             // commands nor the base class act on them.
-            if (Result.OperationCompleted && LockOperation == LockOperation.None)
+            if (Result.OperationCompleted && LockOperation == LockOperation.Unknown)
             {
                 logger.Debug(TAG, "Operation completed, ignoring notification.");
                 return true;

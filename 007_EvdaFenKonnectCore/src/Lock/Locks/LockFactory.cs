@@ -27,6 +27,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
                 case LockType.Bruce:
                 case LockType.Cam2AppLock:
                 case LockType.Hulk:
+                case LockType.Eleven:
                     return new EleLock2(logger, lockInfoCallback, lockInfo, device, bleAdapter, eventManager);
                 case LockType.MLockMode1:
                 case LockType.MLockMode2:

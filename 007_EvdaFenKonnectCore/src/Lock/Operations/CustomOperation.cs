@@ -64,14 +64,17 @@ namespace EvdaFen.Konnect.Core.Lock.Operations {
       return this;
     }
 
-    public CustomOperationBuilder WithActivateSecondaryKey(short slot)
+    /// <summary>
+    /// Slot 0, the default, applies to every secondary key of the lock.
+    /// </summary>
+    public CustomOperationBuilder WithActivateSecondaryKey(short slot = 0)
     {
       this.customOperationRequest.Add(new ModifySecondaryKeyRequest(this.customOperationRequest.LockId, this.customOperationRequest.UserId, this.customOperationRequest.Key, slot, ModifySecondaryKeyMode.Activate, TimeSpan.FromSeconds(0)));
 
       return this;
     }
 
-    public CustomOperationBuilder WithDeActivateSecondaryKey(short slot) {
+    public CustomOperationBuilder WithDeActivateSecondaryKey(short slot = 0) {
       this.customOperationRequest.Add(new ModifySecondaryKeyRequest(this.customOperationRequest.LockId, this.customOperationRequest.UserId, this.customOperationRequest.Key, slot, ModifySecondaryKeyMode.DeActivate, TimeSpan.FromSeconds(0)));
       return this;
     }

@@ -8,5 +8,9 @@ namespace EvdaFen.Konnect.Core.Lock.Operations
         Remove = 0,
         DeActivate = 1,
         Activate = 2,
+        /// <summary>
+        /// Sent with a grace period on sign-in; the lock applies it once the key has been read.
+        /// </summary>
+        Read = 3,
     }
 }

@@ -17,6 +17,16 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Capabilities
         LockSession = 9,
         MLockHub = 10,
         MLockBus = 11,
-        MLockConfigurable = 12
+        MLockConfigurable = 12,
+        /// <summary>
+        /// The custom data byte carries the dynamic locker state (see DynamicCustomData).
+        /// </summary>
+        Dynamic = 13,
+        /// <summary>
+        /// Opened by a code (PIN) method as well as by app key.
+        /// </summary>
+        PinMethod = 14,
+        UKWriteCapable = 15,
+        EncryptionKey = 16
     }
 }

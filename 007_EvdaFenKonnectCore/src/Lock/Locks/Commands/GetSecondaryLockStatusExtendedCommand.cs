@@ -1,3 +1,4 @@
+using System.Linq;
 using EvdaFen.Konnect.Core.Common;
 using EvdaFen.Konnect.Core.Lock.Locks;
 using EvdaFen.Konnect.Core.Lock.Locks.Capabilities;

@@ -30,7 +30,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands
 		    var builder = ByteArrayBuilder
 				.Create()
 			    .Append(Consts.LOCK_COMMAND_SET_BATTERYUNIT_ADVERTISING)
-			    .Append(batteryUnitRequest.BatteryAdvertisingUnit == BatteryAdvertisingUnit.Percent ? 0 : 1);
+			    .Append(batteryUnitRequest.BatteryAdvertisingUnit == BatteryAdvertisingUnit.Percentage ? 0 : 1);
 
 		    return new BleCommand
 		    {

@@ -49,9 +49,9 @@ namespace EvdaFen.Konnect.Core.Lock.Operations.MLockOperations
                 }
             }
 
-            // Disabled sends no comms commands at all, so the reader's stored credentials stay as
+            // None sends no comms commands at all, so the reader's stored credentials stay as
             // they were.
-            if (config.CommsType != CommsType.Disabled)
+            if (config.CommsType != CommsType.None)
             {
                 // The comms type goes as a single byte of its enum value.
                 AddRequest(SET_COMMS_TYPE, (byte)config.CommsType);

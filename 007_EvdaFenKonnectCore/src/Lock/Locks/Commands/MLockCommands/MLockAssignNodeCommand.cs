@@ -1,5 +1,6 @@
 using EvdaFen.Konnect.Core.Common;
 using EvdaFen.Konnect.Core.Logging;
+using EvdaFen.Konnect.Core.Lock.Operations;
 using EvdaFen.Konnect.Core.Lock.Operations.MLockOperations;
 
 namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.MLockCommands

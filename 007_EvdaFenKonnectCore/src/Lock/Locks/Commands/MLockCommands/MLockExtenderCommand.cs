@@ -1,5 +1,6 @@
 using EvdaFen.Konnect.Core.Common;
 using EvdaFen.Konnect.Core.Logging;
+using EvdaFen.Konnect.Core.Lock.Operations;
 using EvdaFen.Konnect.Core.Lock.Operations.MLockOperations;
 using System.Linq;
 

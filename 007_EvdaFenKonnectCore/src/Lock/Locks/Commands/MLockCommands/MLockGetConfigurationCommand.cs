@@ -1,4 +1,5 @@
 using EvdaFen.Konnect.Core.Logging;
+using EvdaFen.Konnect.Core.Lock.Operations;
 using EvdaFen.Konnect.Core.Lock.Operations.MLockOperations;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 using System;
 using EvdaFen.Konnect.Core.Logging;
+using EvdaFen.Konnect.Core.Lock.Operations;
 using EvdaFen.Konnect.Core.Lock.Operations.MLockOperations;
 using System.Collections.Generic;
 using System.Linq;
