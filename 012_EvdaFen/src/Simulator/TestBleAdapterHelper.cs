@@ -54,7 +54,7 @@ namespace Simulator
             var jsonLocks = JsonLockDeserialiser.DeserialiseCustomJsonLocks(json);
 
             // Every adapter starts with Bluetooth on and reports the Android platform.
-            var testBleAdapter = new TestBleAdapter(_logger, BleState.On, _storage, Platform.Droid);
+            var testBleAdapter = new TestBleAdapter(_logger, BleState.On, _storage, Platform.Android);
 
             foreach (var jsonLock in jsonLocks)
             {
