@@ -117,7 +117,11 @@ namespace EvdaFen.Common.Encryption
 					using (var crptyoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 					{
 						plainTextBytes = new byte[cipherText.Length];
-						decryptedByteCount = crptyoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+						// One Read may stop short of the last block, so read until the stream ends.
+						decryptedByteCount = 0;
+						int read;
+						while ((read = crptyoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+							decryptedByteCount += read;
 						crptyoStream.Close();
 					}
 					memStream.Close();

@@ -10,6 +10,10 @@ namespace EvdaFen.Enums
     AvailableForDynamic = 1,
     ContainsReturn = 2,
     ContainsDelivery = 3,
+    RandomCodeIssued = 4,
+    Collected = 5,
+    NotOperational = 6,
+    MasterLockerReopenEligible = 7,
     Unknown = -1
   }
 }

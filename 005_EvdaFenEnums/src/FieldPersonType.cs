@@ -66,7 +66,12 @@ namespace EvdaFen.Enums
 		Available = 8,
 
 		/// <summary>
-		/// Set apart at 20, leaving 9 to 19 unused.
+		/// A door described by this type alone, without the verbose door options.
+		/// </summary>
+		Simple = 9,
+
+		/// <summary>
+		/// Set apart at 20, leaving 10 to 19 unused.
 		/// </summary>
 		Invalid = 20,
 	}

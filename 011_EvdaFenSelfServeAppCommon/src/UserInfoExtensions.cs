@@ -74,17 +74,17 @@ namespace EvdaFen.SelfServe.App.Common
                 return 0;
             }
 
-            return userInfo.FieldPersonId.AsInt();
+            return userInfo.FieldPersonId.AsInt().Value;
         }
 
         public static int FieldCompanyId(this UserInfo userInfo)
         {
-            return userInfo.FieldCompanyId.AsInt();
+            return userInfo.FieldCompanyId.AsInt().Value;
         }
 
         public static int UserAccountId(this UserInfo userInfo)
         {
-            return userInfo.UserAccountId.AsInt();
+            return userInfo.UserAccountId.AsInt().Value;
         }
     }
 }

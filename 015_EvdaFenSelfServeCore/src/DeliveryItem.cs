@@ -1,4 +1,5 @@
 using System;
+using EvdaFen.SelfServe.App.Common.Models;
 
 namespace EvdaFen.SelfServe.Core
 {
@@ -35,6 +36,11 @@ namespace EvdaFen.SelfServe.Core
 		/// </summary>
 		public int IntendedFieldPersonId { get; set; }
 		public DateTimeOffset? ExpiryDate { get; set; }
+
+		/// <summary>
+		/// How far the app got in collecting this item; kept on the device only.
+		/// </summary>
+		public DeliveryCollectionState CollectionState { get; set; }
 
 		/// <summary>
 		/// Null strings concatenate as empty text. The nullable door, site and expiry fields print

@@ -1,4 +1,3 @@
-using EvdaFen.SelfServe.Core.Lockers;
 namespace EvdaFen.SelfServe.App.Common.Config
 {
     /// <summary>

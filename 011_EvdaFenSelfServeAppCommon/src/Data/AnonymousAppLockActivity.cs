@@ -69,7 +69,7 @@ namespace EvdaFen.SelfServe.App.Common.Data
                 CorrelationId = Guid.NewGuid().ToString(),
                 
                 // Wipe out user info for anonymous
-                EventSource = AppLockerDoorEventSource.AppLocker,
+                EventSource = AppLockerDoorEventSource.SeldavanMobileApp,
                 LockId = lockId,
                 EventType = eventType
             };
@@ -77,22 +77,22 @@ namespace EvdaFen.SelfServe.App.Common.Data
 
         public static AnonymousAppLockActivity GenerateOpenDoorEvent(int lockId)
         {
-            return GenerateEvent(lockId, AppLockerDoorEventType.OpenSucceeded);
+            return GenerateEvent(lockId, AppLockerDoorEventType.DoorOpened);
         }
 
         public static AnonymousAppLockActivity GenerateCloseDoorEvent(int lockId)
         {
-            return GenerateEvent(lockId, AppLockerDoorEventType.CloseSucceeded);
+            return GenerateEvent(lockId, AppLockerDoorEventType.DoorClosed);
         }
 
         public static AnonymousAppLockActivity GenerateReOpenDoorEvent(int lockId)
         {
-            return GenerateEvent(lockId, AppLockerDoorEventType.Reopened);
+            return GenerateEvent(lockId, AppLockerDoorEventType.DoorReopened);
         }
 
         public static AnonymousAppLockActivity GenerateReCloseDoorEvent(int lockId)
         {
-            return GenerateEvent(lockId, AppLockerDoorEventType.Reclosed);
+            return GenerateEvent(lockId, AppLockerDoorEventType.DoorReclosed);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace EvdaFen.SelfServe.App.Common.Data
             {
                 EventTime = DateTimeOffset.Now.ToString(),
                 CorrelationId = Guid.NewGuid().ToString(),
-                EventSource = AppLockerDoorEventSource.AppLocker,
+                EventSource = AppLockerDoorEventSource.SeldavanMobileApp,
                 FieldPersonId = fieldPersonId,
                 LockId = lockId,
                 EventType = eventType,
@@ -63,22 +63,22 @@ namespace EvdaFen.SelfServe.App.Common.Data
         public static FieldPersonAppLockActivity GenerateOpenDoorEvent( int fieldPersonId, int lockId,
             bool isJobBasedCollection = false )
         {
-            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.OpenSucceeded, isJobBasedCollection );
+            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.DoorOpened, isJobBasedCollection );
         }
 
         public static FieldPersonAppLockActivity GenerateCloseDoorEvent( int fieldPersonId, int lockId )
         {
-            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.CloseSucceeded );
+            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.DoorClosed );
         }
 
         public static FieldPersonAppLockActivity GenerateReOpenDoorEvent( int fieldPersonId, int lockId )
         {
-            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.Reopened );
+            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.DoorReopened );
         }
 
         public static FieldPersonAppLockActivity GenerateReCloseDoorEvent( int fieldPersonId, int lockId )
         {
-            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.Reclosed );
+            return GenerateEvent( fieldPersonId, lockId, AppLockerDoorEventType.DoorReclosed );
         }
     }
 }

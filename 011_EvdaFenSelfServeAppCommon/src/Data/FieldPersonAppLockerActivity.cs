@@ -100,7 +100,7 @@ namespace EvdaFen.SelfServe.App.Common.Data
             {
                 EventTime = DateTimeOffset.Now.ToString(),
                 CorrelationId = Guid.NewGuid().ToString(),
-                EventSource = AppLockerDoorEventSource.AppLocker,
+                EventSource = AppLockerDoorEventSource.SeldavanMobileApp,
                 SiteId = siteId,
                 DoorConfigurationId = doorConfigurationId,
                 DoorNumber = doorNumber.ToString(),
@@ -121,7 +121,7 @@ namespace EvdaFen.SelfServe.App.Common.Data
             {
                 EventTime = DateTimeOffset.Now.ToString(),
                 CorrelationId = Guid.NewGuid().ToString(),
-                EventSource = AppLockerDoorEventSource.AppLocker,
+                EventSource = AppLockerDoorEventSource.SeldavanMobileApp,
                 FieldPersonId = fieldPersonId,
                 KonnectLockId = lockId,
                 EventType = eventType
@@ -136,14 +136,14 @@ namespace EvdaFen.SelfServe.App.Common.Data
         public static FieldPersonAppLockerActivity GenerateOpenDoorEvent( 
             int fieldPersonId, int siteId, short doorConfigurationId, int doorNumber, int konnectLockId )
         {
-            return GenerateEvent( fieldPersonId, siteId, doorConfigurationId, doorNumber, konnectLockId, AppLockerDoorEventType.OpenSucceeded );
+            return GenerateEvent( fieldPersonId, siteId, doorConfigurationId, doorNumber, konnectLockId, AppLockerDoorEventType.DoorOpened );
         }
 
         [Obsolete("Use the simpler method with fewer args, until all clients are off this version")]
         public static FieldPersonAppLockerActivity GenerateCloseDoorEvent( 
             int fieldPersonId, int siteId, short doorConfigurationId, int doorNumber, int konnectLockId )
         {
-            return GenerateEvent( fieldPersonId, siteId, doorConfigurationId, doorNumber, konnectLockId, AppLockerDoorEventType.CloseSucceeded );
+            return GenerateEvent( fieldPersonId, siteId, doorConfigurationId, doorNumber, konnectLockId, AppLockerDoorEventType.DoorClosed );
         }
     }
 }

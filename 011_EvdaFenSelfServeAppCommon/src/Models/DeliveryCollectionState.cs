@@ -14,6 +14,7 @@ namespace EvdaFen.SelfServe.App.Common.Models
         UnableToConnect,
         SignInFailed,
         NoLongerAvailableForOperation,
-        InvalidDynamicState
+        InvalidDynamicState,
+        NotAvailable
     }
 }

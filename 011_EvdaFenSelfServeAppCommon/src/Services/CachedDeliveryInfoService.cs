@@ -11,6 +11,7 @@ namespace EvdaFen.SelfServe.App.Common.Services
     using SelfServe.App.Common.Config;
     using SelfServe.App.Common.Logging;
     using SelfServe.App.Common.Models;
+    using DeliveryItem = EvdaFen.SelfServe.Core.DeliveryItem;
 
     /// <summary>
     /// Serves deliveries from a single cache entry that lives five minutes and is refilled from the

@@ -1,20 +1,29 @@
 namespace EvdaFen.SelfServe.App.Common.Services
 {
+	/// <summary>
+	/// Production is the release build's mode. Demo runs against the local mock API and the lock
+	/// simulator.
+	/// </summary>
 	public enum AppMode
 	{
-		PROD,
-        DEV
+		Production,
+        Development,
+        Demo
 	}
 
+    /// <summary>
+    /// Production is the live environment. SsApiMock is the local mock API that the app starts in
+    /// Demo mode.
+    /// </summary>
     public enum EnvType
     {
-        PROD,
-        CI,
-        TESTING,
-        QA,
-        UAT,
-        PREPROD,
-        SS_API_MOCK
+        Production,
+        Ci,
+        Testing,
+        Qa,
+        Uat,
+        PreProd,
+        SsApiMock
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ namespace EvdaFen.SelfServe.App.Common.Services
     /// </summary>
     public interface IApplicationController
     {
-        UserInfo UserInfo { get; set; }
+        EvdaFen.OAuth2.Core.UserInfo UserInfo { get; set; }
         FieldCompanyConfiguration FieldCompanyConfiguration { get; set; }
         DynamicAccessConfiguration DynamicAccessConfiguration { get; set; }
         void SignOut(SignOutType signOutType);

@@ -1,6 +1,7 @@
 using EvdaFen.SelfServe.App.Common.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using DeliveryItem = EvdaFen.SelfServe.Core.DeliveryItem;
 
 namespace EvdaFen.SelfServe.App.Common.Services
 {

@@ -1,4 +1,5 @@
 using EvdaFen.AppLockAccess;
+using EvdaFen.AppLockAccess.Operations;
 using EvdaFen.Enums;
 using EvdaFen.Konnect.Core.Lock;
 using EvdaFen.Konnect.Core.Lock.Operations;
@@ -7,7 +8,7 @@ using System;
 namespace EvdaFen.SelfServe.App.Common.AppLockAccess.ConfigureOperations
 {
     /// <summary>
-    /// Undoes an engineer return by putting the locker back into CollectionAvailable and
+    /// Undoes an engineer return by putting the locker back into ContainsDelivery and
     /// reactivating the secondary key.
     /// </summary>
     public class EngineerUndoReturnOperation : DynamicConfigureOperation
@@ -38,7 +39,7 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.ConfigureOperations
             // Lock state change
             var customData = new DynamicCustomData(lockInfo.CustomData)
             {
-                DynamicState = DynamicLockerState.CollectionAvailable
+                DynamicState = DynamicLockerState.ContainsDelivery
             };
 
             // build the operation

@@ -26,9 +26,9 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
 
         public LockOperationRequest CreateRequest(LockInfo lockInfo)
         {
-            // The UI timeout override and the seconds until a master code request are both passed
-            // as 0, and no custom data is changed.
-            LockOpenRequest lockOpenRequest = new LockOpenRequest(lockInfo.Id, UiTimeoutMillisecondsOverride: 0, UserId, _engineerKey, SecondsUntilMasterCodeRequest: 0);
+            // The door id and the last known log id are both passed as 0, and no custom data is
+            // changed.
+            LockOpenRequest lockOpenRequest = new LockOpenRequest(lockInfo.Id, 0, UserId, _engineerKey, 0);
             return lockOpenRequest;
         }
 

@@ -39,7 +39,7 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
             // Lock state change
             var customData = new DynamicCustomData(lockInfo.CustomData)
             {
-                DynamicState = DynamicLockerState.WasteAvailable
+                DynamicState = DynamicLockerState.ContainsReturn
             };
 
             // build the operation

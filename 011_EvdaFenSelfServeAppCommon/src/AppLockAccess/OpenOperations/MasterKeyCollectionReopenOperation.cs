@@ -10,7 +10,7 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
 {
     /// <summary>
     /// Reopens a collection door with the master key and puts the locker back into
-    /// CollectionAvailable with secondary key 1 active.
+    /// ContainsDelivery with secondary key 1 active.
     /// </summary>
     public class MasterKeyCollectionReopenOperation : ILockOperation
     {
@@ -32,7 +32,7 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
         {
             var customData = new EvdaFen.AppLockAccess.DynamicCustomData(lockInfo.CustomData)
             {
-                DynamicState = DynamicLockerState.CollectionAvailable
+                DynamicState = DynamicLockerState.ContainsDelivery
             };
 
             var operation = new CustomOperationBuilder(lockInfo.Id, UserId, _key);   // To OPEN you supply the permanent key
@@ -64,10 +64,10 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
             if (lockInfo.LockCapabilities.Contains(LockCapabilities.CustomData))
             {
                 var customData = new EvdaFen.AppLockAccess.DynamicCustomData(lockInfo.CustomData);
-                // Doors that are not operational or that hold a return (WasteAvailable) are
+                // Doors that are not operational or that hold a return (ContainsReturn) are
                 // excluded; every other state, Collected included, is supported.
                 return customData.DynamicState != DynamicLockerState.NotOperational &&
-                    customData.DynamicState != DynamicLockerState.WasteAvailable;
+                    customData.DynamicState != DynamicLockerState.ContainsReturn;
             }
             return false;
         }

@@ -43,7 +43,7 @@ namespace EvdaFen.SelfServe.App.Common.Config.Toggles
         {
             get
             {
-                bool settingValue = _settingsService.GetBoolSetting(Setting.MultiSizeDoorsEnhancements, false);
+                bool settingValue = _settingsService.GetBoolSetting(Setting.MultiSizeDoorsEnhancementsOn, false);
 
                 return settingValue;
             }
@@ -54,7 +54,7 @@ namespace EvdaFen.SelfServe.App.Common.Config.Toggles
             get
             {
                 // In production the switches are always ignored, whatever is stored in the barrel.
-                if (_appModeService.GetMode() == AppMode.PROD)
+                if (_appModeService.GetMode() == AppMode.Production)
                     return false;
 
                 // Even outside production, the stored switch only counts while the enhancements

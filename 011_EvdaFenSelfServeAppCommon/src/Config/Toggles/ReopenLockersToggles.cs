@@ -28,7 +28,7 @@ namespace EvdaFen.SelfServe.App.Common.Config.Toggles
             get
             {
                 // Production always disables the switches.
-                if (_appModeService.GetMode() == AppMode.PROD)
+                if (_appModeService.GetMode() == AppMode.Production)
                     return false;
 
                 // Unlike the other toggle classes, this has no feature setting gate. Outside

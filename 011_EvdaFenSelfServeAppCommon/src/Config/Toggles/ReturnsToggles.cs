@@ -27,7 +27,7 @@ namespace EvdaFen.SelfServe.App.Common.Config.Toggles
             {
                 // Production always treats the returns enhancements as on. This is the opposite
                 // default to UseControlToggles, which production always treats as off.
-                if (_appModeService.GetMode() == AppMode.PROD)
+                if (_appModeService.GetMode() == AppMode.Production)
                     return true;
 
                 return _barrel.Get<bool>(CacheKeyPrefix + nameof(ReturnsEnhancementsOn));
@@ -40,7 +40,7 @@ namespace EvdaFen.SelfServe.App.Common.Config.Toggles
         {
             get
             {
-                if (_appModeService.GetMode() == AppMode.PROD)
+                if (_appModeService.GetMode() == AppMode.Production)
                     return false;
 
                 // Outside production, the stored switch only applies when the enhancements flag is

@@ -29,19 +29,19 @@ namespace EvdaFen.SelfServe.App.Common.Core.Mapping
                 // be added here or the default branch throws.
                 switch (activity.EventType)
                 {
-                   case global::EvdaFen.Enums.AppLockerDoorEventType.Opened:
+                   case global::EvdaFen.Enums.AppLockerDoorEventType.DoorOpened:
                        domainActivity = new FieldPersonOpenedAppLocker();
                        break;
 
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.Closed:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorClosed:
                        domainActivity = new FieldPersonClosedAppLocker();
                        break;
 
-                case global::EvdaFen.Enums.AppLockerDoorEventType.ReOpened:
+                case global::EvdaFen.Enums.AppLockerDoorEventType.DoorReopened:
                     domainActivity = new FieldPersonReOpenedAppLocker();
                     break;
 
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.ReClosed:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorReclosed:
                        domainActivity = new FieldPersonReClosedAppLocker();
                        break;
  
@@ -78,19 +78,19 @@ namespace EvdaFen.SelfServe.App.Common.Core.Mapping
 
                 switch (activity.EventType)
                 {
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.Opened:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorOpened:
                         domainActivity = new AnonymousOpenedAppLocker();
                         break;
 
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.Closed:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorClosed:
                         domainActivity = new AnonymousClosedAppLocker();
                         break;
 
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.ReOpened:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorReopened:
                         domainActivity = new AnonymousReOpenedAppLocker();
                         break;
 
-                    case global::EvdaFen.Enums.AppLockerDoorEventType.ReClosed:
+                    case global::EvdaFen.Enums.AppLockerDoorEventType.DoorReclosed:
                         domainActivity = new AnonymousReClosedAppLocker();
                         break;
 
@@ -122,7 +122,7 @@ namespace EvdaFen.SelfServe.App.Common.Core.Mapping
 
                 // Only Closed produces a closed-door record. Every other event type, ReOpened and
                 // ReClosed included, produces an opened-door record.
-                if (activity.EventType == EvdaFen.Enums.AppLockerDoorEventType.Closed)
+                if (activity.EventType == EvdaFen.Enums.AppLockerDoorEventType.DoorClosed)
                 {
                     domainActivity = new FieldPersonClosedAppLockerDoor();
                 }

@@ -1,5 +1,6 @@
 using EvdaFen.AppLockAccess;
 using EvdaFen.Enums;
+using EvdaFen.Konnect.Core.Common;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Locks;
 using EvdaFen.SelfServe.App.Common.Models;

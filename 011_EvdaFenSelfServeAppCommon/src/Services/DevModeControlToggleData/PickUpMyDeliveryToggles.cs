@@ -31,7 +31,7 @@ namespace EvdaFen.SelfServe.App.Common.Services.DevModeControlToggleData
         /// </summary>
         public bool PickUpMyDeliveryEnhancementsOn
         {
-            get => _appModeService.GetMode() == AppMode.PROD
+            get => _appModeService.GetMode() == AppMode.Production
                 ? false
                 : base.GetValue();
             set => UpdateToggle( value );
@@ -43,7 +43,7 @@ namespace EvdaFen.SelfServe.App.Common.Services.DevModeControlToggleData
         /// </summary>
         public bool UseControlToggles
         {
-            get => _appModeService.GetMode() == AppMode.PROD
+            get => _appModeService.GetMode() == AppMode.Production
                 ? false
                 : PickUpMyDeliveryEnhancementsOn && base.GetValue();
             set => UpdateToggle( value );

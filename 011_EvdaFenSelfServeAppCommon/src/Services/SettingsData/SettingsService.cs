@@ -4,11 +4,6 @@ using System;
 using System.Collections.Generic;
 using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.Data;
-using EvdaFen.SelfServe.Core.CollectionAndLocations;
-using EvdaFen.SelfServe.Core.MarketOrders;
-using EvdaFen.SelfServe.Core.Orders;
-using EvdaFen.SelfServe.Core.Users;
-using EvdaFen.SelfServe.Core.OAuth2;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Enums;
 

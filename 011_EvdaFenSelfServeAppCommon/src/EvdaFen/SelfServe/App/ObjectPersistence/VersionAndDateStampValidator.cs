@@ -28,7 +28,7 @@ namespace EvdaFen.SelfServe.App.ObjectPersistence
             if (validationStrategy.ValidMinutes.HasValue)
             {
                 var storeDate = DateTime.UtcNow.Subtract(TimeSpan.FromMinutes(validationStrategy.ValidMinutes.Value));
-                result = returnedObject.DateStamp < storeDate ? ObjectVersionStatus.Stale : ObjectVersionStatus.Fresh;
+                result = returnedObject.DateStamp < storeDate ? ObjectVersionStatus.Stale : ObjectVersionStatus.Valid;
             }
 
             _logger.LogDebug($"Object is {result}");

@@ -1,0 +1,7 @@
+namespace EvdaFen.SelfServe.App.Common.Locks
+{
+    public static class TimeUtils
+    {
+        public const int MillisecondsInSecond = 1000;
+    }
+}
