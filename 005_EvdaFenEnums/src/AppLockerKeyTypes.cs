@@ -9,6 +9,17 @@ namespace EvdaFen.Enums
         EngineerKey = 1,
         CarrierFreeDoorKey = 2,
         FieldCompanyFreeDoorKey = 3,
-        EngineerTemporaryAccessKey = 4
+        EngineerTemporaryAccessKey = 4,
+        /// <summary>
+        /// No key type given; MasterKey holds 0, so this takes the next free value.
+        /// </summary>
+        None = 5,
+        /// <summary>
+        /// A key to one door of a site (a rented locker).
+        /// </summary>
+        Access = 6,
+        FieldManager = 7,
+        Service = 8,
+        CrewAccess = 9
     }
 }

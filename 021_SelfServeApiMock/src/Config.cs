@@ -8,6 +8,7 @@ using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.DTOs;
 using EvdaFen.SelfServe.Configuration;
 using EvdaFen.SelfServe.Core;
+using EvdaFen.SelfServe.Core.AppLocker;
 using Newtonsoft.Json;
 using WireMock.Handlers;
 using WireMock.Logging;
@@ -69,6 +70,21 @@ namespace SelfServeApiMock
                 // StandAloneApp.Start creates and starts the server with these settings, including
                 // the admin interface and the file handler for saved mappings.
                 server = StandAloneApp.Start(settings);
+
+                // The built-in stubs are set up once, with the server, before the stored mappings
+                // below are posted.
+                ConfigureKevRented();
+                ConfigureScenarioThin7050();
+                ConfigureSignIn();
+                ConfigureFieldCompanyConfiguration();
+                ConfigureDynamicAccessConfiguration();
+                ConfigureKeysForFieldPerson();
+                ConfigureSite();
+                ConfigureAllDeliveries();
+                ConfigureLatestDelivery();
+                ConfigureReturnLabelsForFieldCompany();
+                ConfigureDynamicScanImage();
+                ConfigureDoors();
             }
            
             // This runs outside the null check, so stored mappings are pushed both at first start
@@ -355,7 +371,8 @@ namespace SelfServeApiMock
 
         /// <summary>
         /// Any GET whose path contains "site" in any case gets this one fixed site. This catches
-        /// every path with "site" in it, not only the site endpoint.
+        /// every path with "site" in it, not only the site endpoint, but a site search (with its
+        /// crit parameter) gets the same site in a list.
         /// </summary>
         private static void ConfigureSite()
         {
@@ -393,6 +410,19 @@ namespace SelfServeApiMock
                         .WithStatusCode(200)
                         .WithHeader("Content-Type", "application/json")
                         .WithBody(siteResult));
+
+            // Site search reads a list of sites, so it gets this site as a one-item list. The
+            // crit parameter makes this stub the closer match for the search path.
+            server
+                .Given(Request.Create()
+                    .WithPath((u) => u.ToLower().Contains("site/search"))
+                    .WithParam("crit")
+                    .UsingGet())
+                .RespondWith(
+                    Response.Create()
+                        .WithStatusCode(200)
+                        .WithHeader("Content-Type", "application/json")
+                        .WithBody("[" + siteResult + "]"));
 
 
             //Site eror
@@ -485,13 +515,13 @@ namespace SelfServeApiMock
 
         private static void ConfigureReturnLabelsForFieldCompany()
         {
-            // A single object is returned, not a list.
-            var labels = new ReturnLabel
+            // The app reads a list of labels, so the one label goes in a list.
+            var labels = new List<ReturnLabel> { new ReturnLabel
                 {
                     FieldCompanyProductId = 4535398,
                     Sku = "46509",
                     Description = "Return labels - Sample"
-                };
+                } };
             var json = JsonConvert.SerializeObject(labels);
 
             server

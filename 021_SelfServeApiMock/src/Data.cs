@@ -1,6 +1,7 @@
 using EvdaFen.SelfServe.App.Common.DTOs;
 using EvdaFen.SelfServe.Configuration;
 using EvdaFen.Enums;
+using EvdaFen.SelfServe.Core.AppLocker;
 using System;
 
 namespace SelfServeApiMock
@@ -204,7 +205,7 @@ namespace SelfServeApiMock
                         DoorNumber = 0,
                         LockId = 0,
                         ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
-                        KeyType = AppLockerKeyTypes.Master,
+                        KeyType = AppLockerKeyTypes.MasterKey,
                         SharedFromFieldPersonId = 0
                     },
 
