@@ -20,6 +20,10 @@ namespace EvdaFen.Enums
         Access = 6,
         FieldManager = 7,
         Service = 8,
-        CrewAccess = 9
+        CrewAccess = 9,
+        /// <summary>
+        /// The one-time key made from a company code and a collection code.
+        /// </summary>
+        CollectionCodeKey = 10
     }
 }

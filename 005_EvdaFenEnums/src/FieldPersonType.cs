@@ -74,5 +74,20 @@ namespace EvdaFen.Enums
 		/// Set apart at 20, leaving 10 to 19 unused.
 		/// </summary>
 		Invalid = 20,
+
+		// Door kinds the returns sample lockers name
+		SingleDoorWithLock,
+		SingleDoorNoLock,
+		DoubleDoorWithLock,
+		DoubleDoorNoLock,
+		NoDoorFreePickup,
+		SingleDoorCardDoorFreeReturn,
+		SingleDoorPreAuthoriseWithLock,
+		SingleDoorPreAuthoriseNoLock,
+		MixedLockerSizes,
+		MultipleLocksPerLocker,
+		NotConfiguredForMultipleLocks,
+		// The test card's sample locker records
+		RegularPlusFront,
 	}
 }

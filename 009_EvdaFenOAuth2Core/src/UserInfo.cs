@@ -51,6 +51,9 @@ namespace EvdaFen.OAuth2.Core
         [ClaimName("site_postal_code")]
         public string SitePostalCode { get; set; }
 
+        [ClaimName("default_site_door_id")]
+        public string DefaultSiteDoorId { get; set; }
+
         [ClaimName("field_company_id")]
         public string FieldCompanyId { get; set; }
 

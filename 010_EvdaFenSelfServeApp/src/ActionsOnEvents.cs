@@ -2,7 +2,6 @@ using System;
 using Autofac;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
-using EvdaFen.SelfServe.App.Common.Services.Controller;
 using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.App.Features.Home;
 using EvdaFen.SelfServe.App.Tasks.RetrieveConfig;
@@ -85,7 +84,7 @@ namespace EvdaFen.SelfServe.App
                 case DataRetrievalResultState.Error:
                     // Order matters: notify, then sign out, then show sign-in.
                     App.DoNotifyUser(Resources.Error_Message_LoadingConfig);
-                    App.DoSignOutUser(SignOutType.TokenRetrievalError);
+                    App.DoSignOutUser(SignOutType.AutoErrorInConfig);
                     App.ShowSignInPage();
                     break;
                 case DataRetrievalResultState.UnAuthenticated:

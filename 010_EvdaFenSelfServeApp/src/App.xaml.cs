@@ -11,7 +11,6 @@ using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.LockSimulatorConfigurationData;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
-using EvdaFen.SelfServe.App.Common.Utility.Connectivity;
 using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Core.PageManagement;
@@ -35,6 +34,7 @@ using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
 
 using CommonAppMode = EvdaFen.SelfServe.App.Common.Services.AppMode;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using INavigationService = EvdaFen.SelfServe.App.Services.INavigationService;
 using Task = System.Threading.Tasks.Task;
 
@@ -243,7 +243,7 @@ namespace EvdaFen.SelfServe.App
             }
 
             // only support bleMock (lock simulator) outside of live
-            if (AppModeService.GetEnvironment() != EnvType.Live)
+            if (AppModeService.GetEnvironment() != EnvType.Production)
             {
                 // With a null or empty list nothing is stored and UseBleLockSimulator keeps its
                 // current value.
@@ -297,7 +297,7 @@ namespace EvdaFen.SelfServe.App
             // The mock API starts only when the mode is Demo and the environment is Mock at the
             // same time.
             if (AppModeService.GetMode() == CommonAppMode.Demo &&
-                AppModeService.GetEnvironment() == EnvType.Mock)
+                AppModeService.GetEnvironment() == EnvType.SsApiMock)
             {
                 SelfServeApiMock.Config.StartUp(Container.Resolve<IPersistentConfigService>());
             }
@@ -318,15 +318,15 @@ namespace EvdaFen.SelfServe.App
                 // A LocksFound value not listed here leaves TestBleAdapter as it was.
                 switch (ReturnsToggles.LocksFound)
                 {
-                    case LocksFoundResult.BothFound:
+                    case LocksFoundResult.NoLocksFound:
                         TestBleAdapter = helper.SetConfig(0, "");
                         break;
 
-                    case LocksFoundResult.WithCloudOnly:
+                    case LocksFoundResult.LockFoundWithAvailableLocks:
                         TestBleAdapter = helper.SetConfig(2, "");
                         break;
 
-                    case LocksFoundResult.WithCableLockOnly:
+                    case LocksFoundResult.LocksFoundButNoAvailableLocks:
                         TestBleAdapter = helper.SetConfig(1, "");
                         break;
                 }
@@ -486,7 +486,7 @@ namespace EvdaFen.SelfServe.App
                     var mainThreadService = Container.Resolve<IMainThreadService>();
                     try
                     {
-                        await settingsService.GetSettingsAsync(AccessStrategy.RequestSettingsReload);
+                        await settingsService.GetSettingsAsync(AccessStrategy.Refresh);
                     }
                     catch (Exception exception)
                     {
@@ -494,7 +494,7 @@ namespace EvdaFen.SelfServe.App
                     }
                     mainThreadService.RunOnMainThread(() =>
                     {
-                        if (settingsService.GetBoolSetting(Setting.UseControlToggles, false))
+                        if (settingsService.GetBoolSetting(EvdaFen.SelfServe.Core.Enums.Setting.OneTimeAccessOn, false))
                         {
                             // Each call merges another theme dictionary into the application
                             // resources.
@@ -690,7 +690,7 @@ namespace EvdaFen.SelfServe.App
                     {
                         Controller.RefreshInProgress = false;
 
-                        if (message.RetrievalResultState == ConfigRetrievalResultState.ResultOk)
+                        if (message.RetrievalResultState == DataRetrievalResultState.Ok)
                         {
                             Logger.LogDebug($"{methodId} RefreshCompletedResult Subscription - Updating controller with UserInfo and FieldCompanyConfig after refreshCompleted");
                             Controller.UserInfo = message.UserInfo;

@@ -24,15 +24,15 @@ namespace EvdaFen.SelfServe.App
             
             string translation = resourceManager.GetString(Text);
 
-            // A missing key fails loudly outside Release, so typos surface during development; in
-            // Release the raw key is shown instead.
+            // A missing key fails loudly outside Production, so typos surface during development;
+            // in Production the raw key is shown instead.
             if (translation == null)
             {
                 IAppModeService appModeService = App.Container.Resolve<IAppModeService>();
 
                 AppMode mode = appModeService.GetMode();
 
-                if (mode != AppMode.Release)
+                if (mode != AppMode.Production)
                 {
                     throw new ArgumentException(
                     $"Key '{Text}' was not found in resources");    

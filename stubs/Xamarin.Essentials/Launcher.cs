@@ -1,5 +1,5 @@
-// Stand-in for Xamarin.Essentials (its Launcher needs the phone): this machine has no phone browser,
-// so a URI to open is written to standard output, where the host's text screen shows it.
+// Stand-in for Xamarin.Essentials (its Launcher needs the phone): a URI to open is handed to the
+// platform's Device.OpenUri, which the host's text screen shows.
 using System;
 using System.Threading.Tasks;
 
@@ -29,7 +29,7 @@ namespace Xamarin.Essentials
         }
 
         /// <summary>
-        /// Writes the line "[browser] open URI" to standard output.
+        /// Hands the URI to the platform (Device.OpenUri), as the phone hands it to its browser.
         /// </summary>
         public static Task OpenAsync(Uri uri)
         {
@@ -38,7 +38,7 @@ namespace Xamarin.Essentials
                 throw new ArgumentNullException(nameof(uri));
             }
 
-            Console.WriteLine($"[browser] open {uri.AbsoluteUri}");
+            Xamarin.Forms.Device.OpenUri(uri);
             return Task.CompletedTask;
         }
     }

@@ -39,6 +39,18 @@ namespace Xamarin.Essentials
         }
 
         /// <summary>
+        /// The camera, for scanning barcodes. Nothing gates it on this machine, so asking grants
+        /// it.
+        /// </summary>
+        public class Camera : BasePermission
+        {
+            public override Task<PermissionStatus> RequestAsync()
+            {
+                return Task.FromResult(PermissionStatus.Granted);
+            }
+        }
+
+        /// <summary>
         /// Location while the app is in use. Nothing gates it on this machine, so asking grants it.
         /// </summary>
         public class LocationWhenInUse : BasePermission

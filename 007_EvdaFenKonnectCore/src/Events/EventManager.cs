@@ -144,6 +144,31 @@ namespace EvdaFen.Konnect.Core.Events
             AddAndSave(EventType.AccessCodeChangeFailedChecksum, lockId, null, new JObject());
         }
 
+        /// <summary>
+        /// The journal, oldest first, as JSON to send on; each event keeps its Id so that it can
+        /// be removed once sent.
+        /// </summary>
+        public JArray GetEvents()
+        {
+            lock (sync)
+            {
+                return JArray.FromObject(Load());
+            }
+        }
+
+        /// <summary>
+        /// Forgets the events with these ids, once they have been sent on.
+        /// </summary>
+        public void RemoveEvents(IEnumerable<Guid> ids)
+        {
+            lock (sync)
+            {
+                var sent = new HashSet<Guid>(ids);
+                Load().RemoveAll(x => sent.Contains(x.Id));
+                Save();
+            }
+        }
+
         private static JObject StatusData(BatteryLevels batteryLevels, string firmwareVersion)
         {
             return new JObject

@@ -5,16 +5,17 @@ using Autofac;
 using Xamarin.Forms;
 using EvdaFen.Konnect.Core.Events;
 using EvdaFen.OAuth2.Core;
+using EvdaFen.SelfServe.App.Common.AppLockAccess;
 using EvdaFen.SelfServe.App.Common.Caching;
 using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.Config.Toggles;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Core.Locks;
 using EvdaFen.SelfServe.App.Common.Data.SQLitePersistence;
-using EvdaFen.SelfServe.App.Common.Features;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.ObjectPersistence;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.DevModeControlToggleData;
 using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
@@ -32,7 +33,6 @@ using EvdaFen.SelfServe.App.Features.DynamicCollections;
 using EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 using EvdaFen.SelfServe.App.Features.Home;
 using EvdaFen.SelfServe.App.Features.LockerDoors.ActivityRecording;
-using EvdaFen.SelfServe.App.Features.LockerDoors.DoorManagement;
 using EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement;
 using EvdaFen.SelfServe.App.Features.LockerDoors.LockerStateRecording;
 using EvdaFen.SelfServe.App.Features.ReturnLabels;
@@ -237,6 +237,15 @@ namespace EvdaFen.SelfServe.App.Core
             builder.RegisterType<ErrorReportingService>().As<IErrorReportingService>();
 
             builder.RegisterType<XamarinLauncher>().As(typeof(IXamarinLauncher));
+            // One logger and one persisted config for the whole app, over the folders the
+            // platform gives.
+            builder.RegisterType<FileLogger>().As<ILogger>().SingleInstance();
+            builder.RegisterType<PersistentConfigService>().As<IPersistentConfigService>().SingleInstance();
+            builder.RegisterType<BackgroundTaskStarter>().As<IBackgroundTaskStarter>().SingleInstance();
+            // Lock discovery scans through the lock simulator while it is on, else the device's
+            // adapter, which the platform registers as IBleAdapter.
+            builder.RegisterType<BleAdapterResolver>().As<IBleAdapterResolver>();
+            builder.RegisterType<LockManagerResolver>().As<ILockManagerResolver>().SingleInstance();
             builder.RegisterType<SQLiteDatabaseConnectionProvider>().As<ISQLiteDatabaseConnectionProvider>();
             // Runs once per container: the connection is opened, BuildTables is applied, and every
             // consumer shares the result.

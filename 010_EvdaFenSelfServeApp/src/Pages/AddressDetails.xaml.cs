@@ -2,7 +2,6 @@ using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Pages

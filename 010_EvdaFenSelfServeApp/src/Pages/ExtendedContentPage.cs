@@ -6,6 +6,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.DebugRainbows.Platforms.Shared;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+
 namespace EvdaFen.SelfServe.App.Pages
 {
     /// <summary>
@@ -45,6 +48,23 @@ namespace EvdaFen.SelfServe.App.Pages
 
         }
 
+        /// <summary>
+        /// Wires the page's named controls to its view model; a page with such wiring overrides
+        /// this. It runs from MarkPageReadyForLoad.
+        /// </summary>
+        public virtual void RegisterUIToViewModelFunctionality()
+        {
+        }
+
+        /// <summary>
+        /// Called once InitializeComponent has created the named controls, so the wiring can use
+        /// them.
+        /// </summary>
+        protected void MarkPageReadyForLoad()
+        {
+            RegisterUIToViewModelFunctionality();
+        }
+
         protected override void OnAppearing()
         {
             string methodName = ClassName + ".[OnAppearing]";
@@ -79,7 +99,7 @@ namespace EvdaFen.SelfServe.App.Pages
 
         protected void OnNotifyUser(object sender, string e)
         {
-            DisplayAlert(Resources.ApplicationTitle, e, Resources.Common_OK);
+            DisplayAlert(global::EvdaFen.SelfServe.App.Resources.ApplicationTitle, e, global::EvdaFen.SelfServe.App.Resources.Common_OK);
         }
     }
 }

@@ -5,6 +5,10 @@ using EvdaFen.SelfServe.App.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
+using Application = Xamarin.Forms.Application;
+using FlyoutPage = Xamarin.Forms.FlyoutPage;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+
 namespace EvdaFen.SelfServe.App.Pages
 {
     /// <summary>
@@ -68,7 +72,7 @@ namespace EvdaFen.SelfServe.App.Pages
 
         protected void OnNotifyUser(object sender, string e)
         {
-            DisplayAlert(Resources.ApplicationTitle, e, Resources.Common_OK);
+            DisplayAlert(global::EvdaFen.SelfServe.App.Resources.ApplicationTitle, e, global::EvdaFen.SelfServe.App.Resources.Common_OK);
         }
     }
 }

@@ -61,10 +61,10 @@ namespace EvdaFen.SelfServe.App.Security
                 catch (WebException webException)
                 {
                     // A name-resolution failure is matched by its exact message text and reported
-                    // as no signal. Any other web error is a plain failure.
+                    // as no signal. Any other web error means the host could not be reached.
                     result = webException.Message == "Error: NameResolutionFailure"
                         ? SignInResult.FailedNoSignal
-                        : SignInResult.Failed;
+                        : SignInResult.CannotReachHost;
                 }
                 catch (Exception e)
                 {
@@ -115,7 +115,7 @@ namespace EvdaFen.SelfServe.App.Security
                     // signal.
                     result = webException.Message == "Error: NameResolutionFailure"
                         ? SignInResult.FailedNoSignal
-                        : SignInResult.Failed;
+                        : SignInResult.CannotReachHost;
                 }
                 catch (Exception e)
                 {

@@ -240,7 +240,7 @@ namespace EvdaFen.SelfServe.App.Services
             // Used only on the online path. The strategy in VersionCheckingStrategy decides
             // whether the cached copy has expired.
             return obj != null && obj.UnderlyingObject != null &&
-                    _validator.Validate(obj, VersionCheckingStrategy) == ObjectVersionStatus.ValidAndCurrent;
+                    _validator.Validate(obj, VersionCheckingStrategy) == ObjectVersionStatus.Valid;
         }
 
         private async Task<T> OffLineVersionOnlyEvenThoughItMightBeStaleAsync(
@@ -250,7 +250,7 @@ namespace EvdaFen.SelfServe.App.Services
             // reject the cached copy here.
             if (obj != null && obj.UnderlyingObject != null &&
                 _validator.Validate(obj, _versionCheckingStrategyProvider.UnlimitedTime()) ==
-                ObjectVersionStatus.ValidAndCurrent)
+                ObjectVersionStatus.Valid)
             {
                 _logger.LogDebug($"Type {typeof(T).Name} from cache is being used, regardless of its age as we're currently offline");
                 return await Task.FromResult(obj.UnderlyingObject.Data);
@@ -262,7 +262,7 @@ namespace EvdaFen.SelfServe.App.Services
         {
             if (obj != null && obj.UnderlyingObject != null &&
                 _validator.Validate(obj, _versionCheckingStrategyProvider.UnlimitedTime()) ==
-                ObjectVersionStatus.ValidAndCurrent)
+                ObjectVersionStatus.Valid)
             {
                 _logger.LogDebug($"Type {typeof(T).Name} from cache is being used, regardless of its age as we're currently offline or only reading from cache");
                 return obj.UnderlyingObject.Data;

@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvdaFen.AppLockAccess;
+using EvdaFen.Konnect.Core.Common;
 using EvdaFen.SelfServe.App.Common.DTOs;
+using EvdaFen.SelfServe.Core.AppLocker;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Locks;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
+using EvdaFen.SelfServe.ReturnConditioning;
 using EvdaFen.Enums;
 
 namespace EvdaFen.SelfServe.App.Services
@@ -294,6 +297,25 @@ namespace EvdaFen.SelfServe.App.Services
         public void TrackVerifyReturnCancelled()
         {
             TrackEvent(nameof(TrackVerifyReturnCancelled));
+        }
+
+        /// <summary>
+        /// Records how many items the return holds and the site they go to; a return without a
+        /// site leaves the site out.
+        /// </summary>
+        public void TrackReturnsInitialised(ReturnItemsConditioningInstance returnsInstance)
+        {
+            var payload = new Dictionary<string, string>
+            {
+                { "ItemCount", (returnsInstance?.Items?.Count ?? 0).ToString() }
+            };
+
+            if (returnsInstance?.ReturnSite != null)
+            {
+                payload["SiteId"] = returnsInstance.ReturnSite.Id.ToString();
+            }
+
+            TrackEvent(nameof(TrackReturnsInitialised), payload);
         }
 
         public void TrackVerifyReturnFailed()

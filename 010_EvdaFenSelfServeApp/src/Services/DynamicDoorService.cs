@@ -18,13 +18,14 @@ using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement;
-using EvdaFen.SelfServe.App.Services.LockEvents;
 using EvdaFen.SelfServe.Core.Enums;
+using Setting = EvdaFen.SelfServe.Core.Enums.Setting;
 
 
 namespace EvdaFen.SelfServe.App.Services
@@ -167,7 +168,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // Keys are refreshed only after the instructions are built, so the new keys do not
             // affect this transaction's instructions.
-            await _appLockerKeyService.RefreshKeysForFieldPerson(_userInfo.FieldPersonId());
+            await _appLockerKeyService.RefreshKeysForFieldPerson(UserInfoExtensions.FieldPersonId(_userInfo));
         }
 
         public void SetCollectionCodeDoorsToOpenAsync(IList<IAppLockModel> scannedLocks, string companyCode, string collectionCode, bool anonymous) 
@@ -202,7 +203,7 @@ namespace EvdaFen.SelfServe.App.Services
                 return;
             }
 
-            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.Available).ToList();
+            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.AvailableForDynamic).ToList();
 
             if (!_locksToOpen.Any())
             {
@@ -230,8 +231,8 @@ namespace EvdaFen.SelfServe.App.Services
             // The lower the number, the higher the key will be prioritised
             var freeDoorKeyOrder = new Dictionary<AppLockerKeyTypes, int>
             {
-                {AppLockerKeyTypes.ReturnKey, 1},
-                {AppLockerKeyTypes.OrderedKey, 2},
+                {AppLockerKeyTypes.FieldCompanyFreeDoorKey, 1},
+                {AppLockerKeyTypes.CarrierFreeDoorKey, 2},
             };
 
             // If the setting is missing, this defaults to the non-MSD ordering.
@@ -266,7 +267,7 @@ namespace EvdaFen.SelfServe.App.Services
                 return;
             }
 
-            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.Available).ToList();
+            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.AvailableForDynamic).ToList();
 
             if (!_locksToOpen.Any())
             {
@@ -289,7 +290,7 @@ namespace EvdaFen.SelfServe.App.Services
                 return;
             }
 
-            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.Available || x.DynamicState == DynamicLockerState.Collected ||
+            _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.AvailableForDynamic || x.DynamicState == DynamicLockerState.Collected ||
                                                   x.DynamicState == DynamicLockerState.ContainsDelivery).ToList();
 
             if (!_locksToOpen.Any())
@@ -353,7 +354,7 @@ namespace EvdaFen.SelfServe.App.Services
                 return new SiteDoorLockOpenResult(
                     null,
                     string.Empty,
-                    DoorOpenResult.NoneAvailable);
+                    DoorOpenResult.NoMoreDoors);
             }
 
             List<LockOpenInstruction> operationsToTry = null;
@@ -380,7 +381,7 @@ namespace EvdaFen.SelfServe.App.Services
                 return new SiteDoorLockOpenResult(
                     null,
                     string.Empty,
-                    DoorOpenResult.NoneAvailable);
+                    DoorOpenResult.NoMoreDoors);
             }
 
             CancellationTokenSource doorOpenCancellation = null;
@@ -416,7 +417,7 @@ namespace EvdaFen.SelfServe.App.Services
 
                 // This is the default when the availability check fails. OpenDoor is then skipped
                 // and the DoorNoLongerAvailable case ends the loop.
-                var openDoorResult = new SiteDoorLockOpenResult(DoorOpenResult.DoorNoLongerAvailable);
+                var openDoorResult = new SiteDoorLockOpenResult(DoorOpenResult.NoLongerAvailableForOperation);
 
                 // The availability check can take a while because it scans the lock, so
                 // cancellation is checked again right after it.
@@ -444,7 +445,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenError(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            _userInfo?.FieldPersonId());
+                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                         
                         return openDoorResult;
                     
@@ -461,13 +462,13 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenResultSignInFailed(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            _userInfo?.FieldPersonId());
+                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
 
                         if (returnSignInFailure)
                         {
                             // The primary result is NoneAvailable, and SignInFailed is carried as
                             // the secondary result so the caller can tell the two apart.
-                            return new SiteDoorLockOpenResult(null, string.Empty, DoorOpenResult.NoneAvailable, DoorOpenResult.SignInFailed);
+                            return new SiteDoorLockOpenResult(null, string.Empty, DoorOpenResult.NoMoreDoors, DoorOpenResult.SignInFailed);
                         }
                         break;
 
@@ -477,26 +478,26 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenResultUnableToConnect(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            _userInfo?.FieldPersonId());
+                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                         
                         return openDoorResult;
 
-                    case DoorOpenResult.GeneralOperationFailed: // break out the loop on a general operation failure      
+                    case DoorOpenResult.FatalError: // break out the loop on a general operation failure      
                         _logger.LogDebug($"{methodId} - Error trying to open lock with operation: {operationTypeName} [{_operationsCount} of {operationsToTry.Count}]");
 
                         _analyticsAdapter.TrackDynamicAppLockerOpenError(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            _userInfo?.FieldPersonId());
+                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                         return openDoorResult;
 
-                    case DoorOpenResult.DoorNoLongerAvailable: // break out the loop when the door is no longer available      
+                    case DoorOpenResult.NoLongerAvailableForOperation: // break out the loop when the door is no longer available      
                         _logger.LogDebug($"{methodId} - Lock no longer available with operation: {operationTypeName} [{_operationsCount} of {operationsToTry.Count}]");
 
                         _analyticsAdapter.TrackDynamicAppLockerNoLongerAvailable(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver,
-                            _userInfo?.FieldPersonId());
+                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                         
                         return openDoorResult;
                     default:
@@ -509,7 +510,7 @@ namespace EvdaFen.SelfServe.App.Services
             return new SiteDoorLockOpenResult(
                 null,
                 string.Empty,
-                DoorOpenResult.NoneAvailable);
+                DoorOpenResult.NoMoreDoors);
         }
 
         public void UpdateLockerState(int lockId,
@@ -539,7 +540,7 @@ namespace EvdaFen.SelfServe.App.Services
                 }
                 
                 // Re-scan to find state of possibly-offline app locks
-                return scanResult.DynamicState == DynamicLockerState.Available;
+                return scanResult.DynamicState == DynamicLockerState.AvailableForDynamic;
             }
             
             return true;
@@ -554,7 +555,7 @@ namespace EvdaFen.SelfServe.App.Services
                 {"State", lockOpenInstruction.Lock.DynamicState.ToString()},
                 {"Operation", lockOpenInstruction.Operation.GetType().Name},
                 {"FirmwareVersion", lockOpenInstruction.Lock.FirmwareVersion},
-                {"FieldPersonId", _userInfo == null ? "Anonymous" : _userInfo.FieldPersonId().ToString() },
+                {"FieldPersonId", _userInfo == null ? "Anonymous" : UserInfoExtensions.FieldPersonId(_userInfo).ToString() },
             };
 
             // The Opened handler is attached before Execute so that it catches the open event.
@@ -596,11 +597,11 @@ namespace EvdaFen.SelfServe.App.Services
                 // A non-blank reason means the close was assumed, not reported by the lock.
                 if (!string.IsNullOrWhiteSpace(args.Reason))
                 {
-                    _lockEventHandlerService.HandleDoorAssumedClosed(lockOpenInstruction, lock1, args, _userInfo?.FieldPersonId());
+                    _lockEventHandlerService.HandleDoorAssumedClosed(lockOpenInstruction, lock1, args, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                 }
                 else
                 {
-                    _lockEventHandlerService.HandleDoorClosed(lockOpenInstruction, lock1, args, _userInfo?.FieldPersonId());
+                    _lockEventHandlerService.HandleDoorClosed(lockOpenInstruction, lock1, args, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
                 }
 
                 _logger.LogDebug($"{methodId} Sending DynamicDoorService (NO GUID YET) message to be handled...");
@@ -671,10 +672,10 @@ namespace EvdaFen.SelfServe.App.Services
 
                 if (lockOpenInstruction.Operation is EngineerCollectionOperation)
                 {
-                    _lockEventHandlerService.SetDeliveryCollectionState(lockOpenInstruction.Lock.Id, DeliveryCollectionState.DeliveryPresent);
+                    _lockEventHandlerService.SetDeliveryCollectionState(lockOpenInstruction.Lock.Id, DeliveryCollectionState.Available);
                 }
 
-                return new SiteDoorLockOpenResult(null, string.Empty, DoorOpenResult.GeneralOperationFailed);
+                return new SiteDoorLockOpenResult(null, string.Empty, DoorOpenResult.FatalError);
             }
             catch (Exception ex)
             {
@@ -691,7 +692,7 @@ namespace EvdaFen.SelfServe.App.Services
                 {
                     // This is an unexpected exception, so it gives the caller the fatal Error
                     // result, which stops the door loop.
-                    _lockEventHandlerService.SetDeliveryCollectionState(lockOpenInstruction.Lock.Id, DeliveryCollectionState.SignInOnFailed);
+                    _lockEventHandlerService.SetDeliveryCollectionState(lockOpenInstruction.Lock.Id, DeliveryCollectionState.SignInFailed);
                     lockOpenInstruction.Lock.Opened -= HandleLockOpenedForEngineerCollectionOperation;
                 }
                 else if (lockOpenInstruction.Operation is EngineerReturnOperation)
@@ -720,7 +721,7 @@ namespace EvdaFen.SelfServe.App.Services
                 // Each entry is stored with a one-hour TimeSpan. For collection codes the key type
                 // is fixed as CollectionCodeKey, not taken from the operation.
                 _historyStore
-                    .Store(new DoorHistory(DateTime.UtcNow, lockOpenInstruction.Lock.Id, DoorOpenMode.Collect, 
+                    .Store(new DoorHistory(DateTime.UtcNow, lockOpenInstruction.Lock.Id, DoorOpenMode.Collection, 
                         collectionOperation.EngineerKey, new TimeSpan(1, 0, 0), collectionOperation.KeyType));
             }
             else if (lockOpenInstruction.Operation is EngineerReturnOperation returnOperation)
@@ -730,7 +731,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
             else if (lockOpenInstruction.Operation is CollectionCodeOperation collectionCodeOperation)
             {
-                _historyStore.Store(new DoorHistory(DateTime.UtcNow, lockOpenInstruction.Lock.Id, DoorOpenMode.Collect, 
+                _historyStore.Store(new DoorHistory(DateTime.UtcNow, lockOpenInstruction.Lock.Id, DoorOpenMode.Collection, 
                     collectionCodeOperation.OtaKey, new TimeSpan(1, 0, 0), AppLockerKeyTypes.CollectionCodeKey));
 
             }
@@ -762,7 +763,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // This dereferences _userInfo without a null check. Only the engineer paths, which
             // require a user, attach this handler.
-            _lockEventHandlerService.HandleEngineerReturnOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo.FieldPersonId());
+            _lockEventHandlerService.HandleEngineerReturnOperationAsync(args.LockId, args.TimeTakenInMilliseconds, UserInfoExtensions.FieldPersonId(_userInfo));
         }
 
         private void HandleLockOpenedForEngineerCollectionOperation(object sender, AppLockOpenedEventArgs args)
@@ -777,7 +778,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // This also needs a non-null _userInfo. The engineer collection setup makes sure of
             // that.
-            _lockEventHandlerService.HandleEngineerCollectionOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo.FieldPersonId());
+            _lockEventHandlerService.HandleEngineerCollectionOperationAsync(args.LockId, args.TimeTakenInMilliseconds, UserInfoExtensions.FieldPersonId(_userInfo));
         }
         
         private void HandleLockOpenedForCollectionCodeOperation(object sender, AppLockOpenedEventArgs args)
@@ -791,7 +792,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
 
             // Collection codes can be anonymous, so the user id may be null.
-            _lockEventHandlerService.HandleCollectionCodeOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo?.FieldPersonId());
+            _lockEventHandlerService.HandleCollectionCodeOperationAsync(args.LockId, args.TimeTakenInMilliseconds, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
         }
 
         private void HandleLockReOpenedOperation(object sender, AppLockOpenedEventArgs args)
@@ -805,7 +806,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
 
             // Reopens can be anonymous, so the user id may be null.
-            _lockEventHandlerService.RecordLockReOpeningActivity(args.LockId, args.TimeTakenInMilliseconds, _userInfo?.FieldPersonId());
+            _lockEventHandlerService.RecordLockReOpeningActivity(args.LockId, args.TimeTakenInMilliseconds, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace EvdaFen.SelfServe.App.Services
             _logger = logger;
         }
 
-        public async Task<DynamicScanImage> GetDynamicScanImage(int fieldCompanyId, bool forceRefresh)
+        public async Task<DynamicScanImage> GetDynamicScanImage(int fieldCompanyId, bool forceRefresh = false)
         {
             _logger.LogDebug($"Getting dynamic scan image from API");
 

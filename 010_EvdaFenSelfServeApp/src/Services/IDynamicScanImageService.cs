@@ -8,6 +8,6 @@ namespace EvdaFen.SelfServe.App.Services
     /// </summary>
     public interface IDynamicScanImageService
     {
-        Task<DynamicScanImage> GetDynamicScanImage(int fieldCompanyId, bool forceRefresh);
+        Task<DynamicScanImage> GetDynamicScanImage(int fieldCompanyId, bool forceRefresh = false);
     }
 }

@@ -57,7 +57,7 @@ namespace EvdaFen.SelfServe.App.Services
         {
             await RecordStandardLockOpeningActivity((int)lockId, timeTakenInMilliseconds, fieldPersonId);
             RecordLockerStateChange((int)lockId, DynamicLockerState.Collected);
-            SetDeliveryCollectionState((int)lockId, DeliveryCollectionState.Collected);
+            SetDeliveryCollectionState((int)lockId, DeliveryCollectionState.Success);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace EvdaFen.SelfServe.App.Services
         public async Task HandleEngineerReturnOperationAsync(long lockId, int timeTakenInMilliseconds, int fieldPersonId)
         {
             await RecordStandardLockOpeningActivity((int)lockId, timeTakenInMilliseconds, fieldPersonId);
-            RecordLockerStateChange((int)lockId, DynamicLockerState.Returned);
+            RecordLockerStateChange((int)lockId, DynamicLockerState.ContainsReturn);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace EvdaFen.SelfServe.App.Services
         {
             await RecordCollectionCodeLockOpeningActivity((int)lockId, timeTakenInMilliseconds, fieldPersonId);
             RecordLockerStateChange((int)lockId, DynamicLockerState.Collected);
-            SetDeliveryCollectionState((int)lockId, DeliveryCollectionState.Collected);
+            SetDeliveryCollectionState((int)lockId, DeliveryCollectionState.Success);
         }
 
         public void HandleDoorClosed(LockOpenInstruction lockOpenInstruction, IAppLockModel appLock, AppLockClosedEventArgs args, int? fieldPersonId)
@@ -161,7 +161,7 @@ namespace EvdaFen.SelfServe.App.Services
         {
             // CacheOnly keeps this from going to the API; a door number missing from the cache is
             // tracked as null.
-            var lockerInfos = await _lockerInfoService.GetLockerInfosAsync(new List<int> { (int)lockId }, AccessStrategy.CacheOnly);
+            var lockerInfos = await _lockerInfoService.GetLockerInfosAsync(new List<int> { (int)lockId }, AccessStrategy.Cached);
             var doorNumber = lockerInfos?.FirstOrDefault(r => r.LockId == lockId)?.DoorNumber;
 
             _analyticsAdapter.TrackDynamicAppLockerOpened((int)lockId, doorNumber, fieldPersonId, timeTakenInMilliseconds);
@@ -170,7 +170,7 @@ namespace EvdaFen.SelfServe.App.Services
 
         private async Task RecordAnonymousLockOpeningActivity(long lockId, int timeTakenInMilliseconds)
         {
-            var lockerInfos = await _lockerInfoService.GetLockerInfosAsync(new List<int> { (int)lockId }, AccessStrategy.CacheOnly);
+            var lockerInfos = await _lockerInfoService.GetLockerInfosAsync(new List<int> { (int)lockId }, AccessStrategy.Cached);
             var doorNumber = lockerInfos?.FirstOrDefault(r => r.LockId == lockId)?.DoorNumber;
 
             _analyticsAdapter.TrackDynamicAppLockerOpened((int)lockId, doorNumber, fieldPersonId: null, timeTakenInMilliseconds);

@@ -9,6 +9,7 @@ using EvdaFen.OAuth2.Core;
 using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations;
 using EvdaFen.SelfServe.App.Common.DTOs;
+using EvdaFen.SelfServe.Core.AppLocker;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Models;
@@ -17,6 +18,7 @@ using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
 using EvdaFen.SelfServe.Common.Services;
 using EvdaFen.SelfServe.Core.Enums;
+using Setting = EvdaFen.SelfServe.Core.Enums.Setting;
 
 namespace EvdaFen.SelfServe.App.Services
 {
@@ -110,7 +112,7 @@ namespace EvdaFen.SelfServe.App.Services
                     }
 
                     _logger.LogDebug(
-                        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{_userInfo.UserAccountId()}]");
+                        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
 		            lockOpenInstructions.Add(lockOpenInstruction);
                 }
                 
@@ -146,7 +148,7 @@ namespace EvdaFen.SelfServe.App.Services
                 {
                     Lock = appLockModel,
                     Operation = operation,
-                    KeyType = AppLockerKeyTypes.CollectionKey
+                    KeyType = AppLockerKeyTypes.CollectionCodeKey
                 };
 
                 _logger.LogDebug(
@@ -197,7 +199,7 @@ namespace EvdaFen.SelfServe.App.Services
 			        }
 
 			        _logger.LogDebug(
-				        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{_userInfo.UserAccountId()}]");
+				        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
 			        lockOpenInstructions.Add(lockOpenInstruction);
 				}
 	        }
@@ -223,9 +225,9 @@ namespace EvdaFen.SelfServe.App.Services
 			{
 				switch (appLockModel.DynamicState)
 				{
-					case DynamicLockerState.Collections:
+					case DynamicLockerState.RandomCodeIssued:
 						// Only reopening locks containing a collection is supported.
-						var operation = _dynamicOpenOperationService.GetEngineerCollectionReopenOperation(appLockModel.Id, isEngineerAccess: true);
+						var operation = _dynamicOpenOperationService.GetEngineerCollectionReopenOperation(appLockModel.Id, anonymous: true);
 
 						// A lock with no reopen operation is skipped, so the result can be shorter
 						// than locksToOpen.
@@ -239,7 +241,7 @@ namespace EvdaFen.SelfServe.App.Services
 							Operation = operation
 						});
 						break;
-					case DynamicLockerState.Returns:
+					case DynamicLockerState.ContainsReturn:
 						// Reopening locks containing a return is not supported.
 						_logger.LogDebug(
 							$"{methodId} - Reopening locks containing a return not supported for lock {appLockModel.Id} and Anonymous user");
@@ -269,7 +271,7 @@ namespace EvdaFen.SelfServe.App.Services
 			List<AppLockerKey> collectionKeyList = null;
 			if (appLockerUserKeys != null)
 			{
-				collectionKeyList = appLockerUserKeys.AppLockerKeys.Where(x => x.KeyType == AppLockerKeyTypes.Collection).ToList();
+				collectionKeyList = appLockerUserKeys.AppLockerKeys.Where(x => x.KeyType == AppLockerKeyTypes.MasterKey).ToList();
 			}
 
             foreach (var appLock in locksToOpen)
@@ -280,11 +282,11 @@ namespace EvdaFen.SelfServe.App.Services
 		        // only when there is no return reopen.
 		        var collectionOperation =
 			        _dynamicOpenOperationService.GetEngineerCollectionReopenOperation(appLock.Id,
-				        isEngineerAccess: false);
+				        anonymous: false);
 		        if (returnOperation != null)
 		        {
 			        _logger.LogDebug(
-				        $"{methodId} - Adding return reopen lock instruction for lock {appLock.Id} and User Account Id [{_userInfo.UserAccountId()}]");
+				        $"{methodId} - Adding return reopen lock instruction for lock {appLock.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
 			        lockOpenInstructions.Add(new LockOpenInstruction
 			        {
 				        Lock = appLock,
@@ -294,11 +296,11 @@ namespace EvdaFen.SelfServe.App.Services
 		        else if (collectionOperation != null)
 		        {
 			        _logger.LogDebug(
-				        $"{methodId} - Adding collection reopen lock open instruction for lock {appLock.Id} and User Account Id [{_userInfo.UserAccountId()}]");
+				        $"{methodId} - Adding collection reopen lock open instruction for lock {appLock.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
 					var collectionKey = collectionKeyList?.FirstOrDefault(x => x.LockId == appLock.Id);
 			        // A stored collection key is ignored for a lock in the Returns state, and that
 			        // lock falls back to the dynamic collection operation.
-			        if (collectionKey != null && appLock.DynamicState != DynamicLockerState.Returns)
+			        if (collectionKey != null && appLock.DynamicState != DynamicLockerState.ContainsReturn)
 			        {
 				        // The strict-collector setting is read on each instruction, so a change
 				        // takes effect on the next reopen.

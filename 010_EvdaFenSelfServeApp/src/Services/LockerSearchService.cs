@@ -149,11 +149,11 @@ namespace EvdaFen.SelfServe.App.Services
             foreach (var availableForDynamicLockId in lockIds)
             {
                 // With no cached info, every requested lock is returned unfiltered. All() also
-                // holds when each remaining entry is this lock marked NotDynamic. Example: ids [5,
-                // 7] with only lock 5 cached as NotDynamic gives back [5, 7] on the first pass.
+                // holds when each remaining entry is this lock marked Unknown. Example: ids [5,
+                // 7] with only lock 5 cached as Unknown gives back [5, 7] on the first pass.
                 // Because this check runs inside the loop, it can fire on a later id after earlier
                 // ids were already checked.
-                if (lockerInfoAtCurrentSites == null || lockerInfoAtCurrentSites.All(r => r.LockId == availableForDynamicLockId && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.NotDynamic))
+                if (lockerInfoAtCurrentSites == null || lockerInfoAtCurrentSites.All(r => r.LockId == availableForDynamicLockId && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.Unknown))
                 {
                     return lockIds;
                 }
@@ -170,8 +170,8 @@ namespace EvdaFen.SelfServe.App.Services
                 // Comparing against a nullable id is false when either side is null, so a door
                 // with no assigned company never matches.
                 var hasFieldCompanyPermissions = item.AssignedFieldCompanyId == fieldCompanyId;
-                var fieldSupportDoorConfiguration = item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.FreeFieldCompanyDoor ||
-                                                    item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.FreeFieldCompanyAccessControlledDoor;
+                var fieldSupportDoorConfiguration = item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedDynamic ||
+                                                    item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedAllocated;
 
                 if (hasFieldCompanyPermissions && fieldSupportDoorConfiguration && keyType == AppLockerKeyTypes.FieldCompanyFreeDoorKey)
                 {
@@ -180,7 +180,7 @@ namespace EvdaFen.SelfServe.App.Services
                 }
 
                 // Carrier free doors need no company match, unlike field company free doors.
-                if (item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.FreeCarrierDoor &&
+                if (item.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.PublicDynamic &&
                     keyType == AppLockerKeyTypes.CarrierFreeDoorKey)
                 {
                     _logger.LogDebug($"{logMethodTag} - Valid door found for Key type of {nameof(AppLockerKeyTypes.CarrierFreeDoorKey)} For: {nameof(availableForDynamicLockId)} [{availableForDynamicLockId}], {nameof(fieldPersonId)} [{fieldPersonId}]");

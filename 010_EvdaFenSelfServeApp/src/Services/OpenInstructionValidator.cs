@@ -182,8 +182,8 @@ namespace EvdaFen.SelfServe.App.Services
                 $"{rentedToMyFieldCompany} (field company id: {fieldCompanyId})");
 
             // Ring fenced?
-            var ringFenced = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.ReturnsFieldOnly
-                || lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.ReturnsAllFields;
+            var ringFenced = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedDynamic
+                || lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedAllocated;
             _logger.LogDebug($"{method} - locker id {lockerInfo.LockId} is ring fenced: {ringFenced} " +
                 $"(field support door configuration: {lockerInfo.FieldSupportDoorConfiguration})");
 
@@ -204,7 +204,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
 
             // Public Dynamic?
-            var publicDynamic = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.AllowsAll;
+            var publicDynamic = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.PublicDynamic;
             _logger.LogDebug($"{method} - locker id {lockerInfo.LockId} is public dynamic = {publicDynamic}");
             if (publicDynamic && openInstruction.KeyType == AppLockerKeyTypes.CarrierFreeDoorKey)
             {

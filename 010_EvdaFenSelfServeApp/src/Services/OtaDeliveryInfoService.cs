@@ -9,7 +9,6 @@ using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Features.SignIn;
 using EvdaFen.SelfServe.App.Security;
 using EvdaFen.SelfServe.Core;
-using EvdaFen.SelfServe.Core.API.Deliveries;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -39,7 +39,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // Only activity with these codes blocks a door across flows; any activity in the
             // current flow blocks it whatever its code.
-            var returnsLockerActivityCodes = new[] { ReturnsLockerActivityCode.LockerAccessed };
+            var returnsLockerActivityCodes = new[] { ReturnsLockerActivityCode.TooSmall };
 
             // Sorting by size descending makes the first match the largest door accessed in this
             // flow.
@@ -48,7 +48,7 @@ namespace EvdaFen.SelfServe.App.Services
                      .OrderByDescending(x => x.DoorSizeCategory);
 
             var lastAccessedLock = ctx
-                                  .FirstOrDefault(x => x.ReturnsFlowId == returnsFlowId && (int)x.ReturnsLockerActivityCode == (int)ReturnsLockerActivityCode.LockerAccessed &&
+                                  .FirstOrDefault(x => x.ReturnsFlowId == returnsFlowId && (int)x.ReturnsLockerActivityCode == (int)ReturnsLockerActivityCode.TooSmall &&
                                                        x.DoorSizeCategory != null);
 
             // -1 is below any size category, so the size filter passes every door when nothing was
@@ -84,9 +84,9 @@ namespace EvdaFen.SelfServe.App.Services
             // then.
             var ret = _db.Query<LockerInfo>(query, returnsFlowId,
                                             DateTime.UtcNow,
-                                            FieldSupportDoorConfiguration.AnyField,
-                                            FieldSupportDoorConfiguration.SpecificField,
-                                            FieldSupportDoorConfiguration.AnyFieldAlternative, fieldCompanyId, doorSizeCategory);
+                                            FieldSupportDoorConfiguration.PublicDynamic,
+                                            FieldSupportDoorConfiguration.RingFencedDynamic,
+                                            FieldSupportDoorConfiguration.RingFencedAllocated, fieldCompanyId, doorSizeCategory);
 
             // Doors holding a return or delivery, or rented, are left out even when the database
             // shows no activity for them.
@@ -117,9 +117,9 @@ namespace EvdaFen.SelfServe.App.Services
 
             return allLocksAtSites
                   .Where(li => !locksFromScan.Any(sl => sl.Id == li.LockId))
-                  .Where(li => li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.AnyField ||
-                               (li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.SpecificField && li.AssignedFieldCompanyId == fieldCompanyId) ||
-                               (li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.AnyFieldAlternative && li.AssignedFieldCompanyId == fieldCompanyId))
+                  .Where(li => li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.PublicDynamic ||
+                               (li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedDynamic && li.AssignedFieldCompanyId == fieldCompanyId) ||
+                               (li.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedAllocated && li.AssignedFieldCompanyId == fieldCompanyId))
                   .GroupBy(lts => lts.SiteExternalId, o => o.DoorNumber, (siteExternalId, dn) => new LockerBank(siteExternalId.ToString(), dn.Where(o => o.HasValue)
                                                                                                                                           .Select(o => o.Value)
                                                                                                                                           .OrderBy(n => n)

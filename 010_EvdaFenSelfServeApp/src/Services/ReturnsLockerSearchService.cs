@@ -236,7 +236,7 @@ namespace EvdaFen.SelfServe.App.Services
             {
                 // check if lock info is missing, devices support doors >= FieldSupportDoorConfiguration Version 3.6.1
                 // otherwise match the FieldCompanyFreeDoorKey to the Lock
-                if (lockerInfos?.All(r => r.LockId == availableForDynamicLock.Id && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.None) == true)
+                if (lockerInfos?.All(r => r.LockId == availableForDynamicLock.Id && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.Unknown) == true)
                 {
                     // This returns the controller's own list from the middle of the loop, dropping
                     // any doors already added for this key type.
@@ -253,7 +253,7 @@ namespace EvdaFen.SelfServe.App.Services
                 // Company doors need the info's assigned company to equal the user's company and a
                 // CompanyAssignedBanks or LockerBank configuration.
                 var matchesRequesterFieldCompanyId = lockerInfo.AssignedFieldCompanyId == fieldCompanyId;
-                var isFieldSupportDoorConfigurationValid = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.CompanyAssignedBanks || lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.LockerBank;
+                var isFieldSupportDoorConfigurationValid = lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedDynamic || lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedAllocated;
                 if (matchesRequesterFieldCompanyId && isFieldSupportDoorConfigurationValid && keyType == AppLockerKeyTypes.FieldCompanyFreeDoorKey)
                 {
                     _logger.LogDebug($"{className} - Valid door found for Key type of {AppLockerKeyTypes.FieldCompanyFreeDoorKey} For: {nameof(availableForDynamicLock.Id)} [{ availableForDynamicLock.Id }], {nameof(fieldPersonId)} [{ fieldPersonId }]");
@@ -262,7 +262,7 @@ namespace EvdaFen.SelfServe.App.Services
                 }
                 // Carrier doors need only a CarrierAssignedBanks configuration; the user's company
                 // is not compared.
-                if (lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.CarrierAssignedBanks && keyType == AppLockerKeyTypes.CarrierFreeDoorKey)
+                if (lockerInfo.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.PublicDynamic && keyType == AppLockerKeyTypes.CarrierFreeDoorKey)
                 {
                     _logger.LogDebug($"{className} - Valid door found for Key type of {AppLockerKeyTypes.CarrierFreeDoorKey} For: {nameof(availableForDynamicLock.Id)} [{ availableForDynamicLock.Id }], {nameof(fieldPersonId)} [{ fieldPersonId }]");
                     availableForDynamicLocks.Add(availableForDynamicLock);

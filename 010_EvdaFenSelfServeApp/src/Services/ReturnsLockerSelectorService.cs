@@ -1,3 +1,4 @@
+using EvdaFen.Enums;
 using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Data;
@@ -89,7 +90,7 @@ namespace EvdaFen.SelfServe.App.Services
 				// rejections at size 2 and then size 1 give 1. It becomes null when no rejection
 				// in the flow was for too small a door.
 				_lastRejectedTooSmallDoorSizeCategory = rejections
-					.Where(r => r.ReturnsLockerActivityCode == ReturnsLockerActivityCode.DoorRejectedReturnTooSmall)
+					.Where(r => r.ReturnsLockerActivityCode == ReturnsLockerActivityCode.TooSmall)
 					.OrderByDescending(r => r.DateTime)
 					.FirstOrDefault()?.DoorSizeCategory;
 				_logger.LogDebug($"{methodName} _lastRejectedTooSmallDoorSizeCategory is {(_lastRejectedTooSmallDoorSizeCategory == null ? "NULL" : _lastRejectedTooSmallDoorSizeCategory.ToString())}");
@@ -129,12 +130,12 @@ namespace EvdaFen.SelfServe.App.Services
 			var predicate = PredicateBuilder.False<LockerInfo>();
 			// When UserInfo is null the id is null, and it can then match doors with a null
 			// assigned company.
-			var currentUserFieldCompanyId = _applicationController.UserInfo?.FieldCompanyId();
+			var currentUserFieldCompanyId = (_applicationController.UserInfo == null ? (int?)null : UserInfoExtensions.FieldCompanyId(_applicationController.UserInfo));
 
 			predicate = predicate.Or(r =>
 				r.AssignedFieldCompanyId == currentUserFieldCompanyId &&
-				(r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.Closed ||
-				 r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.ReturnOnly));
+				(r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedDynamic ||
+				 r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.RingFencedAllocated));
 
 			predicate = AddActivityPredicate(predicate);
 
@@ -147,7 +148,7 @@ namespace EvdaFen.SelfServe.App.Services
 		private System.Linq.Expressions.Expression<Func<LockerInfo, bool>> GetPublicDynamicPredicate()
 		{
 			var predicate = PredicateBuilder.False<LockerInfo>();
-			predicate = predicate.Or(r => r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.DynamicReturn);
+			predicate = predicate.Or(r => r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.PublicDynamic);
 
 			predicate = AddActivityPredicate(predicate);
 

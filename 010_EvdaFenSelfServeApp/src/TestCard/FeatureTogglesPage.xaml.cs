@@ -9,5 +9,11 @@ namespace EvdaFen.SelfServe.App.TestCard
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FeatureTogglesPage : ExtendedContentPage<FeatureTogglesViewModel>
     {
+        public FeatureTogglesPage()
+        {
+            InitializeComponent();
+            // The switches bind to the toggle stores through this view model.
+            BindingContext = ViewModel;
+        }
     }
 }

@@ -222,7 +222,7 @@ namespace EvdaFen.SelfServe.App.TestCard
         /// </summary>
         bool CanRemoveSelectedConfiguration => SelectedConfiguration != null;
 
-        public ObservableRangeCollection<LockSimulatorJsonConfiguration> Configurations { get; set; }
+        public MvvmHelpers.ObservableRangeCollection<LockSimulatorJsonConfiguration> Configurations { get; set; }
 
         public LockSimulatorJsonConfiguration SelectedConfiguration
         {
@@ -1139,7 +1139,7 @@ namespace EvdaFen.SelfServe.App.TestCard
             // The picker shows the enum member names, so the picker's options follow the
             // LocksFoundResult declaration order.
             ReturnsLocksFoundOptions = Enum.GetNames(typeof(LocksFoundResult));
-            Configurations = new ObservableRangeCollection<LockSimulatorJsonConfiguration>();
+            Configurations = new MvvmHelpers.ObservableRangeCollection<LockSimulatorJsonConfiguration>();
         }
 
         /// <summary>
@@ -1158,7 +1158,7 @@ namespace EvdaFen.SelfServe.App.TestCard
         {
             // Changing this flag is refused in production mode. Nothing is written and the UI is
             // not refreshed.
-            if (_appModeService.GetMode() == AppMode.Prod)
+            if (_appModeService.GetMode() == AppMode.Production)
             {
                 App.DoNotifyUser("Cannot change toggle in Prod environment");
                 return;
@@ -1166,7 +1166,7 @@ namespace EvdaFen.SelfServe.App.TestCard
 
             // On failure the tester is told to retry, but the UI is still refreshed so the
             // switches reflect the current state.
-            if (!await settingsService.UpdateBoolSetting(Core.Enums.Setting.MsdEnhancementsOn, value))
+            if (!await settingsService.UpdateBoolSetting(SelfServe.Core.Enums.Setting.MultiSizeDoorsEnhancementsOn, value))
                 App.DoNotifyUser("Toggle failed, please, retry");
 
             UpdateUiForGlobalToggle();

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using EvdaFen.OAuth2.Core.Services;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.Services;

@@ -3,7 +3,6 @@ using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.DevModeControlToggleData;
-using EvdaFen.SelfServe.App.Common.Services.DevModeToggleData;
 using EvdaFen.SelfServe.App.Core.PageManagement;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.Workflows.OTA;
@@ -76,7 +75,7 @@ namespace EvdaFen.SelfServe.App.Workflows
 
                     // Straight mode never looks up deliveries and never reaches the deliveries
                     // page.
-                    if (fieldCompanyJobBasedMode == JobBasedMode.Straight)
+                    if (fieldCompanyJobBasedMode == JobBasedMode.Only)
                     {
                         _logger.LogDebug($"{methodId} Field Company Uses Job Based Mode Only");
                         _jobBasedManager.Start();

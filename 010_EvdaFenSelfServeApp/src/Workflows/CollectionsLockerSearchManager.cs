@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using EvdaFen.OAuth2.Core.Services;
 using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Models;
@@ -47,7 +46,7 @@ namespace EvdaFen.SelfServe.App.Workflows
 
             // The setting is read once at construction and defaults to true, so a later change
             // applies only to instances built afterwards.
-            _useTargetedScan = settingsService.GetBoolSetting(Setting.CollectionsUseTargetedScanning, true);
+            _useTargetedScan = settingsService.GetBoolSetting(Setting.TargetedScanOn, true);
         }
 
         public override async Task StartScanningAsync()
@@ -93,7 +92,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             // Both lookups start before either is awaited, so they run concurrently.
             var lockerInfoListTask = _lockerInfoService.GetLockerInfosAsync(
                 siteId: userInfo?.SiteId.AsInt(),
-                fieldPersonId: userInfo?.FieldPersonId.AsInt());
+                fieldUserId: userInfo?.FieldPersonId.AsInt());
 
             var deliveriesListTask = _deliveryInfoService.GetAllDeliveryItemsToCollectAsync();
 

@@ -46,8 +46,8 @@ namespace EvdaFen.SelfServe.App.Workflows
             // configured HelpPageUrl when no setting is stored. The Uri is built outside the try,
             // so a malformed URL throws to the caller.
             Uri targetUrl = (await _authenticationService.IsUserAuthenticated())
-                ? new Uri(_settingsService.GetStringSetting(Setting.HelpAndSupportHelpPage, _appConfiguration.HelpPageUrl))
-                : new Uri(_settingsService.GetStringSetting(Setting.HelpAndSupportHelpPageNotAuthenticated, _appConfiguration.HelpPageUrl));
+                ? new Uri(_settingsService.GetStringSetting(Setting.HelpUrl, _appConfiguration.HelpPageUrl))
+                : new Uri(_settingsService.GetStringSetting(Setting.HelpUrlForAnonymousUser, _appConfiguration.HelpPageUrl));
 
             // A failed launch is logged and tracked rather than rethrown, so the help button never
             // crashes the app.

@@ -78,7 +78,7 @@ namespace EvdaFen.SelfServe.App.Workflows
                 var doorNumber = random.Next(1, 20);
                 var siteId = random.Next(1, 99999);
 
-                var siteDoorLockOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Open)
+                var siteDoorLockOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Success)
                 {
                     DoorNumber = doorNumber,
                     SiteExternalId = $"AB{siteId:00000}"

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using EvdaFen.Konnect.Testing.UserInterfaceAutomation.UiaSchema;
-using EvdaFen.SelfServe.App.Common.Analytics;
 using EvdaFen.SelfServe.App.Common.Core;
-using EvdaFen.SelfServe.App.Common.Core.LockNotFoundData;
 using EvdaFen.SelfServe.App.Common.Core.Locks;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Logging;
@@ -14,20 +11,14 @@ using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.DevModeControlToggleData;
-using EvdaFen.SelfServe.App.Common.Services.Settings;
-using EvdaFen.SelfServe.App.Core.Data;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Core.PageManagement;
-using EvdaFen.SelfServe.App.Core.ReturnCondition;
-using EvdaFen.SelfServe.App.Features.Common.ViewModels;
 using EvdaFen.SelfServe.App.Features.Dynamic;
 using EvdaFen.SelfServe.App.Permissions;
 using EvdaFen.SelfServe.App.Services;
-using EvdaFen.SelfServe.App.Workflows.Results;
-using EvdaFen.SelfServe.App.Workflows.UseACode.Results;
 using Microsoft.AppCenter;
 using Xamarin.Forms;
-using ResourceStrings = EvdaFen.SelfServe.App.Features.Common.Strings.Resources;
+using ResourceStrings = EvdaFen.SelfServe.App.Resources;
 
 namespace EvdaFen.SelfServe.App.Workflows
 {
@@ -181,24 +172,82 @@ namespace EvdaFen.SelfServe.App.Workflows
         {
             string methodId = ClassName + ".[OpenLockersAsync]";
             _logger.LogDebug(methodId + " Opening lockers");
+            ShowLockerOpeningPage();
+            TrackEvent("OpeningLockers");
+            // Counted per pass, so the no-lockers-opened and complete outcomes only count doors
+            // opened since the user chose to open lockers; a stop is accepted again in each pass.
+            _doorOpenedCount = 0;
+            _openCancellationFlag = false;
+            // The door service opens the found lockers that hold the user's deliveries.
+            await _lockController.PrepareToOpenDynamicDoorsForCollection();
+            await OpenNextLockerAsync();
         }
         public async Task StopOpeningAsync()
         {
             string methodId = ClassName + ".[StopOpeningAsync]";
             _logger.LogDebug(methodId + " Stopping opening lockers");
             TrackEvent("StopOpeningLockers");
+            var doNav = false;
+            // Held while the flag is tested and set, so only one of this method and a finishing
+            // door attempt navigates.
+            await _stopSemaphore.WaitAsync();
+
+            if (!_openCancellationFlag)
+            {
+                doNav = true;
+                _dynamicDoorService.CancelOpening();
+                _openCancellationFlag = true;
+            }
+
+            _stopSemaphore.Release();
+
+            if (doNav)
+            {
+                ShowLockersFoundPage();
+            }
         }
 
+        /// <summary>
+        /// Called when the user is done with an opened locker. A door that is still open takes
+        /// priority over both opening another locker and finishing.
+        /// </summary>
         public async Task OpeningCompleteAsync(bool openAnotherLocker)
         {
+            _openAnotherLocker = openAnotherLocker;
+            // Under control toggles the real door-closed message never arrives, so the toggle
+            // stands in for the door state.
+            var doorOpen = _pickUpMyDeliveryToggles.UseControlToggles ? _pickUpMyDeliveryToggles.DoorStillOpen : _doorOpen;
+
+            if (doorOpen)
+            {
+                TrackEvent("DoorStillOpen");
+                ShowDoorStillOpenPage();
+            }
+            else
+            {
+                await ReopeningCompleteConfirmedAsync();
+            }
         }
 
-        public async Task VerifyAsync()
+        /// <summary>
+        /// Ends the flow and shows the check of the collected items on top of the main menu.
+        /// </summary>
+        public Task VerifyAsync()
         {
+            string methodId = ClassName + ".[VerifyAsync]";
+            _logger.LogInfo(methodId + " Showing Verify Collections page");
+            TrackEvent("Verify");
+            Reset();
+            _navigationService.PopToRootAndDisplay(_pageBuilder.VerifyCollections());
+            return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// Continues from the door-still-open page with the choice OpeningCompleteAsync saved.
+        /// </summary>
         public async Task OpeningCompleteConfirmedAsync()
         {
+            await ReopeningCompleteConfirmedAsync();
         }
 
         public void Done()
@@ -285,7 +334,7 @@ namespace EvdaFen.SelfServe.App.Workflows
                     _messagingCenter.Unsubscribe<LockController, FindNearbyLocksComplete>
                         (this, "FindNearbyLocksComplete");
 
-                    if (_pickUpMyDeliveryToggles.UseControlToggles || FeatureToggles.UseBleLockSimulator)
+                    if (_pickUpMyDeliveryToggles.UseControlToggles || App.FeatureToggles.UseBleLockSimulator)
                     {
                         await Task.Delay(ControlToggleSpinnerDelay);
                     }
@@ -405,7 +454,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             // search flag.
             await _stopSemaphore.WaitAsync();
 
-            if (result.DoorOpenResult == DoorOpenResult.Successful)
+            if (result.DoorOpenResult == DoorOpenResult.Success)
             {
                 _doorOpen = true;
             }
@@ -435,7 +484,7 @@ namespace EvdaFen.SelfServe.App.Workflows
                 var doorNumber = r.Next(1, 20);
                 var siteExternalId = r.Next(1, 99999);
 
-                doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Successful)
+                doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Success)
                 {
                     DoorNumber = doorNumber,
                     SiteExternalId = $"{siteExternalId:00000}"
@@ -445,29 +494,29 @@ namespace EvdaFen.SelfServe.App.Workflows
                 // failure, successes stop once more than two doors have been opened.
                 if (_pickUpMyDeliveryToggles.ErrorOpeningLocker)
                 {
-                    doorOpenResult.DoorOpenResult = DoorOpenResult.NoRetryUnsuccessful;
+                    doorOpenResult.DoorOpenResult = DoorOpenResult.FatalError;
                     _errorOpeningDoors = true;
                 }
                 else if (!_pickUpMyDeliveryToggles.AnyLockersOpened)
                 {
-                    doorOpenResult.DoorOpenResult = DoorOpenResult.NoRetryUnsuccessful;
+                    doorOpenResult.DoorOpenResult = DoorOpenResult.FatalError;
                     _errorOpeningDoors = false;
                     _doorOpenedCount = 0;
                 }
                 else if (_doorOpenedCount > 2)
                 {
-                    doorOpenResult.DoorOpenResult = DoorOpenResult.NoRetryNo_MoreDoorsFound;
+                    doorOpenResult.DoorOpenResult = DoorOpenResult.NoMoreDoors;
                 }
             }
 
             switch (doorOpenResult.DoorOpenResult)
             {
-                case DoorOpenResult.Successful:
+                case DoorOpenResult.Success:
                     _doorOpenedCount++;
                     TrackEvent("LockerOpened");
                     ShowLockerOpenPage(doorOpenResult);
                     break;
-                case DoorOpenResult.CleanupComplete:
+                case DoorOpenResult.Cancelled:
                     // Cleanup with no door opened goes back to the list of found lockers instead
                     // of the complete page.
                     if (_doorOpenedCount > 0)
@@ -480,8 +529,8 @@ namespace EvdaFen.SelfServe.App.Workflows
                         ShowLockersFoundPage();
                     }
                     break;
-                case DoorOpenResult.NoRetryNo_MoreDoorsFound:
-                case DoorOpenResult.NoRetryUnsuccessful:
+                case DoorOpenResult.NoMoreDoors:
+                case DoorOpenResult.FatalError:
                     // An earlier retryable failure in this run makes the end of opening show the
                     // error page, even if some doors opened.
                     if (_errorOpeningDoors)
@@ -502,8 +551,9 @@ namespace EvdaFen.SelfServe.App.Workflows
                         await ReopeningCompleteConfirmedAsync();
                     }
                     break;
-                case DoorOpenResult.RetrySolenoidUnlocked:
-                case DoorOpenResult.RetryUnsuccessful:
+                case DoorOpenResult.NoLongerAvailableForOperation:
+                case DoorOpenResult.Error:
+                case DoorOpenResult.UnableToConnect:
                     // Retryable results mark the run as having errors and immediately try the next
                     // door; there is no limit on the number of retries, so they repeat for as long
                     // as the door service returns retryable results.
@@ -515,8 +565,9 @@ namespace EvdaFen.SelfServe.App.Workflows
 
         public async Task ReopeningCompleteConfirmedAsync()
         {
-            // _openAnotherLocker is set false by BeginPickUpMyDelivery and the NoRetry branch
-            // above; with it false this always finishes with the complete page.
+            // _openAnotherLocker holds the choice OpeningCompleteAsync saved; BeginPickUpMyDelivery
+            // and the no-more-doors branch above set it false, and with it false this finishes
+            // with the complete page.
             if (_openAnotherLocker)
             {
                 TrackEvent("OpenNextLocker");
@@ -603,7 +654,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             else
             {
                 // A missing completion result counts as Bluetooth not available.
-                bluetoothWasAvailable = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.BleNotAvailable;
+                bluetoothWasAvailable = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.Unavailable;
                 _logger.LogDebug($"{methodId} Was Bluetooth Available Checked - Was Bluetooth Available [{bluetoothWasAvailable}]");
             }
 
@@ -624,7 +675,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             {
                 // Only reached after WasBluetoothAvailable returned true, so
                 // _findNearbyLocksComplete is not null here.
-                errorWhileScanning = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Error;
+                errorWhileScanning = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Timeout;
                 _logger.LogDebug($"{methodId} Error While Scanning Checked - Error While Scanning [{errorWhileScanning}]");
             }
 

@@ -63,12 +63,12 @@ namespace EvdaFen.SelfServe.App.Workflows
         /// </summary>
         private bool _openCancellationFlag;
         /// <summary>
-        /// Counts doors opened with NoCharges in this pass. Zero separates the "no lockers opened"
+        /// Counts doors opened with Success in this pass. Zero separates the "no lockers opened"
         /// and "return to found page" outcomes from the complete outcomes.
         /// </summary>
         private int _doorOpenedCount;
         /// <summary>
-        /// Set when a door opens with NoCharges and cleared by the "DoorClosed" message. While it
+        /// Set when a door opens with Success and cleared by the "DoorClosed" message. While it
         /// is true, finishing a locker shows the door-still-open page instead of moving on.
         /// </summary>
         private bool _doorOpen;
@@ -214,7 +214,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             var scannedLocks = GetPotentialLocksToReopen();
             ShowLockerReopenPage();
             TrackEvent("ReopenReopeningLockers");
-            // Reset before the first door so the Timeout and AllLockersOpened branches only count
+            // Reset before the first door so the Cancelled and NoMoreDoors branches only count
             // doors from this pass.
             _doorOpenedCount = 0;
             SetDoorsToReopen(scannedLocks);
@@ -508,7 +508,7 @@ namespace EvdaFen.SelfServe.App.Workflows
                 var random = new Random();
                 var doorNumber = random.Next(1, 20);
                 var siteNumber = random.Next(1, 99999);
-                doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.NoCharges)
+                doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Success)
                 {
                     DoorNumber = doorNumber,
                     SiteExternalId = $"{siteNumber:00000}"
@@ -527,21 +527,21 @@ namespace EvdaFen.SelfServe.App.Workflows
                 }
                 else if (_doorOpenedCount > 2)
                 {
-                    doorOpenResult.DoorOpenResult = DoorOpenResult.AllLockersOpened;
+                    doorOpenResult.DoorOpenResult = DoorOpenResult.NoMoreDoors;
                 }
             }
 
             switch (doorOpenResult.DoorOpenResult)
             {
-                case DoorOpenResult.NoCharges:
+                case DoorOpenResult.Success:
                     _doorOpenedCount++;
                     TrackEvent("ReopenLockerOpened");
                     ShowLockerOpenPage(doorOpenResult);
                     break;
 
-                // Timeout after at least one opened door counts as completion. With no door opened
+                // Cancelled after at least one opened door counts as completion. With no door opened
                 // it sends the user back to the found page to try again.
-                case DoorOpenResult.Timeout:
+                case DoorOpenResult.Cancelled:
                     if (_doorOpenedCount > 0)
                     {
                         TrackEvent("ReopenComplete");
@@ -554,7 +554,7 @@ namespace EvdaFen.SelfServe.App.Workflows
 
                     break;
 
-                case DoorOpenResult.AllLockersOpened:
+                case DoorOpenResult.NoMoreDoors:
                     if (_errorOpeningDoors)
                     {
                         TrackEvent("ReopenErrorOpeningLockers");
@@ -576,10 +576,11 @@ namespace EvdaFen.SelfServe.App.Workflows
                     break;
 
                 // A failed door is recorded and the next door is tried at once. The loop ends only
-                // when the service reports AllLockersOpened or Timeout.
+                // when the service reports NoMoreDoors or Cancelled.
                 case DoorOpenResult.Error:
-                case DoorOpenResult.WithCharges:
-                case DoorOpenResult.Occupied:
+                case DoorOpenResult.FatalError:
+                case DoorOpenResult.NoLongerAvailableForOperation:
+                case DoorOpenResult.UnableToConnect:
                     _errorOpeningDoors = true;
                     await OpenNextLockerAsync();
                     break;
@@ -607,7 +608,7 @@ namespace EvdaFen.SelfServe.App.Workflows
 
             await _stopSemaphore.WaitAsync();
 
-            if (result.DoorOpenResult == DoorOpenResult.NoCharges)
+            if (result.DoorOpenResult == DoorOpenResult.Success)
             {
                 _doorOpen = true;
             }
@@ -699,7 +700,7 @@ namespace EvdaFen.SelfServe.App.Workflows
             {
                 // A missing scan result counts as Bluetooth unavailable. The later checks read
                 // FindNearbyLocksComplete without a null check, so this one must run first.
-                var wasBluetoothAvailable = FindNearbyLocksComplete != null && FindNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.BluetoothOff;
+                var wasBluetoothAvailable = FindNearbyLocksComplete != null && FindNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.Unavailable;
                 Logger.LogDebug($"{methodId} Was Bluetooth Available Checked - Was Bluetooth Available [{wasBluetoothAvailable}]");
                 return wasBluetoothAvailable;
             }
@@ -716,9 +717,9 @@ namespace EvdaFen.SelfServe.App.Workflows
             }
             else
             {
-                // Only BluetoothError counts as a scan error. Other non-success results go on to
-                // the lock-count checks.
-                var errorWhileScanning = FindNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.BluetoothError;
+                // Only Timeout (the scan failed and delivered no locks) counts as a scan error.
+                // Other non-success results go on to the lock-count checks.
+                var errorWhileScanning = FindNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Timeout;
                 Logger.LogDebug($"{methodId} Error While Scanning Checked - Error While Scanning [{errorWhileScanning}]");
                 return errorWhileScanning;
             }

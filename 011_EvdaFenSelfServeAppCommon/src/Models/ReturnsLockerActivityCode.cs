@@ -15,6 +15,7 @@ namespace EvdaFen.SelfServe.App.Common.Models
 									//								                             => Tell Engineer can open '{0}' Door(s) 
 																	 
 		BrokenOrDirty,              // Flash        Back in place	                        Opened door is broken or dirty
-		Cancelled					// Door is already open	                                Trying to continue flow, but another door is already open
+		Cancelled,					// Door is already open	                                Trying to continue flow, but another door is already open
+		Leaked						// Door could not be used: no longer available for the operation, so it is not offered again
 	}
 }

@@ -14,13 +14,25 @@ namespace EvdaFen.SelfServe.App.Common.Services
         EvdaFen.OAuth2.Core.UserInfo UserInfo { get; set; }
         FieldCompanyConfiguration FieldCompanyConfiguration { get; set; }
         DynamicAccessConfiguration DynamicAccessConfiguration { get; set; }
+        /// <summary>
+        /// How the app behaves at the user's site, such as where a return goes once a locker is
+        /// chosen.
+        /// </summary>
+        SiteConfiguration SiteConfiguration { get; }
         void SignOut(SignOutType signOutType);
         Task<bool> DoGetCameraPermissions();
         void Sleep();
         void ShowHomePage();
         void StartDynamicCollections();
         void StartDynamicReturns();
-        void DisplayPopUpMessage(string message);
+        /// <summary>
+        /// Completes once the user has dismissed the message.
+        /// </summary>
+        Task DisplayPopUpMessage(string message);
+        /// <summary>
+        /// Moves the user on from a finished step to where the app's current state leads.
+        /// </summary>
+        Task RouteBasedOnState();
         bool RefreshInProgress { get; set; }
 
     }

@@ -22,5 +22,12 @@ namespace EvdaFen.SelfServe.Core.Enums
 		HelpUrlForAnonymousUser = 14,
 		JobBasedOn = 15,
 		CollectionDoorOpenAsFirstStep = 16,
+		PrioritizeOnboarding = 17,
+		EnableDynamicRetry = 18,
+		IsNotFieldCertifiedAccessEnabled = 19,
+		ReturnSmallestDoorIfAvailableAndHasToken = 20,
+		NonBugReportingCompanyIds = 21,
+		CollectionsStrictCollectorChecksEnabled = 22,
+		DirectCollectionModeAllowed = 23,
 	}
 }

@@ -39,6 +39,8 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
         MLockUnAssignNode,
         MLockPingNode,
         SetLockSessionDefaultTimeout,
-        Reboot
+        Reboot,
+        Sending,
+        UserOSAction
     }
 }

@@ -9,10 +9,12 @@ using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.Core.Locks;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.DTOs;
+using EvdaFen.SelfServe.Core.AppLocker;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Features.LockerDoors.ActivityRecording;
 using EvdaFen.SelfServe.App.Permissions;
 using EvdaFen.SelfServe.App.Services;
@@ -93,7 +95,7 @@ public class LockController : ILockController
     /// <summary>
     /// Performs a scan for the specified doors - the result is sent as a FindNearbyLocksComplete msg.
     /// </summary>
-    public async Task FindNearbyLocksAsync(int[] targetLockIds)
+    public async Task FindNearbyLocksAsync(int[] targetLockIds = null)
     {
         // A missing Bluetooth connection still produces an Unavailable completion message, so
         // listeners always receive a result.
@@ -153,7 +155,7 @@ public class LockController : ILockController
         }
 
         // Only non-dynamic lockers open here. Dynamic ones go through the dynamic door service.
-        if (rentedLock.DynamicState != DynamicLockerState.None)
+        if (rentedLock.DynamicState != DynamicLockerState.NotDynamic)
         {
             result.Result = OpenRentedLockResult.LockOpenResult.IncorrectLockType;
 
@@ -237,7 +239,7 @@ public class LockController : ILockController
 
         if (key != null)
         {
-            _activityService.HandleDoorOpening(key.LockId, _controller.UserInfo.FieldPersonId(), false);
+            _activityService.HandleDoorOpening(key.LockId, UserInfoExtensions.FieldPersonId(_controller.UserInfo), false);
             _analyticsAdapter.TrackAppLockerOpened(key.SiteId, key.DoorNumber, key.LockId, args.TimeTakenInMilliseconds);
         }
 
@@ -281,7 +283,7 @@ public class LockController : ILockController
                 // reason means the close is only assumed, and only analytics is recorded.
                 if (string.IsNullOrWhiteSpace(args.Reason))
                 {
-                    _activityService.HandleDoorClosing(key.LockId, _controller.UserInfo.FieldPersonId());
+                    _activityService.HandleDoorClosing(key.LockId, UserInfoExtensions.FieldPersonId(_controller.UserInfo));
                     _analyticsAdapter.TrackAppLockerClosed(key.SiteId, key.DoorNumber);
                 }
                 else
@@ -409,7 +411,7 @@ public class LockController : ILockController
     /// <returns>the corresponding app locker key or null</returns>
     private AppLockerKey GetCorrespondingAppLockerKey(long lockId)
     {
-        var appLockerUserKeys = _appLockerUserKeysEntityService.GetEntityFromCache(_controller.UserInfo.FieldPersonId());
+        var appLockerUserKeys = _appLockerUserKeysEntityService.GetEntityFromCache(UserInfoExtensions.FieldPersonId(_controller.UserInfo));
         if (appLockerUserKeys == null)
         {
             return null;

@@ -4,6 +4,7 @@ using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.Core.Locks;
 using EvdaFen.SelfServe.App.Common.DTOs;
+using EvdaFen.SelfServe.Core.AppLocker;
 using EvdaFen.SelfServe.App.Common.Locks;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
@@ -15,6 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OAuthUserInfo = EvdaFen.OAuth2.Core.UserInfo;
+using LockConsts = EvdaFen.Konnect.Core.Lock.Locks.Consts;
 
 namespace EvdaFen.SelfServe.App.Core.Locks
 {
@@ -64,7 +66,7 @@ namespace EvdaFen.SelfServe.App.Core.Locks
                     throw new Exception("No UserInfo");
                 }
 
-                _keys = await _appLockerKeys.GetEntity(_userInfo.FieldPersonId(), true, "UserToken");
+                _keys = await _appLockerKeys.GetEntity(UserInfoExtensions.FieldPersonId(_userInfo), true, "UserToken");
             }
 
             // A fresh log list per call, so the analytics report covers exactly this batch.
@@ -91,7 +93,7 @@ namespace EvdaFen.SelfServe.App.Core.Locks
             appLocks.All.Add(lockModel);
             // The && short-circuits, so key matching runs only for Rented locks. Those land in a
             // rented bucket whatever their State.
-            var accessible = lockModel.DynamicState == DynamicLockerState.Rented && ProcessRentedLock(lockModel, appLocks);
+            var accessible = lockModel.DynamicState == DynamicLockerState.NotDynamic && ProcessRentedLock(lockModel, appLocks);
 
             // Logged before the early return so that open, opening and unknown locks are tracked
             // too.
@@ -101,7 +103,7 @@ namespace EvdaFen.SelfServe.App.Core.Locks
             {
                 switch (lockModel.State)
                 {
-                    case AppLockState.Opened:
+                    case AppLockState.Open:
                         appLocks.OpenLockers.Add(lockModel);
                         break;
                     case AppLockState.Opening:
@@ -122,13 +124,13 @@ namespace EvdaFen.SelfServe.App.Core.Locks
             {
                 switch (lockModel.DynamicState)
                 {
-                    case DynamicLockerState.Available:
+                    case DynamicLockerState.AvailableForDynamic:
                         appLocks.AvailableForDynamic.Add(lockModel);
                         break;
-                    case DynamicLockerState.Delivery:
+                    case DynamicLockerState.ContainsDelivery:
                         appLocks.ContainsDelivery.Add(lockModel);
                         break;
-                    case DynamicLockerState.Return:
+                    case DynamicLockerState.ContainsReturn:
                         appLocks.ContainsReturn.Add(lockModel);
                         break;
                 }

@@ -7,7 +7,6 @@ using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Locks;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
-using EvdaFen.SelfServe.App.Common.Services.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,9 +95,9 @@ namespace EvdaFen.SelfServe.App.Core.Locks
                 var appLockLogDataList = new List<AppLockLogData>();
 
                 var expressScan = targetLockIds != null && targetLockIds.Any();
-                // Express scans stay TargetLockersNotFound unless every target turns up. Plain
+                // Express scans stay Complete unless every target turns up. Plain
                 // scans always report Timeout.
-                var scanTerminationReason = expressScan ? ScanTerminationReason.TargetLockersNotFound : ScanTerminationReason.Timeout;
+                var scanTerminationReason = expressScan ? ScanTerminationReason.Complete : ScanTerminationReason.Timeout;
 
                 await foreach (var lockModel in foundLocks)
                 {
@@ -116,7 +115,7 @@ namespace EvdaFen.SelfServe.App.Core.Locks
                     if (expressScan && targetLockIds.All(lockId => _scannedLocks.Select(l => l.Id).Contains(lockId)))
                     {
                         _logger.LogDebug($"{methodId} - All target locks found! Terminating scan early.");
-                        scanTerminationReason = ScanTerminationReason.AllTargetLockersFound;
+                        scanTerminationReason = ScanTerminationReason.AllTargetedLocksFound;
                         // Cancels the token so discovery stops as well, then leaves the loop.
                         _findTaskCancellationTokenSource.Cancel();
                         break;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EvdaFen.AppLockAccess;
 using EvdaFen.Konnect.Core;
-using EvdaFen.Konnect.Core.Devices;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Services;

@@ -1,5 +1,4 @@
 using EvdaFen.SelfServe.App.Common.Core;
-using EvdaFen.SelfServe.App.Constants;
 using Polly;
 using System;
 using System.Net;

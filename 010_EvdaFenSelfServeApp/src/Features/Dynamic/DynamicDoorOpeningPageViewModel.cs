@@ -4,9 +4,9 @@ using System.Windows.Input;
 using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Enums;
-using EvdaFen.SelfServe.App.Common.Extensions;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
 using EvdaFen.SelfServe.App.Common.Services.UserPreferenceData;
@@ -69,8 +69,8 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
         set
         {
             // PageTitle is set before the backing field, and from the incoming value. Any mode
-            // other than Dispense gets the returns title.
-            PageTitle = value == DoorOpenMode.Dispense
+            // other than Collection gets the returns title.
+            PageTitle = value == DoorOpenMode.Collection
                 ? Resources.Dynamic_PickUpMyDelivery
                 : Resources.Dynamic_DropOffMyReturn;
             SetProperty(ref _pageMode, value);
@@ -171,7 +171,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
 
         StartScanCommand = Xamarin.CommunityToolkit.ObjectModel.CommandFactory.Create(() =>
         {
-            if (PageMode == DoorOpenMode.Dispense)
+            if (PageMode == DoorOpenMode.Collection)
             {
                 Controller.StartDynamicCollections();
             }
@@ -245,7 +245,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
             return Resources.DoorOpenModal_DefaultReturnsTitle;
         }
 
-        if (_pageMode == DoorOpenMode.Collect && App.ReturnsToggles.ReturnsEnhancementsOn)
+        if (_pageMode == DoorOpenMode.Return && App.ReturnsToggles.ReturnsEnhancementsOn)
         {
             return string.Format(Resources.DoorOpenModal_Title_Enhanced, doorNumber);
         }
@@ -260,7 +260,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
     {
         // Text is only returned for doors opened with a verification key. Otherwise it is empty,
         // so the modal shows no temporary-access line.
-        if (doorNumber == null || keyTypeUsed != EvdaFen.Enums.AppLockerKeyTypes.VerificationKey)
+        if (doorNumber == null || keyTypeUsed != EvdaFen.Enums.AppLockerKeyTypes.EngineerTemporaryAccessKey)
         {
             return string.Empty;
         }
@@ -278,14 +278,14 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
         SiteDoorLockOpenResult doorOpenResult;
 
         // When enhancements and control toggles are both on, the controller is bypassed and a
-        // fixed result is built from the DoorOpened toggle. This applies only in Collect mode.
-        if (_pageMode == DoorOpenMode.Collect && App.ReturnsToggles.ReturnsEnhancementsOn)
+        // fixed result is built from the DoorOpened toggle. This applies only in Return mode.
+        if (_pageMode == DoorOpenMode.Return && App.ReturnsToggles.ReturnsEnhancementsOn)
         {
             if (App.ReturnsToggles.UseControlToggles)
             {
                 if (App.ReturnsToggles.DoorOpened)
                 {
-                    doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Opened)
+                    doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.Success)
                     {
                         DoorNumber = 5,
                         SiteExternalId = "12345"
@@ -293,7 +293,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
                 }
                 else
                 {
-                    doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.NoneFound);
+                    doorOpenResult = new SiteDoorLockOpenResult(DoorOpenResult.NoMoreDoors);
                 }
             }
             else
@@ -308,15 +308,16 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
 
         Logger.LogDebug($"Door service returned [{doorOpenResult.DoorOpenResult}]");
 
-        // Error and Disabled set _collectionErrorInProcess before recursing, so a later TimedOut,
-        // Closed or NoneFound result shows the processing error rather than "complete" or "none
-        // found". NotOpened recurses without setting it. Each recursion awaits another controller
-        // call, so a run of non-terminal results nests one call deeper per door.
+        // Error and FatalError set _collectionErrorInProcess before recursing, so a later
+        // Cancelled, SignInFailed or NoMoreDoors result shows the processing error rather than
+        // "complete" or "none found". NoLongerAvailableForOperation and UnableToConnect recurse
+        // without setting it. Each recursion awaits another controller call, so a run of
+        // non-terminal results nests one call deeper per door.
         switch (doorOpenResult.DoorOpenResult)
         {
             // The modal subscriptions are registered before the modal is shown, so the "closed"
             // message cannot arrive before this view model is listening.
-            case DoorOpenResult.Opened:
+            case DoorOpenResult.Success:
                 DisplayMode = DoorOpeningDisplayMode.DoorOpened;
                 // The count is only read as zero or non-zero, to tell "nothing found" from
                 // "completed" once the controller runs out of doors.
@@ -324,7 +325,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
 
                 SubscribeToDoorModalServiceMessages();
 
-                if (_pageMode == DoorOpenMode.Collect && App.ReturnsToggles.ReturnsEnhancementsOn)
+                if (_pageMode == DoorOpenMode.Return && App.ReturnsToggles.ReturnsEnhancementsOn)
                 {
                     _analyticsAdapter.TrackReturnsLockerOpened();
 
@@ -355,11 +356,11 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
                     );
                 }
                 break;
-            case DoorOpenResult.TimedOut:
-            case DoorOpenResult.Closed:
-            case DoorOpenResult.NoneFound:
+            case DoorOpenResult.Cancelled:
+            case DoorOpenResult.SignInFailed:
+            case DoorOpenResult.NoMoreDoors:
                 // The error flag takes priority over the opened count: even after doors were
-                // opened, one earlier Error or Disabled result ends the run on the error screen.
+                // opened, one earlier Error or FatalError result ends the run on the error screen.
                 if (_collectionErrorInProcess)
                 {
                     DisplayMode = DoorOpeningDisplayMode.Error;
@@ -368,7 +369,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
                 }
                 else if (_doorOpenedCount == 0)
                 {
-                    if (PageMode == DoorOpenMode.Collect)
+                    if (PageMode == DoorOpenMode.Return)
                     {
                         if (
                             App.ReturnsToggles.ReturnsEnhancementsOn
@@ -422,11 +423,12 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
                 }
                 break;
             case DoorOpenResult.Error:
-            case DoorOpenResult.Disabled:
+            case DoorOpenResult.FatalError:
                 _collectionErrorInProcess = true;
                 await OpenNextDoor();
                 break;
-            case DoorOpenResult.NotOpened:
+            case DoorOpenResult.NoLongerAvailableForOperation:
+            case DoorOpenResult.UnableToConnect:
                 await OpenNextDoor();
                 break;
         }
@@ -440,14 +442,14 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
         // sequence.
         _initialLoad = false;
 
-        // Dispense and Collect are checked separately. Any other mode skips preparation but still
+        // Collection and Return are checked separately. Any other mode skips preparation but still
         // tries to open a door.
-        if (PageMode == DoorOpenMode.Dispense)
+        if (PageMode == DoorOpenMode.Collection)
         {
             await _lockController.PrepareToOpenDynamicDoorsForCollection();
         }
 
-        if (PageMode == DoorOpenMode.Collect)
+        if (PageMode == DoorOpenMode.Return)
         {
             await _lockController.PrepareToOpenDynamicDoorsForReturn();
         }
@@ -475,7 +477,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
             }
         );
 
-        // In Collect mode, closing the modal ends the flow after a single door. In Dispense mode
+        // In Return mode, closing the modal ends the flow after a single door. In Collection mode
         // it opens the next door, so collections continue door by door until a terminal result.
         // That call is not awaited, so it runs fire-and-forget inside the message handler.
         _messagingCenter.Subscribe<ModalService>(
@@ -486,7 +488,7 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
                 Logger.LogDebug($"{methodId} Subscription for [Sleep] invoked for message id NO GUID YET.");
                 UnsubscribeFromDoorModalServiceMessages();
 
-                if (PageMode == DoorOpenMode.Collect)
+                if (PageMode == DoorOpenMode.Return)
                 {
                     PageHeaderText = Resources.ReturnItems_ReturnsComplete;
                     DisplayMode = DoorOpeningDisplayMode.OpeningReturnDoorsCompleted;

@@ -13,8 +13,6 @@ using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Controls;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Core.Menus;
-using EvdaFen.SelfServe.App.Features.Dynamic.Pages;
-using EvdaFen.SelfServe.App.Helpers;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows;
@@ -217,7 +215,7 @@ namespace EvdaFen.SelfServe.App.Features.Dynamic {
                 Logger.LogDebug($"{methodId} Subscription for [{nameof(FindNearbyLocksComplete)}] invoked for message id {message.Guid}.");
                 Logger.LogDebug($"{methodId} Unsubscribing from FindNearbyLocksComplete message");
                 _messagingCenter.Unsubscribe<FindNearbyLocksComplete>(this, nameof(FindNearbyLocksComplete));
-                if (message.Result == FindNearbyLocksComplete.FindLocksResult.BluetoothNotAvailable) {
+                if (message.Result == FindNearbyLocksComplete.FindLocksResult.Unavailable) {
                     Logger.LogError($"{GetType().Name} - Unable to scan for doors - bluetooth not available");
                     SetBluetoothErrorDisplay();
                     await ScanHasCompleted();
@@ -365,7 +363,7 @@ namespace EvdaFen.SelfServe.App.Features.Dynamic {
             }
             // Only an unselected option can be opened, so a second tap on a door that is opening
             // or open does nothing.
-            if (ret.Stage != MultiStageItemMode.Unselected) {
+            if (ret.Stage != SelectionStage.UnSelected) {
                 return;
             }
             // This blocks further taps in HandleDoorTapped until a LockClosed message sets it back

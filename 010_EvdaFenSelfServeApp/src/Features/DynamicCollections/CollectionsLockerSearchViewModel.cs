@@ -87,7 +87,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicCollections
             {
                 // Passes whether any found lock holds a delivery and opens all doors in the
                 // collection.
-                var page = pageBuilder.OpenDynamicCollection(_lockController.Locks.ContainsDelivery, DoorOpenMode.All);
+                var page = pageBuilder.OpenDynamicCollection(_lockController.Locks.ContainsDelivery, DoorOpenMode.Collection);
                 NavigationService.PushAsync(page);
             });
             
@@ -100,7 +100,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicCollections
             // Scanning starts on every Init, before the image and button settings are read.
             StartScanCommand.Execute(null);
 
-            var showDynamicScanImages = _settingsService.GetBoolSetting(ShowDynamicScanImages);
+            var showDynamicScanImages = _settingsService.GetBoolSetting(DisplayFieldCompanySticker);
 
             // Dynamic Scan Images 
             if (showDynamicScanImages)
@@ -112,7 +112,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicCollections
                 Task.Run(async () =>
                 {
                     var dynamicScanImage =
-                        await _dynamicScanImageService.GetDynamicScanImage(Controller.FieldCompanyConfiguration.FieldCompanyId);
+                        await _dynamicScanImageService.GetDynamicScanImage(Controller.FieldCompanyConfiguration.FieldCompanyId, false);
 
                     Base64Image = dynamicScanImage.Image;
                 });

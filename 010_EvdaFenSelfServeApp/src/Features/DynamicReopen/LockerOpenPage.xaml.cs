@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReopen
 {
-	[XamlFilePath("Features/DynamicReopen/LockerOpenPage.xaml")]
 	public partial class LockerOpenPage : ReopenContentPage<LockerOpenPageViewModel>
 	{
 		public LockerOpenPage(Tuple<SiteDoorLockOpenResult, Workflows.IReopenLockerManager> initData)

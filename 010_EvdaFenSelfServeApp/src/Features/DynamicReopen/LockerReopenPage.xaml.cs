@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReopen
 {
-	[XamlFilePath("Features/DynamicReopen/LockerReopenPage.xaml")]
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class LockerReopenPage : Pages.ReopenContentPage<LockerReopenPageViewModel>
 	{

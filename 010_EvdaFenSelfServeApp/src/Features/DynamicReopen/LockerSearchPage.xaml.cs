@@ -1,9 +1,6 @@
 using EvdaFen.SelfServe.App.Controls;
-using EvdaFen.SelfServe.App.Features.OpenLocker;
 using EvdaFen.SelfServe.App.Pages;
 using EvdaFen.SelfServe.App.Workflows;
-using EvdaFen.SelfServe.App.Workflows.Dynamic;
-using EvdaFen.SelfServe.Shared.Models;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -33,7 +33,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReopen
         public LockerSearchPageViewModel()
         {
             PageHeaderIcon = Controls.PageHeaderControl.Icons.SearchBlue;
-            PageHeaderText = Resources.Resources.Reopen_SearchingForLockers;
+            PageHeaderText = Resources.Reopen_SearchingForLockers;
 
             // The command must exist before CanStopSearch is set, because the setter calls
             // RaiseCanExecuteChanged on it.

@@ -73,7 +73,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReopen
             // Null falls back to the same resource text the XAML uses.
             if (newValue == null)
             {
-                learnMoreContentView.SearchAgainButton.Text = Resources.Common_SearchAgain;
+                learnMoreContentView.SearchAgainButton.Text = global::EvdaFen.SelfServe.App.Resources.Common_SearchAgain;
                 return;
             }
 

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using EvdaFen.SelfServe.App.Controls;
-using EvdaFen.SelfServe.App.Extensions;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows;
 using Xamarin.CommunityToolkit.ObjectModel;

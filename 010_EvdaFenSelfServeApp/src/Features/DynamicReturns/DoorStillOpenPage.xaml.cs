@@ -2,12 +2,8 @@ using Autofac;
 using EvdaFen.SelfServe.App.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using EvdaFen.SelfServe.Core.Ioc.Scoping;
 using EvdaFen.SelfServe.App.ViewModels;
-using EvdaFen.Utilities.Collections.Bindable;
-using EvdaFen.SelfServe.Core.DynamicReturns.PlacementManager;
 using EvdaFen.SelfServe.App.Features.Dynamic;
-using EvdaFen.SelfServe.App.ViewModels.Dynamic;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {

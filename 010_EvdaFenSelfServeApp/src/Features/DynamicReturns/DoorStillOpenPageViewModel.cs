@@ -20,9 +20,9 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 
         private void ContinueReturn()
         {
-            // Completes the return even though the door was left open, flagging that state so the
-            // manager can record or handle it.
-            DynamicReturnsManager.ReturnComplete(isReturnedDoorOpen: true);
+            // Completes the return even though the door was left open: the user confirms it, so
+            // the manager no longer stops on the open door.
+            DynamicReturnsManager.ReturnComplete(lockerConfirmedClosed: true);
         }
     }
 }

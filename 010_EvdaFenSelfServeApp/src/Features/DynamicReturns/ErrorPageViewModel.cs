@@ -1,5 +1,4 @@
 using EvdaFen.SelfServe.App.Controls;
-using EvdaFen.SelfServe.App.Mvvm;
 using EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns

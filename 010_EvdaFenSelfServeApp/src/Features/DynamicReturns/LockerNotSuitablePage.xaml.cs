@@ -1,5 +1,4 @@
 using Autofac;
-using EvdaFen.SelfServe.App.Common.Services.Notifications;
 using EvdaFen.SelfServe.App.Pages;
 using Xamarin.Forms;
 

@@ -54,7 +54,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
             PageHeaderIcon = PageHeaderControl.Icons.InformationAmber;
 
             CancelCommand = new AsyncCommand(async () => await navigationService.PopAsync(false));
-            Reason = ReturnsLockerActivityCode.NoLockerMatchingDimensions;
+            Reason = ReturnsLockerActivityCode.TooSmall;
             // The lambda reads _lockerFoundResult when invoked, so it sees the value Init stores,
             // or null if Init received no SuitableLockerFoundResult.
             ContinueCommand = CommandFactory.Create(() => dynamicReturnsManager.TryAgainFromLockerNotSuitable(_lockerFoundResult, Reason));
@@ -70,7 +70,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 
             // An absent setting yields an empty list, so the option stays visible for every field
             // company.
-            int[] fieldCompanyIds = _settingsService.GetIntArraySetting(Setting.LockerTooSmallVisibility, Array.Empty<int>());
+            int[] fieldCompanyIds = _settingsService.GetIntArraySetting(Setting.HideLockerTooSmallReasonFieldCompanyIds, Array.Empty<int>());
             // With no field company configuration or no FieldCompanyId, the pattern fails and the
             // option stays visible.
             bool useFieldCompanies = _applicationController.FieldCompanyConfiguration?.FieldCompanyId is int fieldCompanyId

@@ -1,6 +1,5 @@
 using EvdaFen.SelfServe.App.Features.Dynamic;
 using EvdaFen.SelfServe.App.Pages;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using EvdaFen.SelfServe.App.Features.Dynamic;
 using EvdaFen.SelfServe.App.Pages;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;

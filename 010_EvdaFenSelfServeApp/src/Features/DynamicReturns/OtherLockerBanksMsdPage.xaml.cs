@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/OtherLockerBanksMsdPage.xaml")]
     public partial class OtherLockerBanksMsdPage : ExtendedContentPage<OtherLockerBanksMsdViewModel>
     {
         public OtherLockerBanksMsdPage(object initData) : base(initData)

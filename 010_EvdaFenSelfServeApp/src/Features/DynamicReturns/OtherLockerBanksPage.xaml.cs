@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/OtherLockerBanksPage.xaml")]
     public partial class OtherLockerBanksPage : ExtendedContentPage<OtherLockerBanksViewModel>
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/ReturnsCompletePage.xaml")]
     public partial class ReturnsCompletePage : ExtendedContentPage<ReturnsCompleteViewModel>
     {
         public ReturnsCompletePage()

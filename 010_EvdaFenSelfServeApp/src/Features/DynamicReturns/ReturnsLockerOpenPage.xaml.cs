@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/ReturnsLockerOpenPage.xaml")]
     public partial class ReturnsLockerOpenPage : ExtendedContentPage<ReturnsLockerOpenPageViewModel>
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using EvdaFen.SelfServe.App.Pages;
-using EvdaFen.SelfServe.Core.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using EvdaFen.SelfServe.App.Controls;
-using EvdaFen.SelfServe.App.Features.DynamicReturns.Navigation;
 using EvdaFen.SelfServe.App.Localization;
 using EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 using Xamarin.CommunityToolkit.ObjectModel;

@@ -18,6 +18,7 @@ using EvdaFen.SelfServe.App.Features.Dynamic;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.Workflows;
 using EvdaFen.SelfServe.Core.Enums;
+using Setting = EvdaFen.SelfServe.Core.Enums.Setting;
 using EvdaFen.AppLockAccess;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
@@ -125,7 +126,7 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
             }
             else
             {
-                if (_settingsService.GetBoolSetting(Setting.OpenIfNoDoorsFoundAskForReason))
+                if (_settingsService.GetBoolSetting(Setting.DisplayFieldCompanySticker))
                 {
                     // Fire-and-forget fetch on a background thread. If the image arrives after the
                     // scan completes, the no-doors mode may already have been chosen without the

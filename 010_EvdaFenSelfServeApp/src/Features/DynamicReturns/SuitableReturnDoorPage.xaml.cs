@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/SuitableReturnDoorPage.xaml")]
     public partial class SuitableReturnDoorPage : ExtendedContentPage<SuitableReturnDoorPageViewModel>
     {
         public SuitableReturnDoorPage(SuitableLockerFoundResult suitableLockerFound) : base(suitableLockerFound)

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 {
-    [XamlFilePath("Features/DynamicReturns/VerifyReturnsLockerOpenPage.xaml")]
     public partial class VerifyReturnsLockerOpenPage : ExtendedContentPage<VerifyReturnsLockerOpenPageViewModel>
     {
         public VerifyReturnsLockerOpenPage(SuitableLockerFoundResult suitableLockerFound) : base(suitableLockerFound)

@@ -74,8 +74,8 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
 
         private void ContinueReturn()
         {
-            // Completes the return without skipping the survey.
-            _dynamicReturnsManager.ReturnComplete(skipSurvey: false);
+            // Completes the return; the manager still checks whether the door was left open.
+            _dynamicReturnsManager.ReturnComplete(lockerConfirmedClosed: false);
         }
     }
 }

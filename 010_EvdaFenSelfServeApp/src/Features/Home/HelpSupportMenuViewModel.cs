@@ -1,8 +1,5 @@
 using Autofac;
-using EvdaFen.SelfServe.App.Common.Log;
-using EvdaFen.SelfServe.App.Core.Messaging;
 using EvdaFen.SelfServe.App.Core.Menus;
-using EvdaFen.SelfServe.App.Infra;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows;
 using System.Linq;
@@ -67,7 +64,7 @@ namespace EvdaFen.SelfServe.App.Features.Home
         private void SetupView()
         {
             var methodId = ClassName + $".[{nameof(SetupView)}]";
-            PageTitle = Resources.Resources.Help_Title;
+            PageTitle = Resources.Help_Title;
             ReopenLockersCommand = new AsyncCommand(async () =>
             {
                 // Resolved from the container each time the command runs rather than injected.

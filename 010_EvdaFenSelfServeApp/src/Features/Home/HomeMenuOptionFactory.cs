@@ -102,7 +102,7 @@ namespace EvdaFen.SelfServe.App.Features.Home
             options.Add(SignOutOption());
             
             // Every mode other than release mode, not just one debug mode, adds the test entry.
-            if (_appModeService.GetMode() != AppMode.ReleaseMode)
+            if (_appModeService.GetMode() != AppMode.Production)
             {
                 options.Add(TestCardOption());
             }

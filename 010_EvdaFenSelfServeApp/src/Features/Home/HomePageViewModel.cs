@@ -8,12 +8,10 @@ using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.PlatformInterfaces;
 using EvdaFen.SelfServe.App.Common.Services;
-using EvdaFen.SelfServe.App.Core.Controls;
 using EvdaFen.SelfServe.App.Core.Menus;
 using EvdaFen.SelfServe.App.Core.PageManagement;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
-using EvdaFen.SelfServe.App.Views;
 using EvdaFen.SelfServe.App.Workflows;
 using EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -226,7 +224,7 @@ namespace EvdaFen.SelfServe.App.Features.Home
             VerifyReturnsCommand = CommandFactory.Create(() => _navigationService.PushAsync(_pageBuilder.Returns()));
             UserProfileCommand = CommandFactory.Create(() => _navigationService.PushAsync(_pageBuilder.UserProfile()));
             HelpCommand = CommandFactory.Create(() => _navigationService.PushAsync(_pageBuilder.HelpSupportMenu()));
-            SignOutCommand = CommandFactory.Create(() => Controller.SignOut(SignOutType.Normal));
+            SignOutCommand = CommandFactory.Create(() => Controller.SignOut(SignOutType.Manual));
             TestCardCommand = CommandFactory.Create(() => _navigationService.PushAsync(_pageBuilder.TestCard()));
         }
 

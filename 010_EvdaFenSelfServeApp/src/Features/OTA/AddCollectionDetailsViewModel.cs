@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.Features.OTA;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using static EvdaFen.SelfServe.App.Localization.AppResources;
 
 namespace EvdaFen.SelfServe.App.Features.OTA

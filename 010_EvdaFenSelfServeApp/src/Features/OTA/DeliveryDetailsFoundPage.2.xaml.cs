@@ -1,12 +1,6 @@
-using EvdaFen.SelfServe.App.Core.ExtensionMethods;
-using EvdaFen.SelfServe.App.Core.Model.OTA;
 using EvdaFen.SelfServe.App.Features.OTA;
 using EvdaFen.SelfServe.App.Pages;
-using EvdaFen.SelfServe.Cell.ExtensionMethods;
 using EvdaFen.SelfServe.Core;
-using EvdaFen.SelfServe.Core.Collections;
-using EvdaFen.SelfServe.Core.DataModel;
-using EvdaFen.SelfServe.Core.FeatureFlags;
 using Humanizer;
 using MvvmHelpers.Commands;
 using Xamarin.Forms;

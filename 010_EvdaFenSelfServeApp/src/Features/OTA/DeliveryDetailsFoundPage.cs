@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.OTA
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DeliveryDetailsFoundPage : ExtendedContentPage<DeliveryDetailsFoundPageViewModel>
     {
         /// <summary>
@@ -34,7 +33,7 @@ namespace EvdaFen.SelfServe.App.Features.OTA
 
             NavigationPage.SetHasNavigationBar(this, false);
             BackgroundColor = FindResource<Color>("blueShade");
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             var grid = new Grid
             {
@@ -154,14 +153,7 @@ namespace EvdaFen.SelfServe.App.Features.OTA
             };
             doorsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "DeliveryDoors");
 
-            var doorTemplate = new DataTemplate();
-            var doorTemplateLoader = new pl
-            {
-                parentValues = new object[] { doorTemplate, doorsLayout, doorsStack, grid, this },
-                root = this
-            };
-            ((IDataTemplate)doorTemplate).LoadTemplate = doorTemplateLoader.LoadDataTemplate;
-            BindableLayout.SetItemTemplate(doorsLayout, doorTemplate);
+            BindableLayout.SetItemTemplate(doorsLayout, CreateDoorNumberBadgeTemplate());
             doorsStack.Children.Add(doorsLayout);
             AddToGrid(grid, doorsStack, 3, 1);
 

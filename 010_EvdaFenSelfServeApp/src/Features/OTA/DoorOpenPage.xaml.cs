@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.OTA
 {
-    [XamlFilePath(nameof(Features) + "/" + nameof(OTA) + "/" + nameof(DoorOpenPage) + ".xaml")]
     public partial class DoorOpenPage : ExtendedContentPage<DoorOpenPageViewModel>
     {
         public DoorOpenPage(object initData) : base(initData)

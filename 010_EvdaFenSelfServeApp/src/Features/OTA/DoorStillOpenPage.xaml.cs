@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.OTA
 {
-    [XamlFilePath(nameof(Features) + "/" + nameof(OTA) + "/" + nameof(DoorStillOpenPage) + ".xaml")]
     public partial class DoorStillOpenPage : ExtendedContentPage<DoorStillOpenPageViewModel>
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.OTA
 {
-    [XamlFilePath(nameof(Features) + "/" + nameof(OTA) + "/" + nameof(ErrorPage) + ".xaml")]
     public partial class ErrorPage : ExtendedContentPage<ErrorPageViewModel>
     {
         public ErrorPage(object initData) : base(initData)

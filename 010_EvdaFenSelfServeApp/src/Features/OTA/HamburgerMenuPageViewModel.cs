@@ -6,7 +6,6 @@ using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.Simulator;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows.OTA;
-using EvdaFen.SelfServe.Configuration.PageConfigurations;
 using MvvmHelpers;
 using Newtonsoft.Json;
 using System.Windows.Input;
@@ -40,7 +39,7 @@ namespace EvdaFen.SelfServe.App.Features.OTA
 
             HelpAndSupportCommand = new Command(() => {
 
-                var message = new Messages.HelpSupportInitialise();
+                var message = new Common.Messages.HelpSupportInitialise();
                 // The "HelpSupportInitialise" key must match the subscriber's key or the message
                 // is dropped.
                 messagingCenter.Send(message, "HelpSupportInitialise");

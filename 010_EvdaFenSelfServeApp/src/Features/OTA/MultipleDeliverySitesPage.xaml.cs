@@ -1,4 +1,3 @@
-using EvdaFen.SelfServe.App.Features.OTA.CollectionDetail;
 using EvdaFen.SelfServe.App.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using EvdaFen.SelfServe.App.Controls;
-using EvdaFen.SelfServe.App.Services.Interfaces;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows.OTA;
 using EvdaFen.SelfServe.Core;

@@ -1,4 +1,3 @@
-using EvdaFen.SelfServe.App.Configuration;
 using EvdaFen.SelfServe.App.Controls;
 using EvdaFen.SelfServe.App.Pages;
 using EvdaFen.SelfServe.Core;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.PickUpMyDelivery
 {
-	[XamlFilePath("Features/PickUpMyDelivery/LockerOpenPage.xaml")]
 	public partial class LockerOpenPage : PickUpMyDeliveryContentPage<LockerOpenPageViewModel>
 	{
 		/// <summary>

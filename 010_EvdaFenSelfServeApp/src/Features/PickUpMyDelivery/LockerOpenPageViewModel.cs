@@ -94,8 +94,7 @@ namespace EvdaFen.SelfServe.App.Features.PickUpMyDelivery
         {
             base.Init(initData);
 
-            // Built from the manager present when Init starts, before the tuple may replace it
-            // below; the method group binds to that earlier instance.
+            // Built from the manager base.Init took from the tuple, the one assigned again below.
             VerifyCommand = CommandFactory.Create(PickUpMyDeliveryManager.VerifyAsync);
 
             // Only a Tuple of SiteDoorLockOpenResult and IPickUpMyDeliveryManager fills the

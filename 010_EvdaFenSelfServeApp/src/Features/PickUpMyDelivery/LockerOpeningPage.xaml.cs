@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 namespace EvdaFen.SelfServe.App.Features.PickUpMyDelivery
 {
 	[XamlCompilation (XamlCompilationOptions.Compile)]
-	[XamlFilePath("Features/PickUpMyDelivery/LockerOpeningPage.xaml")]
 	public partial class LockerOpeningPage : EvdaFen.SelfServe.App.Pages.PickUpMyDeliveryContentPage<LockerOpeningPageViewModel>
 	{
 		public LockerOpeningPage(EvdaFen.SelfServe.App.Workflows.IPickUpMyDeliveryManager pickUpMyDeliveryManager) : base(pickUpMyDeliveryManager)

@@ -1,5 +1,7 @@
+using System;
 using System.Windows.Input;
 using EvdaFen.SelfServe.App.Controls;
+using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.App.Workflows;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -50,9 +52,10 @@ namespace EvdaFen.SelfServe.App.Features.PickUpMyDelivery
 		{
 			base.Init(initData);
 
-			// The manager comes from the navigation data; it stays null if that data is not an
-			// IPickUpMyDeliveryManager.
-			PickUpMyDeliveryManager = initData as IPickUpMyDeliveryManager;
+			// The manager comes from the navigation data: the data itself, or the second item of
+			// the locker-open page's (result, manager) tuple.
+			PickUpMyDeliveryManager = initData as IPickUpMyDeliveryManager
+				?? (initData as Tuple<SiteDoorLockOpenResult, IPickUpMyDeliveryManager>)?.Item2;
 			// Built here rather than in the constructor because it needs the manager from Init.
 			SearchAgainCommand = new AsyncCommand(PickUpMyDeliveryManager.StartAgainAsync);
 		}

@@ -1,6 +1,7 @@
 using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.PlatformInterfaces;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.App.Security;
@@ -55,7 +56,7 @@ namespace EvdaFen.SelfServe.App.Features.RefreshData
             {
                 // Outside production the environment name replaces "Version", so builds for other
                 // environments can be told apart on screen.
-                return _appModeService.GetMode() == AppMode.Prod
+                return _appModeService.GetMode() == AppMode.Production
                     ? $"Version : {_appVersionProvider.Version}"
                     : $"{_appConfiguration.Environment} : {_appVersionProvider.Version}";
             }
@@ -213,7 +214,7 @@ namespace EvdaFen.SelfServe.App.Features.RefreshData
             // retrieval runs. Their outcomes arrive as different message types, handled below.
             if (App.ManualRefreshRequestedByUser)
             {
-                App.DoRefreshConfig(fromLaunch: false);
+                App.DoRefreshConfig(requestedByUser: false);
             }
             else
             {
@@ -239,7 +240,7 @@ namespace EvdaFen.SelfServe.App.Features.RefreshData
         {
             switch (result.DataRetrievalResultState)
             {
-                case DataRetrievalResultState.Success:
+                case DataRetrievalResultState.Ok:
                     break;
 
                 case DataRetrievalResultState.Error:
@@ -271,7 +272,7 @@ namespace EvdaFen.SelfServe.App.Features.RefreshData
         {
             switch (result.RetrievalResultState)
             {
-                case DataRetrievalResultState.Success:
+                case DataRetrievalResultState.Ok:
                     break;
 
                 case DataRetrievalResultState.Error:

@@ -18,7 +18,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
             SiteId = enhancedReturnLabelOrder.SiteId,
             DeliveryDestination = enhancedReturnLabelOrder.DeliveryDestination,
             Address = enhancedReturnLabelOrder.Address,
-            OrderLineSummaries = enhancedReturnLabelOrder.OrderLineSummaries.Select(x => new OrderLineSummary
+            OrderLineSummaries = enhancedReturnLabelOrder.EnhancedOrderLineSummaries.Select(x => new OrderLineSummary
             {
                 FieldCompanyProductId = x.FieldCompanyProductId,
                 Qty = x.Qty

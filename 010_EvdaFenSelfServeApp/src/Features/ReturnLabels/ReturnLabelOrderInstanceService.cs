@@ -35,7 +35,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
             {
                 FieldPersonId = userInfo.FieldPersonId.AsInt(0),
                 FieldCompanyId = userInfo.FieldCompanyId.AsInt(0),
-                OrderChannel = FieldPersonOrderChannel.Application
+                OrderChannel = FieldPersonOrderChannel.SelfServeApp
             };
         }
 
@@ -44,6 +44,6 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
         /// it counts as invalid, so a draft saved before any product was chosen is not kept.
         /// </summary>
         protected override bool LongLivedObjectIsValid(EnhancedReturnLabelOrder instance, ObjectVersionStatus status) => 
-            status == ObjectVersionStatus.VersionMatch && instance.OrderLineSummaries != null;
+            status == ObjectVersionStatus.Valid && instance.EnhancedOrderLineSummaries != null;
     }
 }

@@ -1,5 +1,3 @@
-using EvdaFen.SelfServe.App.Common.Core.DynamicReturns;
-
 namespace EvdaFen.SelfServe.App.Features.Returns
 {
     /// <summary>

@@ -42,8 +42,8 @@ namespace EvdaFen.SelfServe.App.Features.SignIn
                 if (SetProperty(ref _selectedMode, value))
                 {
                     // Visibility is recomputed only when the mode actually changes, so the
-                    // environment picker is hidden exactly while Simulation is selected.
-                    EnvironmentsVisible = SelectedMode != AppMode.Simulation;
+                    // environment picker is hidden exactly while Demo is selected.
+                    EnvironmentsVisible = SelectedMode != AppMode.Demo;
                 }
             }
         }

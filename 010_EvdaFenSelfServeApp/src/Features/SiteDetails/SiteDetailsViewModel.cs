@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using EvdaFen.LoggerAccess.Extensions;
 using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.App.Core.Menus;
 using EvdaFen.SelfServe.App.Core.PageManagement;
@@ -27,6 +26,12 @@ namespace EvdaFen.SelfServe.App.Features.SiteDetails
     public class SiteDetailsViewModel : SecureViewModelBase
     {
         #region Attribute and Property members
+
+        /// <summary>
+        /// The text of the site options list's footer: a single space, so the footer keeps its
+        /// height with nothing to show.
+        /// </summary>
+        public const string Space = " ";
 
         private readonly IEntityService<Site> _siteEntityService;
         private readonly ILaunchTheMap _launchTheMap;
@@ -283,7 +288,7 @@ namespace EvdaFen.SelfServe.App.Features.SiteDetails
         /// </summary>
         private async Task SetMessageBasedOnWhetherUserHasKeysAtThisLocation()
         {
-            Common.DTOs.AppLockerUserKeys appLockerKeys;
+            SelfServe.Core.AppLocker.AppLockerUserKeys appLockerKeys;
             try
             {
                 // Any failure loading keys is treated like having no keys, so the page still shows

@@ -66,7 +66,7 @@ namespace EvdaFen.SelfServe.App.Features.SiteLookup
                     if (e.Message.Contains("401"))
                     {
                         _logger.LogDebug("User needs to sign out");
-                        _applicationController.SignOut(SignOutType.InSession);
+                        _applicationController.SignOut(SignOutType.Auto);
                     }
                 }
                 catch (Exception ex)

@@ -1,13 +1,10 @@
 using EvdaFen.SelfServe.App.Common;
-using EvdaFen.SelfServe.App.Common.Domain;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Core.Menus;
 using EvdaFen.SelfServe.App.Services;
-using EvdaFen.SelfServe.App.Core.Utility;
 using EvdaFen.SelfServe.App.ViewModels;
-using EvdaFen.SelfServe.Core.Extensions;
 using MvvmHelpers;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using EvdaFen.Konnect.Core.Storage;
 using System.Collections.Generic;
 using System.Linq;
-using EvdaFen.SelfServe.App.Keypad;
 
 namespace EvdaFen.SelfServe.App.Features.TestCard
 {

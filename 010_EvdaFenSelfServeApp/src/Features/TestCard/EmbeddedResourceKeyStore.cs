@@ -1,5 +1,3 @@
-using EvdaFen.SelfServe.App.Features.AppLocks;
-using EvdaFen.SelfServe.App.KeyStore;
 using EvdaFen.SelfServe.Configuration;
 using Newtonsoft.Json;
 using System;
@@ -23,8 +21,8 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
 
         private void LoadFile(string filename)
         {
-            var data = "id,MasterDoorKey,EncryptionKey,BootloaderKey,Alias\r\n2365,MASTER_DOOR_KEY_PLACEHOLDER,ENCRYPTION_KEY_PLACEHOLDER,";
-            using (var reader = new StreamReader(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(data))))
+            // The rows come from the embedded resource of that name.
+            using (var reader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(filename)))
             {
                 string line;
                 var lineNumber = 0;
@@ -99,7 +97,7 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
             }
 
             // The split ignores quoting. A trailing comma gives an empty last field, so the
-            // built-in row has four fields.
+            // row without an alias has four fields.
             var fields = line.Split(',');
             if (fields.Length < 4)
             {

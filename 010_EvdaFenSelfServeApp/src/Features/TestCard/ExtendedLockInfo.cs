@@ -1,6 +1,5 @@
 using EvdaFen.Barcodes;
 using EvdaFen.Konnect.Core.Lock;
-using EvdaFen.Konnect.Core.Utils.Extensions;
 using System.Runtime.CompilerServices;
 
 namespace EvdaFen.SelfServe.App.Features.TestCard

@@ -1,7 +1,6 @@
 using EvdaFen.SelfServe.App.Pages;
 using EvdaFen.SelfServe.Common;
 using System.Runtime.CompilerServices;
-using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -15,7 +15,6 @@ using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.Data;
 using EvdaFen.SelfServe.App.Common.Data.SQLitePersistence;
 using EvdaFen.SelfServe.App.Common.DTOs;
-using EvdaFen.SelfServe.App.Common.Extensions;
 using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.Security;
 using EvdaFen.SelfServe.App.Common.Services;
@@ -37,7 +36,6 @@ using Newtonsoft.Json;
 using SQLite;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
 namespace EvdaFen.SelfServe.App.Features.TestCard
@@ -360,7 +358,7 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
 
         private async Task DisplayApiSettings()
         {
-            var data = await _settingsService.GetSettingsAsync(Common.Enums.AccessStrategy.BypassCache);
+            var data = await _settingsService.GetSettingsAsync(Common.Enums.AccessStrategy.Refresh);
             var json = JsonConvert.SerializeObject(data);
             App.DoNotifyUser(json);
         }
@@ -392,7 +390,7 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
 
         private async Task<bool> DisplaySettingsToggles()
         {
-            var settings = await _settingsService.GetSettingsAsync(Common.Enums.AccessStrategy.BypassCache);
+            var settings = await _settingsService.GetSettingsAsync(Common.Enums.AccessStrategy.Refresh);
             if (settings == null)
             {
                 await _navigationService.MainPage.DisplayAlert("Settings", "No settings", "OK");

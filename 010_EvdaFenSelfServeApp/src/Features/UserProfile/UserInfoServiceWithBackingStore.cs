@@ -68,7 +68,7 @@ namespace EvdaFen.SelfServe.App.Features.UserProfile
         {                 
             // A missing record or a null payload counts as invalid and forces an online fetch.
             return obj?.UnderlyingObject != null && 
-                _validator.Validate(obj, _versionCheckingStrategyProvider.LongLived()) == ObjectVersionStatus.DataIsValid;
+                _validator.Validate(obj, _versionCheckingStrategyProvider.LongLived()) == ObjectVersionStatus.Valid;
         }
 
         private async Task<UserInfo> VersionFromOnLineAfterCachingItFirst()
@@ -88,7 +88,7 @@ namespace EvdaFen.SelfServe.App.Features.UserProfile
         private async Task<UserInfo> OffLineVersionOnlyEvenThougItMightBeStale(VersionedAndDateStampedObject<UserInfo> obj)
         {
             if (obj?.UnderlyingObject != null && 
-                _validator.Validate(obj, _versionCheckingStrategyProvider.UnlimitedTime()) == ObjectVersionStatus.DataIsValid)
+                _validator.Validate(obj, _versionCheckingStrategyProvider.UnlimitedTime()) == ObjectVersionStatus.Valid)
             {
                 _logger.LogDebug("Using cached version of UserInfo");
                 return await Task.FromResult(obj.UnderlyingObject);

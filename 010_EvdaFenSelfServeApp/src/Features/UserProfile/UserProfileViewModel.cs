@@ -1,7 +1,6 @@
 using EvdaFen.OAuth2.Core;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services.UserInfo;
-using EvdaFen.SelfServe.App.Common.Services.WebAPI;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
 using MvvmHelpers;

@@ -145,7 +145,7 @@ namespace EvdaFen.SelfServe.App.Features.VerifyCollections
         public void ProcessScanResult(BarcodeCaptureInstance barcodeCaptureInstance, bool dataCapturedViaScanner = false)
         {
             // Backing out of the scanner ends processing with no sound, message or list change.
-            if (barcodeCaptureInstance.Result == BarcodeScanAttemptResult.BackRequested) return;
+            if (barcodeCaptureInstance.Result == BarcodeScanAttemptResult.Cancelled) return;
 
             if (barcodeCaptureInstance.CouldNotScan())
             {

@@ -1,9 +1,13 @@
 using Autofac;
 using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.DTOs;
+using EvdaFen.SelfServe.Core.AppLocker;
 
 namespace EvdaFen.SelfServe.App.Services.RemoteDataRetrieval
 {
+	using Core = global::EvdaFen.SelfServe.Core;
+	using Configuration = global::EvdaFen.SelfServe.Configuration;
+
 	/// <summary>
 	/// Each retriever gets its URL function from configuration on activation. Without it, Url stays
 	/// null and Retrieve throws before any request is made.

@@ -88,7 +88,7 @@ namespace EvdaFen.SelfServe.App.Services.RemoteDataRetrieval
 						_logger.LogDebug("User needs to sign out");
 
 						//This works both where we sign out because the user was unauthenticated and upon sync on connection
-						_applicationController.SignOut(SignOutType.SSODeauthorised);
+						_applicationController.SignOut(SignOutType.Auto);
 					}
 
 					if (!response.IsSuccessStatusCode)

@@ -7,6 +7,7 @@ using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
@@ -185,7 +186,7 @@ namespace EvdaFen.SelfServe.App.Tasks.Refresh
                         }
                         // The setting defaults to true, so a failed settings load still switches
                         // to the light theme.
-                        var isDynamicAccessOn = _settingsService.GetBoolSetting(Setting.DynamicAccess, true);
+                        var isDynamicAccessOn = _settingsService.GetBoolSetting(Setting.DynamicAccessOn, true);
                         _logger.LogDebug($"Dynamic Access On: {isDynamicAccessOn}");
                         if (isDynamicAccessOn)
                         {
@@ -237,7 +238,7 @@ namespace EvdaFen.SelfServe.App.Tasks.Refresh
                             await _fieldUserSiteDoorLockInfoService.GetLockerInfosAsync(
                                 siteId.Value,
                                 userInfo.FieldPersonId.AsInt(0),
-                                AccessStrategy.ForceRefresh,
+                                AccessStrategy.Refresh,
                                 "UserToken"
                                 );
                         }
@@ -288,13 +289,13 @@ namespace EvdaFen.SelfServe.App.Tasks.Refresh
         }
 
         /// <summary>
-        /// The failure is reported as FailedOnline or FailedOffline depending on connectivity at
-        /// the moment it is sent. Whatever was loaded into the result so far is kept.
+        /// The failure is reported as Error or NoSignal depending on connectivity at the moment it
+        /// is sent. Whatever was loaded into the result so far is kept.
         /// </summary>
         private void SendError(RefreshCompletedResult result)
         {
             var classNameAndMethod = ClassName + ".[SendError]";
-            result.RetrievalResultState = _connectivityService.IsConnected ? DataRetrievalResultState.FailedOnline : DataRetrievalResultState.FailedOffline;
+            result.RetrievalResultState = _connectivityService.IsConnected ? DataRetrievalResultState.Error : DataRetrievalResultState.NoSignal;
 
             _logger.LogDebug($"{classNameAndMethod} Sending RefreshCompletedResult ({result.Guid}) message to be handled...");
             _messagingCenter.Send(result, "RefreshCompletedResult");

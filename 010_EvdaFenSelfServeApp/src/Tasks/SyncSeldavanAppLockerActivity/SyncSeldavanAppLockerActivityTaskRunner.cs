@@ -14,9 +14,11 @@ using EvdaFen.SelfServe.App.Common.Data;
 using EvdaFen.SelfServe.App.Common.Data.SQLitePersistence;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.Core.AppLocker.DoorActivity;
 using EvdaFen.SelfServe.Core.AppLocker.DoorActivity.Anonymous;
+using FieldPersonAppLockerActivity = EvdaFen.SelfServe.App.Common.Data.FieldPersonAppLockerActivity;
 
 namespace EvdaFen.SelfServe.App.Tasks.SyncSeldavanAppLockerActivity
 {
@@ -106,7 +108,7 @@ namespace EvdaFen.SelfServe.App.Tasks.SyncSeldavanAppLockerActivity
                 return new SyncSeldavanAppLockerActivityCompletedResult() {Success = true};
             }
 
-            List<FieldPersonAppLockerActivity> tempEvents = Mapper.Map(rawData);
+            var tempEvents = Mapper.Map(rawData);
 
             _logger.LogDebug($"Number of activities to sync : {tempEvents.Count}");
 

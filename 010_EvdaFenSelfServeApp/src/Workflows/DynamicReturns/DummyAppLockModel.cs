@@ -4,6 +4,7 @@ using EvdaFen.AppLockAccess;
 using EvdaFen.AppLockAccess.Operations;
 using EvdaFen.Enums;
 using EvdaFen.Konnect.Core.Lock;
+using Semver = EvdaFen.Konnect.Core.Common.Semver;
 
 namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 

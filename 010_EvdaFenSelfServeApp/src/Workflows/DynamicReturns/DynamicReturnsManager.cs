@@ -1,3 +1,4 @@
+using IAppLockModel = EvdaFen.AppLockAccess.IAppLockModel;
 using EvdaFen.Enums;
 using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.AppLockAccess;
@@ -6,29 +7,20 @@ using EvdaFen.SelfServe.App.Common.Config.Toggles;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Data;
 using EvdaFen.SelfServe.App.Common.Enums;
-using EvdaFen.SelfServe.App.Common.Exceptions;
-using EvdaFen.SelfServe.App.Common.ExtensionMethods;
-using EvdaFen.SelfServe.App.Common.Json;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Models;
-using EvdaFen.SelfServe.App.Common.Models.Api;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.SettingsData;
-using EvdaFen.SelfServe.App.Core.ExtensionMethods;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Core.PageManagement;
-using EvdaFen.SelfServe.App.Core.Services;
-using EvdaFen.SelfServe.App.Extensions;
-using EvdaFen.SelfServe.App.Models;
 using EvdaFen.SelfServe.App.Permissions;
 using EvdaFen.SelfServe.App.Services;
-using EvdaFen.SelfServe.App.Views.Returns;
 using EvdaFen.SelfServe.Core.AppLocker;
-using EvdaFen.SelfServe.Core.Connectivity;
 using EvdaFen.SelfServe.Core.Enums;
-using EvdaFen.SelfServe.Core.Extensions;
+using Setting = EvdaFen.SelfServe.Core.Enums.Setting;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -383,7 +375,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
             if (_msdToggles.UseControlToggles)
             {
                 // Under toggles, the open is simulated: after 3 seconds, the DoorOpened toggle
-                // picks either Opened or Timeout.
+                // picks either Success or NoMoreDoors.
                 await Task.Delay(3000);
                 
                 if (_msdToggles.DoorOpened)
@@ -391,14 +383,14 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                     HandleDoorOpening(new SiteDoorLockOpenResult(
                         lockerInfo.DoorNumber,
                         lockerInfo.SiteExternalId,
-                        DoorOpenResult.Opened));
+                        DoorOpenResult.Success));
                 }
                 else
                 {
                     HandleDoorOpening(new SiteDoorLockOpenResult(
                         lockerInfo.DoorNumber,
                         lockerInfo.SiteExternalId,
-                        DoorOpenResult.Timeout));
+                        DoorOpenResult.NoMoreDoors));
                 }
             }
             else
@@ -406,7 +398,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 // The lock controller is first given the chosen lock id, then asked to open the
                 // next door automatically.
                 await _lockController.PrepareToOpenDynamicDoorForReturn(_applicationFastCache.DynamicReturnsAppLockWrapperToOpen.LockerId);
-                HandleDoorOpening(await _lockController.OpenNextDoorAsync(autoOpening: true));
+                HandleDoorOpening(await _lockController.OpenNextDoorAsync(true));
             }
         }
 
@@ -435,7 +427,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 lockerFoundResult.LockId,
                 lockerFoundResult.DoorSizeCategory ?? -1);
 
-            AddReturnsLockerActivity(lockerFoundResult, ReturnsLockerActivityCode.Rejected);
+            AddReturnsLockerActivity(lockerFoundResult, ReturnsLockerActivityCode.TooSmall);
 
             await ProcessPotentialReturnsLockers(false);
         }
@@ -942,7 +934,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 // field company appearing in the settings id list, which is only checked when
                 // toggles are off.
                 var testingOverrideForFieldCompany= _msdToggles.UseControlToggles && _msdToggles.SkipConfirmForSameSizeDoors; 
-                var testFieldCompanyIds = _settingsService.GetIntArraySetting(Setting.TESTSkipConfirmForLockersCloserIfSameSize);
+                var testFieldCompanyIds = _settingsService.GetIntArraySetting(Setting.SkipConfirmForSameSizeDoorsFieldCompanyIds);
                 var currentFieldCompany = _applicationController.FieldCompanyConfiguration?.FieldCompanyId;
                 // A missing field company configuration never skips the confirm step.
                 var skipConfirmingIfSameSize = !_msdToggles.UseControlToggles && currentFieldCompany != null && testFieldCompanyIds.Contains(currentFieldCompany.Value);
@@ -1178,9 +1170,9 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
         {
             var lockerStateNotYetUpdated = true;
 
-            // Locker state is updated only for Rejected, Leaked or Cancelled. Any other code does
+            // Locker state is updated only for TooSmall, Leaked or Cancelled. Any other code does
             // nothing.
-            if (lockerActivityCode == ReturnsLockerActivityCode.Rejected ||
+            if (lockerActivityCode == ReturnsLockerActivityCode.TooSmall ||
                lockerActivityCode == ReturnsLockerActivityCode.Leaked ||
                lockerActivityCode == ReturnsLockerActivityCode.Cancelled)
             {
@@ -1216,17 +1208,18 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
 
             switch (doorOpenResult.DoorOpenResult)
             {
-                case DoorOpenResult.Opened:
+                case DoorOpenResult.Success:
                     ProcessDoorOpenedSuccessfully(doorOpenResult);
                     break;
 
                 // Every failure kind is handled the same way: tracked, then the flow moves to
                 // other banks or to no available lockers.
-                case DoorOpenResult.Timeout:
-                case DoorOpenResult.OtherFail:
-                case DoorOpenResult.NoResponseToOpenCommand:
-                case DoorOpenResult.NoKeyAccess:
-                case DoorOpenResult.CommandFail:
+                case DoorOpenResult.NoMoreDoors:
+                case DoorOpenResult.Error:
+                case DoorOpenResult.UnableToConnect:
+                case DoorOpenResult.SignInFailed:
+                case DoorOpenResult.FatalError:
+                case DoorOpenResult.NoLongerAvailableForOperation:
                     var result = _applicationFastCache.DynamicReturnsAppLockWrapperToOpen.LockerInfo;
 
                     _analyticsAdapter.TrackReturnsPotentialLockerNotOpened(
@@ -1237,9 +1230,10 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                         result.DoorSizeCategory ?? -1,
                         doorOpenResult.DoorOpenResult);
 
-                    // A door whose underlying result was Leaked is recorded as Leaked activity, so
-                    // door selection does not offer it again.
-                    if (doorOpenResult.SourceDoorOpenResult == DoorOpenResult.Leaked)
+                    // A door whose underlying result (the source result, else the result) was
+                    // NoLongerAvailableForOperation is recorded as Leaked activity, so door
+                    // selection does not offer it again.
+                    if ((doorOpenResult.SourceDoorOpenResult ?? doorOpenResult.DoorOpenResult) == DoorOpenResult.NoLongerAvailableForOperation)
                     {
                         // Include in returns locker activity so we know not to retry from switching to different door
                         AddReturnsLockerActivity(
@@ -1501,7 +1495,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
             {
                 // Bluetooth counts as available only if a scan result exists and it does not
                 // report BluetoothInactive. A null result counts as unavailable.
-                notAvailable = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.BluetoothInactive;
+                notAvailable = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.Unavailable;
 
                 _logger.LogDebug($"{methodId} Was Bluetooth Available Checked - Was Bluetooth Available [{notAvailable}]");
             }
@@ -1526,7 +1520,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 // This and the later checks dereference _findNearbyLocksComplete without a null
                 // check. They run only after WasBluetoothAvailable has returned true, which needs
                 // a non-null result.
-                error = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Error;
+                error = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Timeout;
 
                 _logger.LogDebug($"{methodId} Error While Scanning Checked - Error While Scanning [{error}]");
             }
@@ -1762,11 +1756,11 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 {
                     _logger.LogDebug($"{methodId} Using MultiSizeDoorsControlToggles Potential lockers found - find best locker");
 
-                    // Only sample doors in the Allowed state count as potential lockers. In the
-                    // sample data, doors 7 and 10 are NotAllowed and doors 15 and 18 are
-                    // PreviousReturnSameSize.
+                    // Only sample doors in the AvailableForDynamic state count as potential
+                    // lockers. In the sample data, doors 7 and 10 are NotOperational and doors 15
+                    // and 18 are ContainsReturn.
                     potentialLockers = GetSampleData()
-                                        .Where(r => r.AppLockModel.DynamicState == DynamicLockerState.Allowed)
+                                        .Where(r => r.AppLockModel.DynamicState == DynamicLockerState.AvailableForDynamic)
                                         .Select(x => x.AppLockModel).ToList();
                 }
             }
@@ -1821,20 +1815,20 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
 
                 CreateAppLockModelWrapper(1, 1,5,5, 5, "Site 1", "12345", FieldSupportDoorConfiguration.MultipleLocksPerLocker, fieldUserId, 300),
                 CreateAppLockModelWrapper(1, 1,6,6, 6, "Site 1", "12345", FieldSupportDoorConfiguration.MultipleLocksPerLocker, fieldUserId, 300),
-                CreateAppLockModelWrapper(1, 1,7,7, 7, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 300, DynamicLockerState.NotAllowed),
+                CreateAppLockModelWrapper(1, 1,7,7, 7, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 300, DynamicLockerState.NotOperational),
                 CreateAppLockModelWrapper(1, 1,8,8, 8, "Site 1", "12345", FieldSupportDoorConfiguration.MultipleLocksPerLocker, fieldUserId, 300),
                 CreateAppLockModelWrapper(1, 1,9,9, 9, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 200),
-                CreateAppLockModelWrapper(1, 1,10,10, 10, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 200, DynamicLockerState.NotAllowed),
+                CreateAppLockModelWrapper(1, 1,10,10, 10, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 200, DynamicLockerState.NotOperational),
                 CreateAppLockModelWrapper(1, 1,11,11, 11, "Site 1", "12345", FieldSupportDoorConfiguration.MultipleLocksPerLocker, fieldUserId, 100),
                 CreateAppLockModelWrapper(1, 1,12,12, 12, "Site 1", "12345", FieldSupportDoorConfiguration.MixedLockerSizes, fieldUserId, 100),
 
                 //Standard
                 CreateAppLockModelWrapper(1, 1,13,13, 13, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 400),
                 CreateAppLockModelWrapper(1, 1,14,14, 14, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 400),
-                CreateAppLockModelWrapper(1, 1,15,15, 15, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 300, dynamicLockerState: DynamicLockerState.PreviousReturnSameSize),
+                CreateAppLockModelWrapper(1, 1,15,15, 15, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 300, dynamicLockerState: DynamicLockerState.ContainsReturn),
                 CreateAppLockModelWrapper(1, 1,16,16, 16, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 300),
                 CreateAppLockModelWrapper(1, 1,17,17, 17, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 200),
-                CreateAppLockModelWrapper(1, 1,18,18, 18, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 200, dynamicLockerState: DynamicLockerState.PreviousReturnSameSize),
+                CreateAppLockModelWrapper(1, 1,18,18, 18, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 200, dynamicLockerState: DynamicLockerState.ContainsReturn),
                 CreateAppLockModelWrapper(1, 1,19,19, 19, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 100),
                 CreateAppLockModelWrapper(1, 1,20,20, 20, "Site 1", "12345", FieldSupportDoorConfiguration.NotConfiguredForMultipleLocks, doorSizeCategory: 100),
             };
@@ -1843,7 +1837,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
         }
 
         private static AppLockModelWrapper CreateAppLockModelWrapper(
-            int? fieldUserId, int siteId, int doorConfigurationId, int lockId, int? doorNumber, string siteName, string siteExternalId, FieldSupportDoorConfiguration fieldSupportDoorConfiguration = default, int? assignedFieldCompanyId = null, int? doorSizeCategory = null, DynamicLockerState dynamicLockerState = DynamicLockerState.Allowed)
+            int? fieldUserId, int siteId, int doorConfigurationId, int lockId, int? doorNumber, string siteName, string siteExternalId, FieldSupportDoorConfiguration fieldSupportDoorConfiguration = default, int? assignedFieldCompanyId = null, int? doorSizeCategory = null, DynamicLockerState dynamicLockerState = DynamicLockerState.AvailableForDynamic)
         {
             var dummyAppLockModel = new DummyAppLockModel();
             dummyAppLockModel.Id = lockId;

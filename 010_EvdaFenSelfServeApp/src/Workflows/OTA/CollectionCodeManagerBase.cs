@@ -6,6 +6,7 @@ using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
 using EvdaFen.SelfServe.App.Core.Locks;
@@ -193,7 +194,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
                 Deliveries = await _otaDeliveryInfoService.GetDeliveryInfo(companyCode.ToUpper(), collectionCode);
                 if (Deliveries?.Items != null)
                 {
-                    anySuccessfullyDelivered = Deliveries.Items.Any(d => d.Status == OtaDeliveryStatus.SUCCESSFUL);
+                    anySuccessfullyDelivered = Deliveries.Items.Any(d => d.Status == OtaDeliveryStatus.Delivered);
 
                     if (anySuccessfullyDelivered)
                     {
@@ -346,7 +347,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
         {
             // Only successful deliveries with a site are used, and Distinct fetches each site once
             // even when several parcels share it.
-            var siteIds = Deliveries.Items.Where(o => o.Status == OtaDeliveryStatus.SUCCESSFUL && o.SiteId.HasValue).Select(o => o.SiteId).Distinct().ToList();
+            var siteIds = Deliveries.Items.Where(o => o.Status == OtaDeliveryStatus.Delivered && o.SiteId.HasValue).Select(o => o.SiteId).Distinct().ToList();
 
             foreach (var siteId in siteIds)
             {
@@ -436,7 +437,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 			{
 				// Locker data is read from local storage only, so this returns no ids if lockers
 				// for the site are not cached yet.
-				var lockers = await _lockerInfoService.GetLockerInfosAsync(Site?.Id, null, AccessStrategy.LOCAL_ONLY, AuthenticatedToken);
+				var lockers = await _lockerInfoService.GetLockerInfosAsync(Site?.Id, null, AccessStrategy.Cached, AuthenticatedToken);
 				if (lockers != null)
 				{
 					// Matches each delivery to the locker with the same site and door number and
@@ -716,7 +717,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 			_openCancellationTimer.Stop();
 			_openCancellationTimer.Elapsed -= OpenCancellationTimer_Elapsed;
 
-			if (LastOpenResult.DoorOpenResult == DoorOpenResult.DOOR_OPEN)
+			if (LastOpenResult.DoorOpenResult == DoorOpenResult.Success)
 			{
 				_doorOpen = true;
 			}
@@ -729,12 +730,12 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 
 			// Each DOOR_OPEN shows the door page; the user then drives the loop through
 			// DoorClosedContinue into the next OpenNextDoor.
-			if (LastOpenResult.DoorOpenResult == DoorOpenResult.DOOR_OPEN)
+			if (LastOpenResult.DoorOpenResult == DoorOpenResult.Success)
 			{
 				_doorHasPreviouslyOpened = true;
 				ShowDoorOpenPage();
 			}
-			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.ALL_ITEMS_COLLECTED)
+			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.NoMoreDoors)
 			{
 				// ALL_ITEMS_COLLECTED counts as completion only if a door opened in this round;
 				// with no door opened at all it is shown as doors not found.
@@ -753,13 +754,13 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 					});
 				}
 			}
-			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.COMMUNICATION_VERIFICATION_FAILED)
+			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.SignInFailed)
 			{
 				_mainThreadService.RunOnMainThread(async () => {
 					await CancelSearchOrOpening();
 				});
  			}
-			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.UNABLE_TO_OPEN_DOOR)
+			else if (LastOpenResult.DoorOpenResult == DoorOpenResult.UnableToConnect)
 			{
 				TrackEvent("DoorOpenFatalError");
 				_mainThreadService.RunOnMainThread(() => {
@@ -813,7 +814,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 		bool ErrorWhileScanning()
 		{
 			var methodId = ClassName + ".[ErrorWhileScanning]";
-			var returnResult = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Error;
+			var returnResult = _findNearbyLocksComplete.Result == FindNearbyLocksComplete.FindLocksResult.Timeout;
 			Logger.LogDebug($"{methodId} Error While Scanning Checked - Error While Scanning [{returnResult}]");
 			return returnResult;
 		}
@@ -830,7 +831,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 		bool WasBluetoothAvailable()
 		{
 			var methodId = ClassName + ".[WasBluetoothAvailable]";
-			var returnResult = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.BluetoothWasUnavailable;
+			var returnResult = _findNearbyLocksComplete != null && _findNearbyLocksComplete.Result != FindNearbyLocksComplete.FindLocksResult.Unavailable;
 			Logger.LogDebug($"{methodId} Was Bluetooth Available Checked - Was Bluetooth Available [{returnResult}]");
 			return returnResult;
 		}

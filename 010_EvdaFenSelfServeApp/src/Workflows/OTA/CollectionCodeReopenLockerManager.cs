@@ -5,13 +5,13 @@ using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Core.PageManagement;
 using EvdaFen.SelfServe.App.Features.OTA;
 using EvdaFen.SelfServe.App.Permissions;
 using EvdaFen.SelfServe.App.Services;
-using EvdaFen.SelfServe.App.Workflows.OTA.Inactivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,9 +68,9 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 
             if (!ReopenLockersToggles.UseControlToggles)
             {
-                // Only open lockers in the PauseLite dynamic state are added, after the lockers
+                // Only open lockers in the RandomCodeIssued dynamic state are added, after the lockers
                 // available for dynamic use; the list keeps that order.
-                var pauselliteDoors = LockController?.Locks?.OpenLockers.Where(x => x.DynamicState == DynamicLockerState.PauseLite);
+                var pauselliteDoors = LockController?.Locks?.OpenLockers.Where(x => x.DynamicState == DynamicLockerState.RandomCodeIssued);
                 // AddRange throws on a null collection, so a null LockController or Locks fails
                 // here rather than giving an empty list.
                 lockersScannedList.AddRange(LockController?.Locks?.AvailableForDynamic);

@@ -9,6 +9,7 @@ using EvdaFen.SelfServe.App.Core.Locks;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 
 namespace EvdaFen.SelfServe.App.Workflows.OTA
 {

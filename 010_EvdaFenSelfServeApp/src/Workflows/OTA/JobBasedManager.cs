@@ -9,6 +9,7 @@ using EvdaFen.SelfServe.App.Common.Services.LockerInfoData;
 using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Permissions;
 using EvdaFen.SelfServe.App.Common.Services;
+using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
 using EvdaFen.SelfServe.App.Common.Config;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Core.PageManagement;
 using EvdaFen.SelfServe.App.Features.OTA;
 using EvdaFen.SelfServe.App.Services;
-using EvdaFen.SelfServe.Clients.SelfServeApi.Definitions.V1;
 using EvdaFen.SelfServe.Core;
 using EvdaFen.SelfServe.Core.Enums;
 using System.Collections.Generic;
@@ -24,7 +23,7 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
         /// <summary>
         /// A new result is built on each read, so two reads are never the same instance.
         /// </summary>
-        public SiteDoorLockOpenResult LastOpenResult => new SiteDoorLockOpenResult(1, "12345", DoorOpenResult.DoorOpened);
+        public SiteDoorLockOpenResult LastOpenResult => new SiteDoorLockOpenResult(1, "12345", DoorOpenResult.Success);
 
         public event EventHandler OpeningLock;
         
@@ -71,9 +70,9 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
             Deliveries = new OtaDetails(123, CollectionCode); 
             Deliveries.Items.AddRange(new OtaDeliveryItem[]
             {
-                new OtaDeliveryItem(site.Id, 1, OtaDeliveryStatus.Queued, DateTime.Now),
-                new OtaDeliveryItem(site.Id, 2, OtaDeliveryStatus.Queued, DateTime.Now),
-                new OtaDeliveryItem(site.Id, 3, OtaDeliveryStatus.Queued, DateTime.Now)
+                new OtaDeliveryItem(site.Id, 1, OtaDeliveryStatus.InTransit, DateTime.Now),
+                new OtaDeliveryItem(site.Id, 2, OtaDeliveryStatus.InTransit, DateTime.Now),
+                new OtaDeliveryItem(site.Id, 3, OtaDeliveryStatus.InTransit, DateTime.Now)
             });
 
             Site = new Site

@@ -8,7 +8,7 @@ using System;
 namespace EvdaFen.SelfServe.App.Common.AppLockAccess.ConfigureOperations
 {
     /// <summary>
-    /// Undoes an engineer return by putting the locker back into ContainsDelivery and
+    /// Undoes an engineer return by making the locker available for dynamic use again and
     /// reactivating the secondary key.
     /// </summary>
     public class EngineerUndoReturnOperation : DynamicConfigureOperation
@@ -39,7 +39,7 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.ConfigureOperations
             // Lock state change
             var customData = new DynamicCustomData(lockInfo.CustomData)
             {
-                DynamicState = DynamicLockerState.ContainsDelivery
+                DynamicState = DynamicLockerState.AvailableForDynamic
             };
 
             // build the operation

@@ -4,6 +4,7 @@ using EvdaFen.Konnect.Core.Common;
 using EvdaFen.SelfServe.App.Common.Enums;
 using EvdaFen.SelfServe.App.Common.Locks;
 using EvdaFen.SelfServe.App.Common.Models;
+using EvdaFen.SelfServe.ReturnConditioning;
 using System;
 using System.Collections.Generic;
 
@@ -102,6 +103,11 @@ namespace EvdaFen.SelfServe.App.Common.Services.Analytics
         void TrackVerifyReturnCancelled();
 
         void TrackVerifyReturnFailed();
+
+        /// <summary>
+        /// A return conditioning instance has started: its items are about to go into a locker.
+        /// </summary>
+        void TrackReturnsInitialised(ReturnItemsConditioningInstance returnsInstance);
 
         //Verify item collection tracking
         void TrackVerifyCollectSubmitted();

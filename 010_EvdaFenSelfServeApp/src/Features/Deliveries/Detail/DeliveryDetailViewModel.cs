@@ -7,6 +7,7 @@ using EvdaFen.SelfServe.App.Features.SiteDetails;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.Core;
+using Delivery = EvdaFen.SelfServe.App.Common.Models.Delivery;
 using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail

@@ -1,4 +1,3 @@
-using EvdaFen.SelfServe.App.Common.Communications;
 using EvdaFen.SelfServe.App.Controls.Layout;
 using EvdaFen.SelfServe.App.Pages;
 using Xamarin.CommunityToolkit.Converters;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DynamicDeliveryDetailPage : ExtendedContentPage<DynamicDeliveryDetailViewModel>
     {
         public DynamicDeliveryDetailPage()
@@ -132,7 +130,7 @@ namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail
             var doorsLayout = new WrapLayout();
             doorsLayout.SetValue(WrapLayout.ColumnSpacingProperty, 10d);
             doorsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("DeliveryDoors"));
-            doorsLayout.SetValue(BindableLayout.ItemTemplateProperty, new DataTemplate(CreateDeliveryDoorView));
+            doorsLayout.SetValue(BindableLayout.ItemTemplateProperty, DoorNumberTemplate);
 
             var doorsStack = new StackLayout
             {
@@ -218,24 +216,6 @@ namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail
             rootLayout.Children.Add(buttonGrid);
 
             Content = rootLayout;
-        }
-
-        private object FindResource(string key)
-        {
-            // Page-local converters win over app resources; any other key falls back to
-            // Application.Current, whose indexer throws KeyNotFoundException if the key is absent
-            // there too.
-            if (Resources.TryGetValue(key, out var value))
-                return value;
-
-            return Application.Current.Resources[key];
-        }
-
-        private static string Translate(string key)
-        {
-            // ProvideValue is given a null service provider, so the extension must resolve Text
-            // alone.
-            return ((IMarkupExtension<string>)new TranslateExtension { Text = key }).ProvideValue(null);
         }
     }
 }

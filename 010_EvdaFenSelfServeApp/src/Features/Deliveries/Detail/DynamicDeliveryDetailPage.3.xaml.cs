@@ -9,7 +9,6 @@ namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail
     /// <summary>
     /// Displays a page with a dynamic delivery's information displayed
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DynamicDeliveryDetailPage : ExtendedContentPage<DynamicDeliveryDetailViewModel>
     {
         /// <summary>

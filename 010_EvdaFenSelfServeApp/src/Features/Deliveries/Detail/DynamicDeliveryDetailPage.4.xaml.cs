@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.Deliveries.Detail
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DynamicDeliveryDetailPage : ExtendedContentPage<DynamicDeliveryDetailViewModel>
 	{
 		private ViewCell CreateDeliveryItemCell()

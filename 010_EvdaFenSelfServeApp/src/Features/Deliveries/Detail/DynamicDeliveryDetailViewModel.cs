@@ -2,6 +2,7 @@ using EvdaFen.SelfServe.App.Common.Models;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.Core;
+using Delivery = EvdaFen.SelfServe.App.Common.Models.Delivery;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -65,9 +65,9 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
 
                 // Collections take precedence. Returns use the enhanced layout only while the
                 // returns toggle is on, and any other mode falls back to the plain returns layout.
-                if (_doorMode == DoorOpenMode.ForCollections)
+                if (_doorMode == DoorOpenMode.Collection)
                     DisplayMode = DoorOpenModalDisplayMode.DoorOpenForCollections;
-                else if (_doorMode == DoorOpenMode.ForReturns && App.ReturnsToggles.ReturnsEnhancementsOn)
+                else if (_doorMode == DoorOpenMode.Return && App.ReturnsToggles.ReturnsEnhancementsOn)
                     DisplayMode = DoorOpenModalDisplayMode.DoorOpenForReturnsEnhanced;
                 else
                     DisplayMode = DoorOpenModalDisplayMode.DoorOpenForReturns;
@@ -170,17 +170,17 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
             // than collections is treated as returns.
             ShowVerifyCommand = new Command(() =>
             {
-                if (DoorMode == DoorOpenMode.ForCollections)
+                if (DoorMode == DoorOpenMode.Collection)
                 {
                     DisplayMode = DoorOpenModalDisplayMode.VerifyCollections;
                     PageHeaderIcon = PageHeaderControl.Icons.InformationBlue;
-                    PageHeaderText = Localization.Resources.Dynamic_VerifyCollectedItems;
+                    PageHeaderText = Resources.Dynamic_VerifyCollectedItems;
                 }
                 else
                 {
                     DisplayMode = DoorOpenModalDisplayMode.VerifyReturns;
                     PageHeaderIcon = PageHeaderControl.Icons.InformationBlue;
-                    PageHeaderText = Localization.Resources.Dynamic_VerifyReturnItems;
+                    PageHeaderText = Resources.Dynamic_VerifyReturnItems;
                 }
             });
 
@@ -203,9 +203,9 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
 
             LockerBankInfoCommand = CommandFactory.Create(() =>
             {
-                Application.Current.MainPage.DisplayAlert(Localization.Resources.OtherLockerBank_InfoPopup_Title,
-                    Localization.Resources.OtherLockerBank_InfoPopup_Text,
-                    Localization.Resources.OtherLockerBank_InfoCancelButton_Text);
+                Application.Current.MainPage.DisplayAlert(Resources.OtherLockerBank_InfoPopup_Title,
+                    Resources.OtherLockerBank_InfoPopup_Text,
+                    Resources.OtherLockerBank_InfoCancelButton_Text);
             });
         }
 
@@ -217,10 +217,10 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
         {
             string methodId = ClassName + ".[OnAppearing]";
             PageHeaderIcon = PageHeaderControl.Icons.Ok;
-            PageHeaderText = Localization.Resources.Dynamic_LockerOpen;
-            if (DoorMode == DoorOpenMode.ForCollections)
+            PageHeaderText = Resources.Dynamic_LockerOpen;
+            if (DoorMode == DoorOpenMode.Collection)
                 DisplayMode = DoorOpenModalDisplayMode.DoorOpenForCollections;
-            else if (DoorMode == DoorOpenMode.ForReturns && App.ReturnsToggles.ReturnsEnhancementsOn)
+            else if (DoorMode == DoorOpenMode.Return && App.ReturnsToggles.ReturnsEnhancementsOn)
             {
                 DisplayMode = DoorOpenModalDisplayMode.DoorOpenForReturnsEnhanced;
                 // Enhanced returns show AdditionalText in the header instead of the locker-open
@@ -258,7 +258,7 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
         {
             await _navigationService.PopModalAsync(true);
             Application.Current.MainPage = _pageBuilder.Main();
-            if (DoorMode == DoorOpenMode.ForCollections)
+            if (DoorMode == DoorOpenMode.Collection)
                 await _navigationService.PushAsync(_pageBuilder.VerifyCollections());
             else
                 await _navigationService.PushAsync(_pageBuilder.Returns());
@@ -284,12 +284,12 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.DynamicCollections
         {
             PageHeaderIcon = PageHeaderControl.Icons.Error;
 
-            if (DoorMode == DoorOpenMode.ForCollections)
+            if (DoorMode == DoorOpenMode.Collection)
                 DisplayMode = DoorOpenModalDisplayMode.DoorStillOpenForCollections;
             else
                 DisplayMode = DoorOpenModalDisplayMode.DoorStillOpenForReturns;
 
-            PageHeaderText = Localization.Resources.Dynamic_LockerOpen;
+            PageHeaderText = Resources.Dynamic_LockerOpen;
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement
             var keySet = await LoadKeysForFieldPerson(fieldPersonId);
 
             // Only the first engineer key is used if several are present.
-            var engineerKey = keySet?.AppLockerKeys?.FirstOrDefault(z => z.KeyType == AppLockerKeyTypes.Engineer);
+            var engineerKey = keySet?.AppLockerKeys?.FirstOrDefault(z => z.KeyType == AppLockerKeyTypes.EngineerKey);
 
             if (engineerKey == null)
             {
@@ -114,7 +114,7 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement
 
             // Keeps only temp access keys that have a value and an expiry no earlier than now; a
             // key expiring exactly now is still returned.
-            var engineerKey = keySet?.AppLockerKeys?.Where(key => key.KeyType == AppLockerKeyTypes.EngineerTempAccess &&
+            var engineerKey = keySet?.AppLockerKeys?.Where(key => key.KeyType == AppLockerKeyTypes.EngineerTemporaryAccessKey &&
                                                                   !string.IsNullOrWhiteSpace(key.KeyValue) &&
                                                                   (key.ExpiryTime.UtcTicks >= DateTimeOffset.UtcNow.UtcTicks))
                                                     .Select(key => new FieldUserAppLockerKey()
@@ -165,7 +165,7 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement
             }
 
             // Carrier free door keys are built with CarrierId 0 and IsActive true for every key.
-            return keySet.AppLockerKeys.Where(z => z.KeyType == AppLockerKeyTypes.CarrierFreeDoor)
+            return keySet.AppLockerKeys.Where(z => z.KeyType == AppLockerKeyTypes.CarrierFreeDoorKey)
                                        .Where(key => key != null && !string.IsNullOrWhiteSpace(key.KeyValue))
                                        .Select(key => new CarrierFreeDoorKey()
                                        {
@@ -204,7 +204,7 @@ namespace EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement
             }
 
             // Blank key values are dropped; the result is an empty list, never null.
-            return keySet.AppLockerKeys.Where(z => z.KeyType == AppLockerKeyTypes.FieldCompanyFreeDoor)
+            return keySet.AppLockerKeys.Where(z => z.KeyType == AppLockerKeyTypes.FieldCompanyFreeDoorKey)
                                        .Where(z => !string.IsNullOrWhiteSpace(z.KeyValue))
                                        .Select(x => x.KeyValue)
                                        .ToList();

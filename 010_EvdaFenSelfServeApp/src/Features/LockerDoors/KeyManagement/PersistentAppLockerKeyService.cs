@@ -7,6 +7,7 @@ using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.Services.RemoteDataRetrieval;
 using Xamarin.Forms.Internals;
 using EvdaFen.SelfServe.App.ObjectPersistence;
+using EvdaFen.SelfServe.Core.AppLocker;
 
 
 namespace EvdaFen.SelfServe.App.Features.LockerDoors.KeyManagement

@@ -64,7 +64,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.DeliveryLocation
             {
                 options.Add(new DeliveryLocationOption
                 {
-                    DeliveryDestination = DeliveryDestination.Locker,
+                    DeliveryDestination = DeliveryDestination.CurrentSite,
                     Title = userInfo.SiteName,
                     Detail = userInfo.SiteAddress().AsString(),
                     Image = "locker_action",
@@ -75,7 +75,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.DeliveryLocation
             {
                 options.Add(new DeliveryLocationOption
                 {
-                    DeliveryDestination = DeliveryDestination.Home,
+                    DeliveryDestination = DeliveryDestination.HomeAddress,
                     Title = Resources.Common_HomeAddress,
                     Detail = userInfo.HomeAddress().AsString(),
                     Image = "homeaddress_action"
@@ -92,7 +92,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.DeliveryLocation
             var userInfo = App.Controller.UserInfo;
             switch (deliveryDestination)
             {
-                case DeliveryDestination.Locker:
+                case DeliveryDestination.CurrentSite:
                     // A site id that is missing or not an integer becomes 0 here.
                     var siteId = userInfo.SiteId.AsInt(0);
 
@@ -102,7 +102,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.DeliveryLocation
                     _navigationService.PushAsync(new ConfirmOrder.ConfirmReturnLabelOrder());
                     break;
 
-                case DeliveryDestination.Depot:
+                case DeliveryDestination.OtherSite:
                     // The lookup page reports the chosen site back through this static callback,
                     // so it must be set before the page is pushed; the last assignment wins if the
                     // option is picked again.
@@ -114,7 +114,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.DeliveryLocation
                     _navigationService.PushAsync(new SiteLookup.SiteLookupPage());
                     break;
 
-                case DeliveryDestination.Home:
+                case DeliveryDestination.HomeAddress:
                     _returnLabelOrderingService.DeliverToAddress(userInfo.HomeAddress(), true);
                     _navigationService.PushAsync(new ConfirmOrder.ConfirmReturnLabelOrder());
                     break;

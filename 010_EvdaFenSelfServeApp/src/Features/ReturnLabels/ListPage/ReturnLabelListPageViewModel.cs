@@ -157,7 +157,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels.ListPage
             ListLoading = true;
             ListHasItems = false;
             NextButtonEnabled = false;
-            var fieldCompanyId = Controller.UserInfo.FieldCompanyId.AsInt();
+            var fieldCompanyId = Controller.UserInfo.FieldCompanyId.AsInt(0);
             LabelOptions = await _returnLabelOrderingService.GetReturnLabelsOptionsForCompany(fieldCompanyId);
             ListLoading = false;
             // A null result and an empty array are both treated as "no items"; ListHasItems then

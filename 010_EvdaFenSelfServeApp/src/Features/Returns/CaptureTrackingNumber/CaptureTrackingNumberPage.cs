@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace EvdaFen.SelfServe.App.Features.Returns.CaptureTrackingNumber
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Features/Returns/CaptureTrackingNumber/CaptureTrackingNumberPage.xaml")]
     public partial class CaptureTrackingNumberPage : ExtendedContentPage<CaptureTrackingNumberViewModel>
     {
         /// <summary>

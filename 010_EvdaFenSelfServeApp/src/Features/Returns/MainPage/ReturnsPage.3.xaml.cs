@@ -1,31 +1,12 @@
-using EvdaFen.SelfServe.App.Common.Configuration;
-using EvdaFen.SelfServe.App.Common.Features.Returns.Returns.MainPage;
-using EvdaFen.SelfServe.App.Common.Lexicon;
-using EvdaFen.SelfServe.App.Common.Navigation;
-using EvdaFen.SelfServe.App.Common.Navigation.Directors;
-using EvdaFen.SelfServe.App.Common.Notification;
-using EvdaFen.SelfServe.App.Common.Notification.Toast;
-using EvdaFen.SelfServe.App.Common.Selfie;
-using EvdaFen.SelfServe.App.Common.Selfie.Preview;
 using EvdaFen.SelfServe.App.Common.Services;
-using EvdaFen.SelfServe.App.Common.Shared.Diagnostics.Logging;
-using EvdaFen.SelfServe.App.Features.Returns.EnterAccessPin;
-using EvdaFen.SelfServe.App.Features.Returns.Help;
-using EvdaFen.SelfServe.App.Features.Returns.NextAction.DeviceError;
-using EvdaFen.SelfServe.App.Features.Returns.NextAction.EnterShippingLabel;
-using EvdaFen.SelfServe.App.Features.Returns.NextAction.FoundUnits;
-using EvdaFen.SelfServe.App.Features.Returns.NextAction.Processing;
-using EvdaFen.SelfServe.App.Features.Returns.TakeSelfieVerification;
-using EvdaFen.SelfServe.App.Navigation;
 using EvdaFen.SelfServe.App.Pages;
-using EvdaFen.SelfServe.App.Shared;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReturnsPage : ExtendedContentPage<ReturnsPageViewModel>
     {
         /// <summary>
@@ -35,6 +16,11 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
         public ReturnsPage()
         {
             InitializeComponent();
+
+            // Bindings declared in the XAML resolve against this view model.
+            BindingContext = ViewModel;
+            // Each return item is shown through the row built in ReturnsPage.4.xaml.cs.
+            ReturnItemList.ItemTemplate = new DataTemplate(CreateReturnItemCell);
 
             // Runs after InitializeComponent, so the named XAML elements it may rely on already
             // exist.

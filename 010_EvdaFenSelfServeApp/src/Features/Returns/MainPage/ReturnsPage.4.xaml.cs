@@ -1,12 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using EvdaFen.SelfServe.App.Pages;
-using EvdaFen.SelfServe.Core.Services;
-using EvdaFen.SelfServe.Core.Services.UserInputUsageTracking;
 
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReturnsPage : ExtendedContentPage<ReturnsPageViewModel>
     {
         private ViewCell CreateReturnItemCell()

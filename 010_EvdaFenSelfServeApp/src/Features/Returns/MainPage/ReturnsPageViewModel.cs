@@ -4,7 +4,6 @@ using EvdaFen.SelfServe.App.Common.Core.BarcodeScanning;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Common.Services.Analytics;
 using EvdaFen.SelfServe.App.Core.PageManagement;
-using EvdaFen.SelfServe.App.Core.ViewModel;
 using EvdaFen.SelfServe.App.Services;
 using EvdaFen.SelfServe.App.ViewModels;
 using EvdaFen.SelfServe.ReturnConditioning;
@@ -207,7 +206,7 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
             }
             else if (ItemsHaveMissingMandatoryFields(out var errorMessage))
             {
-                await Controller.DisplayPopUpMessage(errorMessage);
+                Controller.DisplayPopUpMessage(errorMessage);
             }
             else
             {
@@ -216,6 +215,35 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
                 _returnsInstanceService.Save(ReturnsInstance);
                 _analyticsAdapter.TrackReturnsInitialised(ReturnsInstance);
                 DoNavigateFromLockerChosen(experiencePageInstance);
+            }
+        }
+
+        /// <summary>
+        /// Tells the user that the items cannot go into a locker until a return site is chosen.
+        /// </summary>
+        private async Task ReturnSiteValidationFailed()
+        {
+            Logger.LogDebug("ReturnSiteValidationFailed");
+            await Application.Current.MainPage.DisplayAlert(Resources.Common_VerifyReturns,
+                "Choose a return site before placing the items in a locker.",
+                Resources.Common_OK);
+        }
+
+        /// <summary>
+        /// Takes the user on to the experience the site gives returns once a locker is chosen.
+        /// </summary>
+        private void DoNavigateFromLockerChosen(ExperiencePage experiencePage)
+        {
+            Logger.LogDebug($"DoNavigateFromLockerChosen : {experiencePage}");
+
+            switch (experiencePage)
+            {
+                case ExperiencePage.DropOffMyReturn:
+                    Controller.StartDynamicReturns();
+                    break;
+                default:
+                    Logger.LogError($"No navigation for experience page {experiencePage}");
+                    break;
             }
         }
 
@@ -324,9 +352,9 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
                 return;
             }
 
-            // None means nothing could be read. The manual entry page is pushed, with its result
+            // CouldNotScan means nothing could be read. The manual entry page is pushed, with its result
             // routed back here, and is not awaited.
-            if (attempt.Result == BarcodeScanAttemptResult.None)
+            if (attempt.Result == BarcodeScanAttemptResult.CouldNotScan)
             {
                 Logger.LogDebug("User could not scan barcode - displaying manual capture page");
                 _delegateTracker.ProcessBarcodeCapture = s => { ProcessScanResult(s); };

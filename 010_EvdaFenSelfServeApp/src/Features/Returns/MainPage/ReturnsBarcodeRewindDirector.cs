@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
+{
+    /// <summary>
+    /// The returns page's steps, read from the scanned barcodes: with none scanned the page asks
+    /// for a scan; with some it offers the locker. Removing the last item rewinds the page to the
+    /// scan step. Changed raises whenever the view model's scan state changes.
+    /// </summary>
+    public class ReturnsBarcodeRewindDirector
+    {
+        private readonly ReturnsPageViewModel _viewModel;
+
+        public ReturnsBarcodeRewindDirector(ReturnsPageViewModel viewModel, DefaultLexicon lexicon)
+        {
+            _viewModel = viewModel;
+            _viewModel.PropertyChanged += ViewModelPropertyChanged;
+
+            Steps = new List<ReturnsPageStep>
+            {
+                new ReturnsPageStep
+                {
+                    Applies = () => !_viewModel.ItemsHaveBeenScanned,
+                    Progress = 0,
+                    Header = lexicon.Lookup("Common_VerifyReturns"),
+                    Body = lexicon.Lookup("ReturnItemsInstructionOne"),
+                    ActionText = lexicon.Lookup("ReturnItems_InitialScanButtonText"),
+                    ActionCommand = _viewModel.ScanReturnLabelsCommand,
+                    ExitText = lexicon.Lookup("Common_Cancel"),
+                    ExitCommand = _viewModel.CancelCommand
+                },
+                new ReturnsPageStep
+                {
+                    Applies = () => _viewModel.ItemsHaveBeenScanned,
+                    Progress = 0.5,
+                    Header = lexicon.Lookup("Common_VerifyReturns"),
+                    Body = lexicon.Lookup("ReturnItems_InProgressScanButtonText"),
+                    ActionText = lexicon.Lookup("ReturnItems_PlaceInLockerNow"),
+                    ActionCommand = _viewModel.PlaceInLockerCommand,
+                    ExitText = lexicon.Lookup("ReturnItems_PlaceInLockerLater"),
+                    ExitCommand = _viewModel.PlaceInLockerLaterCommand
+                }
+            };
+        }
+
+        public event System.EventHandler Changed;
+
+        public IList<ReturnsPageStep> Steps { get; }
+
+        public string SubHeader => _viewModel.ReturnSiteDisplayName;
+
+        private void ViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ReturnsPageViewModel.ItemsHaveBeenScanned) ||
+                e.PropertyName == nameof(ReturnsPageViewModel.ReturnSiteDisplayName))
+            {
+                Changed?.Invoke(this, System.EventArgs.Empty);
+            }
+        }
+    }
+}

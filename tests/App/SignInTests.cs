@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using EvdaFen.SelfServe.App.Common.Services.TokenData;
+using EvdaFen.SelfServe.App.Features.SignIn;
+using EvdaFen.SelfServe.App.Security;
+using Xunit;
+
+namespace EvdaFen.Tests.App
+{
+    /// <summary>
+    /// J2: signing in through SignInService, AuthenticationService and ClientWrapper against the
+    /// mock API's identity endpoints.
+    /// </summary>
+    [Collection("MockApi")]
+    public class SignInTests
+    {
+        [Fact]
+        public async Task SignIn_StoresTheUserToken_AndTheUserIsAuthenticated()
+        {
+            using var app = new AppContainer();
+
+            var result = await app.Resolve<ISignInService>().DoSignIn("thin7050", "a password");
+
+            Assert.Equal(SignInResult.Successful, result);
+            Assert.NotNull(app.Resolve<ITokenStore>().Get("UserToken"));
+            Assert.True(await app.Resolve<IAuthenticationService>().IsUserAuthenticated());
+        }
+
+        /// <summary>
+        /// The identity server refuses the credentials (400, as for a wrong password).
+        /// </summary>
+        [Fact]
+        public async Task RefusedCredentials_AreReportedInvalid_AndNoTokenIsKept()
+        {
+            using var app = new AppContainer();
+
+            var result = await app.Resolve<ISignInService>().DoSignIn("badrequest", "wrong password");
+
+            Assert.Equal(SignInResult.FailedInvalid, result);
+            Assert.Null(app.Resolve<ITokenStore>().Get("UserToken"));
+            Assert.Equal(AuthenticationState.Unauthenticated, await app.Resolve<IAuthenticationService>().GetAuthenticatedState());
+        }
+    }
+}
