@@ -1,27 +1,22 @@
-using System;
-using System.IO;
-using EvdaFen.SelfServe.Host;
-using Phone;
 using Xunit;
 
 namespace EvdaFen.Tests.Host
 {
     /// <summary>
-    /// The start, as `dotnet run --project host` does it: the stand-in phone, the container, App
-    /// and its Start, with the config shipped beside the host.
+    /// The start: the stand-in phone, the container, App and its Start, then sign-in.
     /// </summary>
     [Collection("MockApi")]
     public class HostStartTests
     {
         [Fact]
-        public void Start_RefreshesThenShowsTheSignInPage()
+        public void Start_RefreshesThenSignsInToTheHomeMenu()
         {
-            var data = Path.Combine(Path.GetTempPath(), "evdafen-host-" + Guid.NewGuid().ToString("N"));
-            PhonePlatform.Init();
+            Assert.Contains("(SignInPage)", PhoneSession.Start());
 
-            Program.Start(data, AppContext.BaseDirectory);
+            var home = PhoneSession.Run("type 1 thin7050", "type 2 password", "tap 3", "wait 8");
 
-            Assert.Contains("(SignInPage)", PhonePlatform.Execute("wait 5"));
+            Assert.Contains("(HomePage)", home);
+            Assert.Contains("Sign out", home);
         }
     }
 }
