@@ -14,8 +14,9 @@ namespace EvdaFen.Konnect.Testing.Locks
     /// A simulated lock of the EleLock2 family (EleLock2, EleLock3, Bruce, Cam2AppLock, Hulk,
     /// Eleven; the type sets the firmware it advertises). Besides the common commands it answers
     /// the extended sign-in, which can also set the custom data byte, change the signed-in key and
-    /// open the door, the extended open and the custom data write. Its advert carries the door
-    /// state, the custom data byte, the battery and the random number the next sign-in uses.
+    /// open the door, the extended open, the custom data write and the settings of advertising
+    /// rate, battery unit and default lock session. Its advert carries the door state, the custom
+    /// data byte, the battery and the random number the next sign-in uses.
     /// </summary>
     public class TestEleLock2 : TestAppLock
     {
@@ -31,6 +32,9 @@ namespace EvdaFen.Konnect.Testing.Locks
         /// </summary>
         private const int ExtendedSignInSize = 27;
 
+        private const int MinAdvertisingRate = 50;
+        private const int MaxAdvertisingRate = 1500;
+
         private readonly Semver firmwareVersion;
 
         public TestEleLock2(ILog logger, IBleAdapter bleAdapter, string name, TestAppLockDeviceSettings settings)
@@ -45,6 +49,21 @@ namespace EvdaFen.Konnect.Testing.Locks
         /// The one custom data byte, whose lowest bit (the open flag in the advert) stays clear.
         /// </summary>
         public byte LockCustomData { get; private set; }
+
+        /// <summary>
+        /// Milliseconds between adverts as last set (50 to 1500); 0 until set.
+        /// </summary>
+        public int AdvertisingRate { get; private set; }
+
+        /// <summary>
+        /// The battery unit last set: 0 percent, 1 voltage. It is kept, not advertised.
+        /// </summary>
+        public byte? BatteryUnit { get; private set; }
+
+        /// <summary>
+        /// Seconds a lock session lasts unless an open says otherwise (firmware 2.2 on); 0 until set.
+        /// </summary>
+        public int LockSessionTimeout { get; private set; }
 
         /// <summary>
         /// From EleLock2 2.1 on the battery is reported as a voltage.
@@ -69,6 +88,23 @@ namespace EvdaFen.Konnect.Testing.Locks
             {
                 SetCustomData(data[1]);
                 replies.Add(new[] { Consts.LOCK_RESULT_SET_CUSTOMDATA });
+            }
+            else if (SignedIn && command == Consts.LOCK_COMMAND_SET_BLE_ADVERTISING && data.Length == 3)
+            {
+                var rate = (data[1] << 8) | data[2];
+                var valid = rate >= MinAdvertisingRate && rate <= MaxAdvertisingRate;
+                AdvertisingRate = valid ? rate : AdvertisingRate;
+                replies.Add(new[] { valid ? Consts.LOCK_RESULT_SET_BLE_ADVERTISING_COMPLETE : Consts.LOCK_RESULT_SET_BLE_ADVERTISING_FAILED });
+            }
+            else if (SignedIn && command == Consts.LOCK_COMMAND_SET_BATTERYUNIT_ADVERTISING && data.Length == 2)
+            {
+                BatteryUnit = data[1];
+                replies.Add(new[] { Consts.LOCK_RESULT_SET_BATTERYUNIT_ADVERTISING });
+            }
+            else if (SignedIn && command == Consts.LOCK_COMMAND_SET_DEFAULT_LOCKSESSION && data.Length == 3 && firmwareVersion.Gte(Consts.FIRMWARE_ELELOCK2_2_0))
+            {
+                LockSessionTimeout = (data[1] << 8) | data[2];
+                replies.Add(new[] { Consts.LOCK_RESULT_SET_DEFAULT_LOCKSESSION_COMPLETE });
             }
             else
             {

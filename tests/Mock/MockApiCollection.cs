@@ -20,12 +20,12 @@ namespace EvdaFen.Tests.Mock
     /// <summary>
     /// Starts the mock as the app does in Demo mode: SelfServeApiMock.Config.StartUp with the
     /// persisted config read by PersistentConfigService, here from a temporary folder whose config
-    /// holds one stored mapping (the settings call, which no built-in stub answers).
+    /// holds one stored mapping (a path of its own, which no built-in stub answers).
     /// </summary>
     public sealed class MockApiFixture : IPersistentConfigFolderLocationProvider, IDisposable
     {
         public const string StoredSettingsMapping = @"{ ""WiremockConfigurations"": [ {
-            ""Request"": { ""Path"": ""/Settings"", ""Methods"": [ ""GET"" ] },
+            ""Request"": { ""Path"": ""/StoredMappingProbe"", ""Methods"": [ ""GET"" ] },
             ""Response"": { ""StatusCode"": 200, ""Headers"": { ""Content-Type"": ""application/json"" },
                 ""BodyAsJson"": [ { ""Name"": ""StoredSetting"", ""Value"": ""On"", ""Type"": ""bool"" } ] } } ] }";
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -90,7 +91,7 @@ namespace EvdaFen.Tests.Mock
         {
             using var client = new HttpClient();
 
-            var settings = JsonConvert.DeserializeObject<IList<Setting>>(await client.GetStringAsync(_mock.Configuration.SettingsGetUrl()));
+            var settings = JsonConvert.DeserializeObject<IList<Setting>>(await client.GetStringAsync(new Uri(new Uri(_mock.Configuration.SettingsGetUrl()), "/StoredMappingProbe")));
 
             Assert.Equal("StoredSetting", Assert.Single(settings).Name);
         }

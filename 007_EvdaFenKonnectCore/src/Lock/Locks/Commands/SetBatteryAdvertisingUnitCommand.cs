@@ -51,10 +51,9 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands
 				logger.Debug(TAG, "Advertising Battery Unit Changed");
 				handled = true;
 				@lock.Result.Success();
-				@lock.OnLockOperationResult(@lock.Result);
-				// The operation ends the session, so the link is dropped once the result is
+				// The operation ends the session, so the link is dropped before the result is
 				// reported.
-				@lock.Disconnect();
+				@lock.OnLockOperationResult(@lock.Result, true);
 			}
 		    return handled;
 	    }

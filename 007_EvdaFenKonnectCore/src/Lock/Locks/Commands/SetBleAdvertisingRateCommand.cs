@@ -57,18 +57,16 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands
 				logger.Debug(TAG, "BLE Advertising Rate Changed");
 				handled = true;
 				@lock.Result.Success();
-				@lock.OnLockOperationResult(@lock.Result);
-				// The link is dropped on success and on failure alike, after the result is
-				// reported.
-				@lock.Disconnect();
+				// The link is dropped on success and on failure alike, before the result is
+				// reported, so a request started on the result is not cut off.
+				@lock.OnLockOperationResult(@lock.Result, true);
 			}
 			else if(commandIndex == Consts.LOCK_RESULT_SET_BLE_ADVERTISING_FAILED)
 			{
 				logger.Debug(TAG, "BLE Advertising Rate Failed");
 				handled = true;
 				@lock.Result.Failed("BLE Advertising Rate Failed");
-				@lock.OnLockOperationResult(@lock.Result);
-				@lock.Disconnect();
+				@lock.OnLockOperationResult(@lock.Result, true);
 			}
 			return handled;
 		}

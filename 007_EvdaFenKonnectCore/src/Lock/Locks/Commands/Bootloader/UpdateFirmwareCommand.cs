@@ -160,10 +160,14 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.Bootloader
                     }
                     logger.Debug(TAG, "Firmware written, leaving bootloader");
                     state = BootLoadingState.None;
-                    @lock.SendCommand(Packet(Consts.Bootloader_COMMAND_EXIT, new byte[0], false));
+                    // The link is dropped once the exit is written; dropped earlier, the exit
+                    // would never reach the lock.
+                    var exit = Packet(Consts.Bootloader_COMMAND_EXIT, new byte[0], false);
+                    exit.Disconnect = true;
+                    @lock.SendCommand(exit);
                     @lock.LockOperation = LockOperation.Unknown;
                     @lock.Result.Success();
-                    @lock.OnLockOperationResult(@lock.Result, true);
+                    @lock.OnLockOperationResult(@lock.Result, false);
                     break;
             }
 
