@@ -6,6 +6,9 @@ namespace EvdaFen.OAuth2.Core
     /// </summary>
     public class UserInfo
     {
+        [ClaimName("name")]
+        public string Name { get; set; }
+
         [ClaimName("email")]
         public string Email { get; set; }
 
@@ -56,6 +59,9 @@ namespace EvdaFen.OAuth2.Core
 
         [ClaimName("field_company_id")]
         public string FieldCompanyId { get; set; }
+
+        [ClaimName("field_company_name")]
+        public string FieldCompanyName { get; set; }
 
         [ClaimName("field_person_id")]
         public string FieldPersonId { get; set; }
