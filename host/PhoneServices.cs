@@ -120,7 +120,10 @@ namespace EvdaFen.SelfServe.Host
 
         public string Model => "Text phone";
 
-        public string Version => Environment.OSVersion.VersionString;
+        /// <summary>
+        /// The Android SDK level, as the Android head reports it (Build.VERSION.Sdk).
+        /// </summary>
+        public string Version => "33";
 
         public DeviceModel DeviceModel => DeviceModel.UnknownAndroid;
 

@@ -61,7 +61,7 @@ namespace EvdaFen.SelfServe.App
                 case DataRetrievalResultState.Ok:
                     // Leaving the sign-in page goes through the refresh screen first; other pages
                     // stay put.
-                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage)
+                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage || navigationPage?.CurrentPage is Features.SignIn.OTASignInPage)
                     {
                         App.ShowRefreshDataPage();
                     }
@@ -72,7 +72,7 @@ namespace EvdaFen.SelfServe.App
 
                     break;
                 case DataRetrievalResultState.StaleConfig:
-                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage)
+                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage || navigationPage?.CurrentPage is Features.SignIn.OTASignInPage)
                     {
                         App.ShowRefreshDataPage();
                     }

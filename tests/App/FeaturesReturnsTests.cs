@@ -14,7 +14,7 @@ namespace EvdaFen.Tests.App
 {
     /// <summary>
     /// J14: return labels scanned on the returns page go into the stored returns instance in the
-    /// company's first condition, and a label scanned twice is refused.
+    /// company's first condition, for the user's own site, and a label scanned twice is refused.
     /// </summary>
     [Collection("MockApi")]
     public class FeaturesReturnsTests
@@ -64,6 +64,8 @@ namespace EvdaFen.Tests.App
             using var app = new FeaturesAppFixture();
             app.Controller.FieldCompanyConfiguration.ReturnConditioning.ReturnConditions =
                 new[] { new ReturnCondition { Id = 1, Description = "Good Stock" }, new ReturnCondition { Id = 5, Description = "Waste" } };
+            app.Controller.UserInfo.SiteId = "118";
+            app.Controller.UserInfo.SiteName = "BB1973 Sampletown";
             var camera = new Camera("TRK0001", "TRK0002", "TRK0001");
             var instances = app.Resolve<IInstanceService<ReturnItemsConditioningInstance>>();
             var page = app.Resolve<ReturnsPageViewModel>(TypedParameter.From<ICaptureBarcodeData2>(camera),
@@ -77,6 +79,9 @@ namespace EvdaFen.Tests.App
             var stored = instances.GetInstance().Items;
             Assert.Equal(new[] { "TRK0001", "TRK0002" }, stored.ConvertAll(x => x.TrackingNumber));
             Assert.All(stored, x => Assert.Equal("Good Stock", x.ReturnItemState.Description));
+            // A new return goes back to the user's own site, so the items can go into a locker.
+            Assert.Equal("BB1973 Sampletown", page.ReturnSiteDisplayName);
+            Assert.True(page.ShowPlaceInLockerButton);
         }
     }
 }

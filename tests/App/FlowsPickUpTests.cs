@@ -35,7 +35,7 @@ namespace EvdaFen.Tests.App
         private readonly Fake<IPageBuilder> _pages = Fake<IPageBuilder>.Create();
         private readonly Fake<IPickUpMyDeliveryToggles> _toggles = Fake<IPickUpMyDeliveryToggles>.Create();
         private readonly Fake<IDynamicDoorService> _doors = Fake<IDynamicDoorService>.Create();
-        private readonly Fake<ILockController> _lockController = Fake<ILockController>.Create();
+        private readonly Fake<ILockController> _lockController = Fake<ILockController>.Create().On(nameof(ILockController.Locks), new AppLocks());
         private readonly Queue<Task<SiteDoorLockOpenResult>> _doorResults = new Queue<Task<SiteDoorLockOpenResult>>();
         private readonly IMessagingCenter _messagingCenter = new MessagingCenter();
 
@@ -114,7 +114,7 @@ namespace EvdaFen.Tests.App
             DoorResult(DoorOpenResult.Success);
 
             await manager.OpenLockersAsync();
-            Assert.Contains(nameof(ILockController.PrepareToOpenDynamicDoorsForCollection), _lockController.Calls);
+            Assert.Contains(nameof(IDynamicDoorService.SetEngineerCollectionDoorsToOpenAsync), _doors.Calls);
             Assert.Equal(nameof(IPageBuilder.PickUpMyDeliveryLockerOpenPage), LastPage);
 
             // The door is still open, so the user is asked to close it first.

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using Autofac;
+using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.Host;
 using Phone;
+using Xamarin.Forms;
 
 namespace EvdaFen.Tests.Host
 {
@@ -12,16 +16,27 @@ namespace EvdaFen.Tests.Host
     /// </summary>
     internal static class PhoneSession
     {
+        private static Application _app;
+
         /// <summary>
-        /// Starts the app and lets its refresh settle; with a user, signs in as that user and
-        /// returns the screen that follows (the home page).
+        /// Closes the app of an earlier session, then starts the app with the config of
+        /// configFolder (default: the host's) and lets its refresh settle; with a user, signs in as
+        /// that user and returns the screen that follows (the home page).
         /// </summary>
-        public static string Start(string user = null)
+        public static string Start(string user = null, string configFolder = null)
         {
+            Close();
             PhonePlatform.Init();
-            Program.Start(Path.Combine(Path.GetTempPath(), "evdafen-host-" + Guid.NewGuid().ToString("N")), AppContext.BaseDirectory);
-            var screen = Run("wait 5");
-            return user == null ? screen : Run("type 1 " + user, "type 2 password", "tap 3", "wait 8");
+            _app = Program.Start(Path.Combine(Path.GetTempPath(), "evdafen-host-" + Guid.NewGuid().ToString("N")), configFolder ?? AppContext.BaseDirectory);
+            var screen = WaitFor("SignInPage)");
+            return user == null ? screen : SignIn(screen, user);
+        }
+
+        /// <summary>Signs in from the sign-in page on screen and waits for the home page.</summary>
+        public static string SignIn(string screen, string user)
+        {
+            Run(Type(screen, "(User name)", user), Type(screen, "(Password)", "password"), Tap(screen, "[Sign in]"));
+            return WaitFor("(HomePage)");
         }
 
         /// <summary>Runs the commands in turn and returns the last screen.</summary>
@@ -34,6 +49,44 @@ namespace EvdaFen.Tests.Host
             }
 
             return screen;
+        }
+
+        /// <summary>Waits, a second at a time and up to a minute, for text to be on the screen.</summary>
+        public static string WaitFor(string text)
+        {
+            var screen = Run("show");
+            for (var second = 0; second < 60 && !screen.Contains(text); second++)
+            {
+                screen = Run("wait 1");
+            }
+
+            return screen;
+        }
+
+        /// <summary>The tap on the first element of the screen whose line holds text.</summary>
+        public static string Tap(string screen, string text) => "tap " + Number(screen, text);
+
+        /// <summary>Typing value into the first entry of the screen whose line holds text.</summary>
+        public static string Type(string screen, string text, string value) => $"type {Number(screen, text)} {value}";
+
+        private static string Number(string screen, string text) =>
+            screen.Split('\n').First(x => x.Contains(text)).Trim().Split('.')[0];
+
+        /// <summary>
+        /// The phone destroys the earlier app: its page disappears and the app drops its message
+        /// subscriptions, so nothing of it answers the next app's messages.
+        /// </summary>
+        private static void Close()
+        {
+            if (_app == null)
+            {
+                return;
+            }
+
+            _app.MainPage = new ContentPage();
+            SelfServe.App.App.Container.Resolve<IMessagingCenter>().Send(new ApplicationDestroyed(), nameof(ApplicationDestroyed));
+            Run("wait 1");
+            _app = null;
         }
     }
 }

@@ -26,13 +26,6 @@ namespace EvdaFen.Tests.Jobs
     [Collection("MockApi")]
     public class UserJobsTests
     {
-        /// <summary>The tap on the first element of the screen whose line holds text.</summary>
-        private static string Tap(string screen, string text)
-        {
-            var line = screen.Split('\n').First(x => x.Contains(text));
-            return "tap " + line.Trim().Split('.')[0];
-        }
-
         /// <summary>
         /// J4 (the deliveries and one delivery's items and doors), J5 (its delivery location, and
         /// the user's own site from the home menu) and J6 (a site looked up from there). Each site
@@ -44,29 +37,29 @@ namespace EvdaFen.Tests.Jobs
         {
             var home = PhoneSession.Start("thin7050");
 
-            var list = PhoneSession.Run(Tap(home, "Latest deliveries"), "wait 1");
+            var list = PhoneSession.Run(PhoneSession.Tap(home, "Latest deliveries"), "wait 1");
             Assert.Contains("(AllDeliveriesPage)", list);
             Assert.Contains("Friday, 01 January 1999 00:00 · FromApiSite01", list);
-            var detail = PhoneSession.Run(Tap(list, "Saturday, 01 January 2000"), "wait 1");
+            var detail = PhoneSession.Run(PhoneSession.Tap(list, "Saturday, 01 January 2000"), "wait 1");
             Assert.Contains("(DynamicDeliveryDetailPage)", detail);
             Assert.Contains("Tracking number · API03 · Description · THING 3 · Reference · AJE123 · Door · 4", detail);
             Assert.Contains("Tracking number · API04", detail);
 
-            var site = PhoneSession.Run(Tap(detail, "Delivery location"), "wait 1");
+            var site = PhoneSession.Run(PhoneSession.Tap(detail, "Delivery location"), "wait 1");
             Assert.Contains("Delivery location (SiteDetailsPage)", site);
             Assert.Contains("14792 FRAT Park", site);
             Assert.Contains("Behind Sample Rd", site);
             Assert.Contains("View map", site);
 
-            var lookup = PhoneSession.Run(Tap(site, "Site lookup"), "wait 1");
-            lookup = PhoneSession.Run(Tap(lookup, "Search for a site").Replace("tap", "type") + " Park");
-            lookup = PhoneSession.Run(Tap(lookup, "(tap)"), "wait 1");
-            Assert.Contains("(SiteDetailsPage)", PhoneSession.Run(Tap(lookup, "14792 FRAT Park ·"), "wait 1"));
+            var lookup = PhoneSession.Run(PhoneSession.Tap(site, "Site lookup"), "wait 1");
+            lookup = PhoneSession.Run(PhoneSession.Tap(lookup, "Search for a site").Replace("tap", "type") + " Park");
+            lookup = PhoneSession.Run(PhoneSession.Tap(lookup, "(tap)"), "wait 1");
+            Assert.Contains("(SiteDetailsPage)", PhoneSession.Run(PhoneSession.Tap(lookup, "14792 FRAT Park ·"), "wait 1"));
             Assert.Contains("(SiteLookupPage)", PhoneSession.Run("back", "wait 1"));
             Assert.Contains("(SiteDetailsPage)", PhoneSession.Run("back", "wait 1"));
 
-            home = PhoneSession.Run(Tap(site, "toolbar: Home"), "wait 1");
-            Assert.Contains("Site details (SiteDetailsPage)", PhoneSession.Run(Tap(home, "Site details"), "wait 1"));
+            home = PhoneSession.Run(PhoneSession.Tap(site, "toolbar: Home"), "wait 1");
+            Assert.Contains("Site details (SiteDetailsPage)", PhoneSession.Run(PhoneSession.Tap(home, "Site details"), "wait 1"));
         }
 
         [Fact]
@@ -74,13 +67,13 @@ namespace EvdaFen.Tests.Jobs
         {
             var home = PhoneSession.Start("thin7050");
 
-            var profile = PhoneSession.Run(Tap(home, "User profile"), "wait 1");
+            var profile = PhoneSession.Run(PhoneSession.Tap(home, "User profile"), "wait 1");
             Assert.Contains("(UserProfile)", profile);
             Assert.Contains("Sample Engineer", profile);
             Assert.Contains("sample.engineer@example.com", profile);
             Assert.Contains("Only Fools and Horses", profile);
 
-            var signIn = PhoneSession.Run("back", "wait 1", Tap(home, "Sign out"), "wait 2");
+            var signIn = PhoneSession.Run("back", "wait 1", PhoneSession.Tap(home, "Sign out"), "wait 2");
             Assert.Contains("(SignInPage)", signIn);
             Assert.Null(AppClass.Container.Resolve<ITokenStore>().Get("UserToken"));
         }
@@ -90,11 +83,11 @@ namespace EvdaFen.Tests.Jobs
         {
             var signIn = PhoneSession.Start();
 
-            var card = PhoneSession.Run(Tap(signIn, "Change configuration"), "wait 1");
-            var config = PhoneSession.Run(Tap(card, "Change Config"), "wait 1");
-            config = PhoneSession.Run(Tap(config, "Development"));
-            config = PhoneSession.Run(Tap(config, ") CI"));
-            Assert.Contains("(TestCardPage)", PhoneSession.Run(Tap(config, "[OK]"), "wait 1"));
+            var card = PhoneSession.Run(PhoneSession.Tap(signIn, "Change configuration"), "wait 1");
+            var config = PhoneSession.Run(PhoneSession.Tap(card, "Change Config"), "wait 1");
+            config = PhoneSession.Run(PhoneSession.Tap(config, "Development"));
+            config = PhoneSession.Run(PhoneSession.Tap(config, ") CI"));
+            Assert.Contains("(TestCardPage)", PhoneSession.Run(PhoneSession.Tap(config, "[OK]"), "wait 1"));
 
             var modes = AppClass.Container.Resolve<IAppModeService>();
             Assert.Equal(AppMode.Development, modes.GetMode());

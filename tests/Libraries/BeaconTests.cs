@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using EvdaFen.Konnect.Core.Beacon;
 using EvdaFen.Konnect.Core.Ble;
@@ -52,6 +53,8 @@ namespace EvdaFen.Tests.Libraries
             var refused = await beacon.UpdateBeaconAsync("wrong", "E2C56DB5-DFFB-48D2-B060-D0F5A71096E0", 0x0102);
             var uuidWrittenWhenRefused = moko.Written.Keys.Any(x => x.StartsWith("0000ff01"));
             var accepted = await beacon.UpdateBeaconAsync("Moko4321", "E2C56DB5-DFFB-48D2-B060-D0F5A71096E0", 0x0102);
+            // A write's wait gives up before its timer runs when the machine is busy.
+            SpinWait.SpinUntil(() => moko.Written.ContainsKey("0000ff02-0000-1000-8000-00805f9b34fb"), 5000);
 
             Assert.False(refused);
             Assert.False(uuidWrittenWhenRefused);

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
+using EvdaFen.SelfServe.App.Common.Core;
 using EvdaFen.SelfServe.App.Common.Logging;
 using EvdaFen.SelfServe.App.Tasks;
 using EvdaFen.SelfServe.App.Tasks.Refresh;
@@ -22,13 +23,15 @@ namespace EvdaFen.SelfServe.App.Services
     {
         private readonly ILifetimeScope _scope;
         private readonly ILogger _logger;
+        private readonly IApplicationFastCache _applicationFastCache;
 
         private static string ClassName => "[BackgroundTaskStarter]";
 
-        public BackgroundTaskStarter(ILifetimeScope scope, ILogger logger)
+        public BackgroundTaskStarter(ILifetimeScope scope, ILogger logger, IApplicationFastCache applicationFastCache)
         {
             _scope = scope;
             _logger = logger;
+            _applicationFastCache = applicationFastCache;
         }
 
         public void StartConfigRetrieval()
@@ -59,6 +62,9 @@ namespace EvdaFen.SelfServe.App.Services
         public void PerformLockScan(int[] targetLockIds)
         {
             var cancellationTokenSource = new CancellationTokenSource();
+            // Kept in the shared cache, where the workflows' stop buttons cancel the scan.
+            _applicationFastCache.CancellationTokenSources?.AddOrUpdate(ApplicationFastCache.CancellationTokenSourceForLockerSearchingKey,
+                cancellationTokenSource, (key, oldValue) => cancellationTokenSource);
             Start(nameof(ILockScanTaskRunner), () => _scope.Resolve<ILockScanTaskRunner>().Run(cancellationTokenSource, targetLockIds));
         }
 

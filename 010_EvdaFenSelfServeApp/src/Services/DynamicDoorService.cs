@@ -290,8 +290,10 @@ namespace EvdaFen.SelfServe.App.Services
                 return;
             }
 
+            // Lockers holding a return are kept too: the reopen instructions try the return key
+            // first for them.
             _locksToOpen = scannedLocks.Where(x => x.DynamicState == DynamicLockerState.AvailableForDynamic || x.DynamicState == DynamicLockerState.Collected ||
-                                                  x.DynamicState == DynamicLockerState.ContainsDelivery).ToList();
+                                                  x.DynamicState == DynamicLockerState.ContainsDelivery || x.DynamicState == DynamicLockerState.ContainsReturn).ToList();
 
             if (!_locksToOpen.Any())
             {

@@ -1,3 +1,4 @@
+using EvdaFen.SelfServe.App.Common;
 using EvdaFen.SelfServe.App.Common.ObjectPersistence;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.ObjectPersistence;
@@ -21,9 +22,19 @@ namespace EvdaFen.SelfServe.App.Services
         {
         }
 
+        /// <summary>
+        /// A new return goes back to the signed-in user's own site; with no user or site known, no
+        /// return site is chosen.
+        /// </summary>
         protected override ReturnItemsConditioningInstance NewInstance()
         {
-            return new ReturnItemsConditioningInstance();
+            var userInfo = ApplicationController.UserInfo;
+            var siteId = userInfo?.SiteId.AsInt();
+
+            return new ReturnItemsConditioningInstance
+            {
+                ReturnSite = siteId == null ? null : new Site(siteId.Value, userInfo.SiteName)
+            };
         }
 
         /// <summary>

@@ -178,8 +178,9 @@ namespace EvdaFen.SelfServe.App.Workflows
             // opened since the user chose to open lockers; a stop is accepted again in each pass.
             _doorOpenedCount = 0;
             _openCancellationFlag = false;
-            // The door service opens the found lockers that hold the user's deliveries.
-            await _lockController.PrepareToOpenDynamicDoorsForCollection();
+            // The door service that opens the doors below is the one given the found lockers that
+            // hold deliveries, since each door service keeps its own list of doors to open.
+            await _dynamicDoorService.SetEngineerCollectionDoorsToOpenAsync(_lockController.Locks.ContainsDelivery);
             await OpenNextLockerAsync();
         }
         public async Task StopOpeningAsync()
