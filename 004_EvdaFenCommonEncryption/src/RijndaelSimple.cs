@@ -118,10 +118,7 @@ namespace EvdaFen.Common.Encryption
 					{
 						plainTextBytes = new byte[cipherText.Length];
 						// One Read may stop short of the last block, so read until the stream ends.
-						decryptedByteCount = 0;
-						int read;
-						while ((read = crptyoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
-							decryptedByteCount += read;
+						decryptedByteCount = crptyoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, throwOnEndOfStream: false);
 						crptyoStream.Close();
 					}
 					memStream.Close();

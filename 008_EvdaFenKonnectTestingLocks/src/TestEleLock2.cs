@@ -41,8 +41,7 @@ namespace EvdaFen.Konnect.Testing.Locks
             : base(logger, bleAdapter, name, settings)
         {
             firmwareVersion = FirmwareOf(settings.LockType);
-            LockCustomData = (byte)((settings.CustomData?.FirstOrDefault() ?? 0) & ~Consts.FLAG_LOCK_OPEN);
-            SetDeviceInfo(ManufacturerData());
+            SetCustomData(settings.CustomData?.FirstOrDefault() ?? 0);
         }
 
         /// <summary>

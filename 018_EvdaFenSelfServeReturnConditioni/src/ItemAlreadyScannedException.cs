@@ -7,12 +7,9 @@ namespace EvdaFen.SelfServe.ReturnConditioning
     /// </summary>
     public class ItemAlreadyScannedException : Exception
     {
-        public string TrackingNumber { get; }
-
         public ItemAlreadyScannedException(string trackingNumber)
             : base($"Item {trackingNumber} has already been scanned")
         {
-            TrackingNumber = trackingNumber;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace EvdaFen.Konnect.Core.Ble
         private readonly IBleAdapter bleAdapter;
         private readonly List<DeviceInfo> devicesFound = new List<DeviceInfo>();
 
-        public event EventHandler OnStartScan;
         public event EventHandler<StopScanEventArgs> OnStopScan;
         public event EventHandler<DeviceFoundEventArgs> OnDeviceFound;
 
@@ -21,8 +20,6 @@ namespace EvdaFen.Konnect.Core.Ble
         {
             this.bleAdapter = bleAdapter;
         }
-
-        public IBleAdapter BleAdapter => bleAdapter;
 
         public void StartScan(ScanOptions options)
         {
@@ -53,7 +50,6 @@ namespace EvdaFen.Konnect.Core.Ble
             {
                 devicesFound.Clear();
             }
-            OnStartScan?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -60,5 +60,13 @@ namespace EvdaFen.SelfServe.App.Common.Data
             AssignedFieldCompanyId = assignedFieldCompanyId;
             DoorSizeCategory = doorSizeCategory;
         }
+
+        /// <summary>
+        /// One stored row is one locker, so a row read both by site and by field user is equal to
+        /// itself.
+        /// </summary>
+        public override bool Equals(object obj) => obj is LockerInfo other && other.Id == Id;
+
+        public override int GetHashCode() => Id;
     }
 }

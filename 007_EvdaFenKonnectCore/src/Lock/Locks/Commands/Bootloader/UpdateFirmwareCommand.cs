@@ -284,7 +284,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.Bootloader
                     .Where(x => x.Length > 0)
                     .ToArray();
                 var header = LockUtils.GetBytes(lines[0]);
-                siliconId = BitConverter.ToUInt32(header.Take(4).Reverse().ToArray(), 0);
+                siliconId = (uint)LockUtils.GetInt(header, 0);
                 rows = lines.Skip(1).Select(line =>
                 {
                     var bytes = LockUtils.GetBytes(line.TrimStart(':'));
