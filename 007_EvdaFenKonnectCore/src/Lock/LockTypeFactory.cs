@@ -5,9 +5,9 @@ using EvdaFen.Konnect.Core.Lock.Locks;
 namespace EvdaFen.Konnect.Core.Lock {
   public static class LockTypeFactory {
     /// <summary>
-    /// Order matters: a zero or missing version means Unknown, versions at or above the MLock
-    /// firmware are tested before the major-version matches, and anything below the Elelock
-    /// firmware falls through to Peacock.
+    /// Order matters: a zero or missing version means Unknown, major 11 is Eleven, other versions
+    /// at or above the MLock firmware are tested before the major-version matches, and anything
+    /// below the Elelock firmware falls through to Peacock.
     /// </summary>
     public static LockType Build(Semver firmwareVersion, byte[] manufacturerData) {
       if (firmwareVersion.GetSortableVersion().GetValueOrDefault() == 0) {
