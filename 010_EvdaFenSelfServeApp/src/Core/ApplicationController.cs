@@ -157,7 +157,7 @@ namespace EvdaFen.SelfServe.App.Core
 
             if (UserInfo != null)
             {
-                collectionInstance.FieldPersonId = UserInfoExtensions.FieldPersonId(UserInfo);
+                collectionInstance.FieldPersonId = UserInfo.FieldPersonId();
                 collectionInstance.FieldCompanyId = UserInfo.FieldCompanyId.AsInt(0);
             }
 

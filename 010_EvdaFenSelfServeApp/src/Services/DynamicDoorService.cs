@@ -168,7 +168,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // Keys are refreshed only after the instructions are built, so the new keys do not
             // affect this transaction's instructions.
-            await _appLockerKeyService.RefreshKeysForFieldPerson(UserInfoExtensions.FieldPersonId(_userInfo));
+            await _appLockerKeyService.RefreshKeysForFieldPerson(_userInfo.FieldPersonId());
         }
 
         public void SetCollectionCodeDoorsToOpenAsync(IList<IAppLockModel> scannedLocks, string companyCode, string collectionCode, bool anonymous) 
@@ -447,7 +447,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenError(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                            _userInfo?.FieldPersonId());
                         
                         return openDoorResult;
                     
@@ -464,7 +464,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenResultSignInFailed(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                            _userInfo?.FieldPersonId());
 
                         if (returnSignInFailure)
                         {
@@ -480,7 +480,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenResultUnableToConnect(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                            _userInfo?.FieldPersonId());
                         
                         return openDoorResult;
 
@@ -490,7 +490,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerOpenError(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver, 
-                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                            _userInfo?.FieldPersonId());
                         return openDoorResult;
 
                     case DoorOpenResult.NoLongerAvailableForOperation: // break out the loop when the door is no longer available      
@@ -499,7 +499,7 @@ namespace EvdaFen.SelfServe.App.Services
                         _analyticsAdapter.TrackDynamicAppLockerNoLongerAvailable(operationToTry.Lock.Id, 
                             operationToTry.Lock.DynamicState, 
                             operationToTry.Lock.FirmwareVersionSemver,
-                            (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                            _userInfo?.FieldPersonId());
                         
                         return openDoorResult;
                     default:
@@ -557,7 +557,7 @@ namespace EvdaFen.SelfServe.App.Services
                 {"State", lockOpenInstruction.Lock.DynamicState.ToString()},
                 {"Operation", lockOpenInstruction.Operation.GetType().Name},
                 {"FirmwareVersion", lockOpenInstruction.Lock.FirmwareVersion},
-                {"FieldPersonId", _userInfo == null ? "Anonymous" : UserInfoExtensions.FieldPersonId(_userInfo).ToString() },
+                {"FieldPersonId", _userInfo == null ? "Anonymous" : _userInfo.FieldPersonId().ToString() },
             };
 
             // The Opened handler is attached before Execute so that it catches the open event.
@@ -599,11 +599,11 @@ namespace EvdaFen.SelfServe.App.Services
                 // A non-blank reason means the close was assumed, not reported by the lock.
                 if (!string.IsNullOrWhiteSpace(args.Reason))
                 {
-                    _lockEventHandlerService.HandleDoorAssumedClosed(lockOpenInstruction, lock1, args, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                    _lockEventHandlerService.HandleDoorAssumedClosed(lockOpenInstruction, lock1, args, _userInfo?.FieldPersonId());
                 }
                 else
                 {
-                    _lockEventHandlerService.HandleDoorClosed(lockOpenInstruction, lock1, args, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+                    _lockEventHandlerService.HandleDoorClosed(lockOpenInstruction, lock1, args, _userInfo?.FieldPersonId());
                 }
 
                 _logger.LogDebug($"{methodId} Sending DynamicDoorService (NO GUID YET) message to be handled...");
@@ -765,7 +765,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // This dereferences _userInfo without a null check. Only the engineer paths, which
             // require a user, attach this handler.
-            _lockEventHandlerService.HandleEngineerReturnOperationAsync(args.LockId, args.TimeTakenInMilliseconds, UserInfoExtensions.FieldPersonId(_userInfo));
+            _lockEventHandlerService.HandleEngineerReturnOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo.FieldPersonId());
         }
 
         private void HandleLockOpenedForEngineerCollectionOperation(object sender, AppLockOpenedEventArgs args)
@@ -780,7 +780,7 @@ namespace EvdaFen.SelfServe.App.Services
 
             // This also needs a non-null _userInfo. The engineer collection setup makes sure of
             // that.
-            _lockEventHandlerService.HandleEngineerCollectionOperationAsync(args.LockId, args.TimeTakenInMilliseconds, UserInfoExtensions.FieldPersonId(_userInfo));
+            _lockEventHandlerService.HandleEngineerCollectionOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo.FieldPersonId());
         }
         
         private void HandleLockOpenedForCollectionCodeOperation(object sender, AppLockOpenedEventArgs args)
@@ -794,7 +794,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
 
             // Collection codes can be anonymous, so the user id may be null.
-            _lockEventHandlerService.HandleCollectionCodeOperationAsync(args.LockId, args.TimeTakenInMilliseconds, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+            _lockEventHandlerService.HandleCollectionCodeOperationAsync(args.LockId, args.TimeTakenInMilliseconds, _userInfo?.FieldPersonId());
         }
 
         private void HandleLockReOpenedOperation(object sender, AppLockOpenedEventArgs args)
@@ -808,7 +808,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
 
             // Reopens can be anonymous, so the user id may be null.
-            _lockEventHandlerService.RecordLockReOpeningActivity(args.LockId, args.TimeTakenInMilliseconds, (_userInfo == null ? (int?)null : UserInfoExtensions.FieldPersonId(_userInfo)));
+            _lockEventHandlerService.RecordLockReOpeningActivity(args.LockId, args.TimeTakenInMilliseconds, _userInfo?.FieldPersonId());
         }
     }
 }

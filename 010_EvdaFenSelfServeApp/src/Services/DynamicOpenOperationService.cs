@@ -99,7 +99,7 @@ namespace EvdaFen.SelfServe.App.Services
         public CollectionCodeOperation GetCollectionCodeOperation(string hash)
         {
             return UserInfoValid() 
-                ? new CollectionCodeOperation(hash, UserInfoExtensions.UserAccountId(_userInfo)) 
+                ? new CollectionCodeOperation(hash, _userInfo.UserAccountId()) 
                 : new CollectionCodeOperation(hash, 0);
         }
 
@@ -125,7 +125,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
             
             _logger.LogDebug($"{methodId} Door to reopen: {doorHistory.lockId}. Datetime last opened: {doorHistory.dateTime}");
-            var userAccountId = anonymous ? 0 : UserInfoExtensions.UserAccountId(_userInfo);
+            var userAccountId = anonymous ? 0 : _userInfo.UserAccountId();
             return new EngineerCollectionReopenOperation(doorHistory.key, userAccountId);
         }
 
@@ -146,7 +146,7 @@ namespace EvdaFen.SelfServe.App.Services
             }
             
             _logger.LogDebug($"{methodId} Door to reopen: {doorHistory.lockId}. Datetime last opened: {doorHistory.dateTime}");
-            return new EngineerReturnReopenOperation(doorHistory.key, UserInfoExtensions.UserAccountId(_userInfo));
+            return new EngineerReturnReopenOperation(doorHistory.key, _userInfo.UserAccountId());
         }
 
         /// <summary>
@@ -170,38 +170,38 @@ namespace EvdaFen.SelfServe.App.Services
         private async Task<EngineerCollectionOperation> GetEngineerCollectionOperationAsync()
         {
             var methodId = ClassName + ".[GetEngineerCollectionOperationAsync]";
-            var fieldCompanyKey = await _appLockerKeyService.GetEngineerKeyForFieldPerson(UserInfoExtensions.FieldPersonId(_userInfo));
+            var fieldCompanyKey = await _appLockerKeyService.GetEngineerKeyForFieldPerson(_userInfo.FieldPersonId());
 
             if (fieldCompanyKey == null)
                 return null;
 
             // Keys are masked before logging so the full key never reaches the log.
-            _logger.LogDebug($"{methodId} Using field user key {fieldCompanyKey.FieldUserKey.Mask()} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+            _logger.LogDebug($"{methodId} Using field user key {fieldCompanyKey.FieldUserKey.Mask()} and User Account Id [{_userInfo.UserAccountId()}]");
 
             // Defaults to false when the setting is absent, so access for engineers who are not
             // field certified stays off unless it is switched on.
             var allowNotFieldCertifiedAccess = _settingsService.GetBoolSetting(Setting.IsNotFieldCertifiedAccessEnabled, false);
 
-            return new EngineerCollectionOperation(fieldCompanyKey.FieldUserKey, UserInfoExtensions.UserAccountId(_userInfo), AppLockerKeyTypes.EngineerKey, allowNotFieldCertifiedAccess);
+            return new EngineerCollectionOperation(fieldCompanyKey.FieldUserKey, _userInfo.UserAccountId(), AppLockerKeyTypes.EngineerKey, allowNotFieldCertifiedAccess);
         }
 
         private async Task<List<EngineerCollectionOperation>> GetEngineerTempAccessOpenOperationsAsync()
         {
             var methodId = ClassName + ".[GetEngineerTempAccessOpenOperationsAsync]";
             var openOperations = new List<EngineerCollectionOperation>();
-            var tempAccessKeys = await _appLockerKeyService.GetEngineerTempAccssKeyForFieldPerson(UserInfoExtensions.FieldPersonId(_userInfo));
+            var tempAccessKeys = await _appLockerKeyService.GetEngineerTempAccssKeyForFieldPerson(_userInfo.FieldPersonId());
 
             if (tempAccessKeys == null)
                 return openOperations;
             
             foreach (var key in tempAccessKeys)
             {
-                _logger.LogDebug($"{methodId} Using engineer temp access key {key.FieldUserKey.Mask()} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+                _logger.LogDebug($"{methodId} Using engineer temp access key {key.FieldUserKey.Mask()} and User Account Id [{_userInfo.UserAccountId()}]");
 
                 // The setting is read again for each key, so every temporary access operation uses
                 // the value current when it is built.
                 var allowNotFieldCertifiedAccess = _settingsService.GetBoolSetting(Setting.IsNotFieldCertifiedAccessEnabled, false);
-                var op = new EngineerCollectionOperation(key.FieldUserKey, UserInfoExtensions.UserAccountId(_userInfo), AppLockerKeyTypes.EngineerTemporaryAccessKey, allowNotFieldCertifiedAccess);
+                var op = new EngineerCollectionOperation(key.FieldUserKey, _userInfo.UserAccountId(), AppLockerKeyTypes.EngineerTemporaryAccessKey, allowNotFieldCertifiedAccess);
                 openOperations.Add(op);
             }
 
@@ -221,8 +221,8 @@ namespace EvdaFen.SelfServe.App.Services
             
             foreach (var key in fieldCompanyFreeDoorKeys)
             {
-                _logger.LogDebug($"{methodId} Using field company free door key {key.Mask()} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
-                var op = new EngineerReturnOperation(key, UserInfoExtensions.UserAccountId(_userInfo), AppLockerKeyTypes.FieldCompanyFreeDoorKey);
+                _logger.LogDebug($"{methodId} Using field company free door key {key.Mask()} and User Account Id [{_userInfo.UserAccountId()}]");
+                var op = new EngineerReturnOperation(key, _userInfo.UserAccountId(), AppLockerKeyTypes.FieldCompanyFreeDoorKey);
                 openOperations.Add(op);
             }
 
@@ -240,8 +240,8 @@ namespace EvdaFen.SelfServe.App.Services
             
             foreach (var key in carrierFreeDoorKeys)
             {
-                _logger.LogDebug($"{methodId} Using carrier free door key {key.FreeDoorKey.Mask()} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
-                var op = new EngineerReturnOperation(key.FreeDoorKey, UserInfoExtensions.UserAccountId(_userInfo), AppLockerKeyTypes.CarrierFreeDoorKey);
+                _logger.LogDebug($"{methodId} Using carrier free door key {key.FreeDoorKey.Mask()} and User Account Id [{_userInfo.UserAccountId()}]");
+                var op = new EngineerReturnOperation(key.FreeDoorKey, _userInfo.UserAccountId(), AppLockerKeyTypes.CarrierFreeDoorKey);
                 openOperations.Add(op);
             }
 

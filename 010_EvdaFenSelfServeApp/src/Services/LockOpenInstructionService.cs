@@ -112,7 +112,7 @@ namespace EvdaFen.SelfServe.App.Services
                     }
 
                     _logger.LogDebug(
-                        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+                        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{_userInfo.UserAccountId()}]");
 		            lockOpenInstructions.Add(lockOpenInstruction);
                 }
                 
@@ -199,7 +199,7 @@ namespace EvdaFen.SelfServe.App.Services
 			        }
 
 			        _logger.LogDebug(
-				        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+				        $"{methodId} - Adding lock open instruction for lock {appLockModel.Id} and User Account Id [{_userInfo.UserAccountId()}]");
 			        lockOpenInstructions.Add(lockOpenInstruction);
 				}
 	        }
@@ -286,7 +286,7 @@ namespace EvdaFen.SelfServe.App.Services
 		        if (returnOperation != null)
 		        {
 			        _logger.LogDebug(
-				        $"{methodId} - Adding return reopen lock instruction for lock {appLock.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+				        $"{methodId} - Adding return reopen lock instruction for lock {appLock.Id} and User Account Id [{_userInfo.UserAccountId()}]");
 			        lockOpenInstructions.Add(new LockOpenInstruction
 			        {
 				        Lock = appLock,
@@ -296,7 +296,7 @@ namespace EvdaFen.SelfServe.App.Services
 		        else if (collectionOperation != null)
 		        {
 			        _logger.LogDebug(
-				        $"{methodId} - Adding collection reopen lock open instruction for lock {appLock.Id} and User Account Id [{UserInfoExtensions.UserAccountId(_userInfo)}]");
+				        $"{methodId} - Adding collection reopen lock open instruction for lock {appLock.Id} and User Account Id [{_userInfo.UserAccountId()}]");
 					var collectionKey = collectionKeyList?.FirstOrDefault(x => x.LockId == appLock.Id);
 			        // A stored collection key is ignored for a lock in the Returns state, and that
 			        // lock falls back to the dynamic collection operation.

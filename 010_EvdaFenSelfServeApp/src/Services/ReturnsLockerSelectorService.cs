@@ -130,7 +130,7 @@ namespace EvdaFen.SelfServe.App.Services
 			var predicate = PredicateBuilder.False<LockerInfo>();
 			// When UserInfo is null the id is null, and it can then match doors with a null
 			// assigned company.
-			var currentUserFieldCompanyId = (_applicationController.UserInfo == null ? (int?)null : UserInfoExtensions.FieldCompanyId(_applicationController.UserInfo));
+			var currentUserFieldCompanyId = _applicationController.UserInfo?.FieldCompanyId();
 
 			predicate = predicate.Or(r =>
 				r.AssignedFieldCompanyId == currentUserFieldCompanyId &&

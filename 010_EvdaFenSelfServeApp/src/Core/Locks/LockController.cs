@@ -239,7 +239,7 @@ public class LockController : ILockController
 
         if (key != null)
         {
-            _activityService.HandleDoorOpening(key.LockId, UserInfoExtensions.FieldPersonId(_controller.UserInfo), false);
+            _activityService.HandleDoorOpening(key.LockId, _controller.UserInfo.FieldPersonId(), false);
             _analyticsAdapter.TrackAppLockerOpened(key.SiteId, key.DoorNumber, key.LockId, args.TimeTakenInMilliseconds);
         }
 
@@ -283,7 +283,7 @@ public class LockController : ILockController
                 // reason means the close is only assumed, and only analytics is recorded.
                 if (string.IsNullOrWhiteSpace(args.Reason))
                 {
-                    _activityService.HandleDoorClosing(key.LockId, UserInfoExtensions.FieldPersonId(_controller.UserInfo));
+                    _activityService.HandleDoorClosing(key.LockId, _controller.UserInfo.FieldPersonId());
                     _analyticsAdapter.TrackAppLockerClosed(key.SiteId, key.DoorNumber);
                 }
                 else
@@ -411,7 +411,7 @@ public class LockController : ILockController
     /// <returns>the corresponding app locker key or null</returns>
     private AppLockerKey GetCorrespondingAppLockerKey(long lockId)
     {
-        var appLockerUserKeys = _appLockerUserKeysEntityService.GetEntityFromCache(UserInfoExtensions.FieldPersonId(_controller.UserInfo));
+        var appLockerUserKeys = _appLockerUserKeysEntityService.GetEntityFromCache(_controller.UserInfo.FieldPersonId());
         if (appLockerUserKeys == null)
         {
             return null;

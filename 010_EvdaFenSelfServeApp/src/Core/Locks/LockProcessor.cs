@@ -66,7 +66,7 @@ namespace EvdaFen.SelfServe.App.Core.Locks
                     throw new Exception("No UserInfo");
                 }
 
-                _keys = await _appLockerKeys.GetEntity(UserInfoExtensions.FieldPersonId(_userInfo), true, "UserToken");
+                _keys = await _appLockerKeys.GetEntity(_userInfo.FieldPersonId(), true, "UserToken");
             }
 
             // A fresh log list per call, so the analytics report covers exactly this batch.

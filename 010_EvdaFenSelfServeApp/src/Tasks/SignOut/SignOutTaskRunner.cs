@@ -66,7 +66,7 @@ namespace EvdaFen.SelfServe.App.Tasks.SignOut
                     var userInfo = _applicationController.UserInfo;
                     if (userInfo != null)
                     {
-                        _appLockerKeyService.DeleteKeys(UserInfoExtensions.FieldPersonId(userInfo));
+                        _appLockerKeyService.DeleteKeys(userInfo.FieldPersonId());
                     }
 
                     _authenticationService.SignOut();
