@@ -435,9 +435,9 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
 		{
 			if (Site != null)
 			{
-				// Stored locker data is used while valid, else the API's; the site lookup has no
-				// store-only strategy.
-				var lockers = await _lockerInfoService.GetLockerInfosAsync(Site?.Id, null, AccessStrategy.Standard, AuthenticatedToken);
+				// Locker data is read from local storage only, so this returns no ids if lockers
+				// for the site are not cached yet.
+				var lockers = await _lockerInfoService.GetLockerInfosAsync(Site?.Id, null, AccessStrategy.Cached, AuthenticatedToken);
 				if (lockers != null)
 				{
 					// Matches each delivery to the locker with the same site and door number and

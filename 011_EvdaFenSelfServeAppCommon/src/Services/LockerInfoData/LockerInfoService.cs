@@ -206,6 +206,11 @@ namespace EvdaFen.SelfServe.App.Common.Services.LockerInfoData
 
                     return result;
 
+                case AccessStrategy.Cached:
+
+                    // Only the store is read, expired or not.
+                    return siteDoorLockInfosFromStoreAll;
+
                 default:
 
                     throw new Exception("Unsupported Refresh Strategy");
@@ -377,6 +382,9 @@ namespace EvdaFen.SelfServe.App.Common.Services.LockerInfoData
 
                     break;
 
+                case AccessStrategy.Cached:
+
+                    return siteDoorLockInfosFromStore?.LockerInfosFromStore;
             }
 
             return apiResult;
