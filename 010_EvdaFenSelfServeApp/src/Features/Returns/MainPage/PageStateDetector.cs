@@ -3,8 +3,7 @@ using Xamarin.Forms;
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
     /// <summary>
-    /// Keeps the step the page is on and shows the step view only while there is one; step -1
-    /// means none.
+    /// Shows the step view only while the page is on a step; step -1 means none.
     /// </summary>
     public class PageStateDetector
     {
@@ -15,11 +14,8 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
             _steps = steps;
         }
 
-        public int CurrentStep { get; private set; } = -1;
-
         public void Detected(int step)
         {
-            CurrentStep = step;
             _steps.IsVisible = step >= 0;
         }
     }

@@ -4,9 +4,9 @@ using System.ComponentModel;
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
     /// <summary>
-    /// The returns page's steps, read from the scanned barcodes: with none scanned the page asks
-    /// for a scan; with some it offers the locker. Removing the last item rewinds the page to the
-    /// scan step. Changed raises whenever the view model's scan state changes.
+    /// The returns page's steps, read from the scanned barcodes: with none scanned the return is at
+    /// its start; with some it is halfway, ready for the locker. Removing the last item rewinds the
+    /// page to the first step. Changed raises whenever the view model's scan state changes.
     /// </summary>
     public class ReturnsBarcodeRewindDirector
     {
@@ -23,23 +23,13 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
                 {
                     Applies = () => !_viewModel.ItemsHaveBeenScanned,
                     Progress = 0,
-                    Header = lexicon.Lookup("Common_VerifyReturns"),
-                    Body = lexicon.Lookup("ReturnItemsInstructionOne"),
-                    ActionText = lexicon.Lookup("ReturnItems_InitialScanButtonText"),
-                    ActionCommand = _viewModel.ScanReturnLabelsCommand,
-                    ExitText = lexicon.Lookup("Common_Cancel"),
-                    ExitCommand = _viewModel.CancelCommand
+                    Header = lexicon.Lookup("Common_VerifyReturns")
                 },
                 new ReturnsPageStep
                 {
                     Applies = () => _viewModel.ItemsHaveBeenScanned,
                     Progress = 0.5,
-                    Header = lexicon.Lookup("Common_VerifyReturns"),
-                    Body = lexicon.Lookup("ReturnItems_InProgressScanButtonText"),
-                    ActionText = lexicon.Lookup("ReturnItems_PlaceInLockerNow"),
-                    ActionCommand = _viewModel.PlaceInLockerCommand,
-                    ExitText = lexicon.Lookup("ReturnItems_PlaceInLockerLater"),
-                    ExitCommand = _viewModel.PlaceInLockerLaterCommand
+                    Header = lexicon.Lookup("Common_VerifyReturns")
                 }
             };
         }

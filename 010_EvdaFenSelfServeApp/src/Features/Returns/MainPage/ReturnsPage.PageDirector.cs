@@ -3,18 +3,15 @@ using EvdaFen.SelfServe.App.Pages;
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
     /// <summary>
-    /// The page director the returns page keeps for its step view.
+    /// Sets up the page director of the returns page's step view.
     /// </summary>
     public partial class ReturnsPage : ExtendedContentPage<ReturnsPageViewModel>
     {
-        private ReturnsPageDirector _pageDirector;
-
         private PageInformation PageInformation => new PageInformation(ViewModel);
 
         private void InitializePageDirectorFor(ref ReturnsPageDirector pageDirector)
         {
-            _pageDirector = pageDirector;
-            _pageDirector.Initialize();
+            pageDirector.Initialize();
         }
     }
 }

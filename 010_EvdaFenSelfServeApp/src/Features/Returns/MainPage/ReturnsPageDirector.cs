@@ -1,12 +1,12 @@
-using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
     /// <summary>
     /// Drives the returns page's step view: for the first step that applies it sets the progress,
-    /// header, sub header (the return site), body text, and the action and exit buttons. The
-    /// returns steps offer no help, image or extra action content, so those stay hidden. With no
+    /// header and sub header (the return site). The page itself shows the instructions and the
+    /// buttons, so the step view's body, image, action content and buttons stay hidden. With no
     /// step applying, the step view stays hidden.
     /// </summary>
     public class ReturnsPageDirector
@@ -21,7 +21,6 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
         private readonly Button _exitButton;
         private readonly Button _helpButton;
         private readonly PageStateDetector _pageStateDetector;
-        private readonly List<ReturnsPageStep> _steps = new List<ReturnsPageStep>();
         private ReturnsBarcodeRewindDirector _transitions;
 
         public ReturnsPageDirector(Page page,
@@ -49,47 +48,42 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
         }
 
         /// <summary>
-        /// Starts with no step shown and no help, until transitions are added.
+        /// Starts with no step shown, until transitions are added.
         /// </summary>
         public void Initialize()
         {
-            _steps.Clear();
-            _helpButton.IsVisible = false;
+            _transitions = null;
             _image.IsVisible = false;
+            _contentBody.IsVisible = false;
             _contentActionContent.IsVisible = false;
+            _actionButton.IsVisible = false;
+            _exitButton.IsVisible = false;
+            _helpButton.IsVisible = false;
             _pageStateDetector.Detected(-1);
         }
 
         /// <summary>
-        /// Takes the director's steps and follows its changes, then shows the step that applies.
+        /// Follows the director's steps and their changes, then shows the step that applies.
         /// </summary>
         public void AddTransitionsFor(ref ReturnsBarcodeRewindDirector transitions)
         {
             _transitions = transitions;
-            _steps.AddRange(transitions.Steps);
             transitions.Changed += (s, e) => Show();
             Show();
         }
 
         public void Show()
         {
-            var index = _steps.FindIndex(x => x.Applies());
-            _pageStateDetector.Detected(index);
-            if (index < 0)
+            var step = _transitions?.Steps.FirstOrDefault(x => x.Applies());
+            _pageStateDetector.Detected(step == null ? -1 : _transitions.Steps.IndexOf(step));
+            if (step == null)
             {
                 return;
             }
 
-            var step = _steps[index];
             _progressBar.Progress = step.Progress;
             _headerLabel.Text = step.Header;
-            _subHeaderLabel.Text = _transitions?.SubHeader;
-            _contentBody.Children.Clear();
-            _contentBody.Children.Add(new Label { Text = step.Body });
-            _actionButton.Text = step.ActionText;
-            _actionButton.Command = step.ActionCommand;
-            _exitButton.Text = step.ExitText;
-            _exitButton.Command = step.ExitCommand;
+            _subHeaderLabel.Text = _transitions.SubHeader;
         }
     }
 }
