@@ -56,12 +56,14 @@ namespace EvdaFen.SelfServe.App
             App.Logger.LogDebug(method);
 
             var navigationPage = Application.Current.MainPage as NavigationPage;
+            // Either sign-in page (user name or collection code) counts as the sign-in page.
+            var onSignInPage = navigationPage?.CurrentPage is Features.SignIn.SignInPage or Features.SignIn.OTASignInPage;
             switch (result.DataRetrievalResultState)
             {
                 case DataRetrievalResultState.Ok:
                     // Leaving the sign-in page goes through the refresh screen first; other pages
                     // stay put.
-                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage || navigationPage?.CurrentPage is Features.SignIn.OTASignInPage)
+                    if (onSignInPage)
                     {
                         App.ShowRefreshDataPage();
                     }
@@ -72,7 +74,7 @@ namespace EvdaFen.SelfServe.App
 
                     break;
                 case DataRetrievalResultState.StaleConfig:
-                    if (navigationPage?.CurrentPage is Features.SignIn.SignInPage || navigationPage?.CurrentPage is Features.SignIn.OTASignInPage)
+                    if (onSignInPage)
                     {
                         App.ShowRefreshDataPage();
                     }

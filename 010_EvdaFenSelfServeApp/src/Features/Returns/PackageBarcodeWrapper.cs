@@ -23,8 +23,8 @@ namespace EvdaFen.SelfServe.App.Features.Returns
             var methodId = $"{ClassName}.[TrackingNumberReturnedFromBarcodeOk]";
             trackingNumber = null;
 
-            if (string.IsNullOrWhiteSpace(barcode) ||
-                !new PackageBarcodeParser().TryParse(barcode.Trim(), out var packageBarcode) ||
+            // The parser refuses null or blank input and trims what it reads.
+            if (!new PackageBarcodeParser().TryParse(barcode, out var packageBarcode) ||
                 !packageBarcode.IsChecksumValid())
             {
                 _logger.LogDebug($"{methodId} Not a valid package barcode");
