@@ -1,6 +1,5 @@
 // Stand-in for the App Center SDK (not served). App Center's analytics and crash service is not
-// rebuilt: every call is recorded as a line through AppCenter.Recorder, which the host points at
-// the app's log.
+// rebuilt: every call is recorded as a line in the trace output.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -10,11 +9,6 @@ namespace Microsoft.AppCenter
     public static class AppCenter
     {
         private static readonly Guid InstallId = Guid.NewGuid();
-
-        /// <summary>
-        /// Where the stand-in records what it is given; by default the trace output.
-        /// </summary>
-        public static Action<string> Recorder { get; set; } = line => System.Diagnostics.Trace.WriteLine(line);
 
         /// <summary>
         /// Records the start with the services named. When Crashes is among them, an unhandled
@@ -46,7 +40,7 @@ namespace Microsoft.AppCenter
 
         internal static void Record(string line)
         {
-            Recorder?.Invoke("[AppCenter] " + line);
+            System.Diagnostics.Trace.WriteLine("[AppCenter] " + line);
         }
     }
 }

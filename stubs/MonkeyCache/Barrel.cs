@@ -12,41 +12,12 @@ using Newtonsoft.Json.Linq;
 namespace MonkeyCache
 {
     /// <summary>
-    /// File-backed barrel. Barrel.Current lives in a folder named after ApplicationId under the
-    /// user's local application data; Create gives a barrel over any folder.
+    /// File-backed barrel; Create gives a barrel over a folder.
     /// </summary>
     public class Barrel : IBarrel
     {
-        private static readonly object CurrentLock = new object();
-        private static Barrel _current;
-
         private readonly object _lock = new object();
         private readonly string _cacheDirectory;
-
-        /// <summary>
-        /// Names the folder of Barrel.Current; must be set before Current is first read.
-        /// </summary>
-        public static string ApplicationId { get; set; }
-
-        public static IBarrel Current
-        {
-            get
-            {
-                lock (CurrentLock)
-                {
-                    if (_current == null)
-                    {
-                        if (string.IsNullOrWhiteSpace(ApplicationId))
-                            throw new InvalidOperationException("Barrel.ApplicationId must be set before Barrel.Current is used");
-
-                        var root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                        _current = new Barrel(Path.Combine(root, ApplicationId, "MonkeyCache"));
-                    }
-
-                    return _current;
-                }
-            }
-        }
 
         public static IBarrel Create(string cacheDirectory)
         {

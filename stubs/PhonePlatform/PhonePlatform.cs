@@ -438,7 +438,7 @@ namespace Phone
             _textScreen.Dialogs.Remove(dialog);
         }
 
-        private static IEnumerable<string> Choices(ActionSheetArguments sheet)
+        internal static IEnumerable<string> Choices(ActionSheetArguments sheet)
         {
             return (sheet.Buttons ?? Enumerable.Empty<string>()).Append(sheet.Destruction).Append(sheet.Cancel);
         }

@@ -388,8 +388,7 @@ namespace Phone
                         + "answer: " + string.Join(" | ", new[] { alert.Accept, alert.Cancel }.Where(b => b != null));
                 case ActionSheetArguments sheet:
                     return "--- action sheet: " + sheet.Title + " ---" + Environment.NewLine
-                        + "answer: " + string.Join(" | ", (sheet.Buttons ?? Enumerable.Empty<string>())
-                            .Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => b != null));
+                        + "answer: " + string.Join(" | ", PhonePlatform.Choices(sheet).Where(b => b != null));
                 case PromptArguments prompt:
                     return "--- prompt: " + prompt.Title + " ---" + Environment.NewLine
                         + (string.IsNullOrEmpty(prompt.Message) ? "" : prompt.Message + Environment.NewLine)
