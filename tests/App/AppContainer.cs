@@ -14,6 +14,7 @@ using EvdaFen.SelfServe.App.Common.PlatformInterfaces;
 using EvdaFen.SelfServe.App.Common.Services;
 using EvdaFen.SelfServe.App.Core;
 using EvdaFen.SelfServe.App.Permissions;
+using EvdaFen.SelfServe.Host;
 using MonkeyCache;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -42,19 +43,20 @@ namespace EvdaFen.Tests.App
     /// App.Container, as the host makes it.
     /// </summary>
     public sealed class AppContainer : ILogFolderLocationProvider, IDatabaseFolderLocationProvider, IPersistentConfigFolderLocationProvider,
-        IAppVersionProvider, IStorage, IBleScanningPrerequisites, IBleAvailabilityService, IDevice, IDisposable
+        IAppVersionProvider, IBleScanningPrerequisites, IBleAvailabilityService, IDisposable
     {
         public AppContainer()
         {
-            Folder = Path.Combine(Path.GetTempPath(), "evdafen-app-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Folder);
+            Folder = Directory.CreateTempSubdirectory("evdafen-app-").FullName;
             File.WriteAllText(Path.Combine(Folder, PersistentConfigService.FileName),
                 JsonConvert.SerializeObject(new PersistentConfig { Mode = SelfServe.App.Common.Services.AppMode.Demo, Environment = SelfServe.App.Common.Services.EnvType.SsApiMock }));
 
             var builder = new ContainerBuilder();
             builder.RegisterModule<CommonLibraryInstaller>();
             builder.RegisterInstance(this).As(typeof(ILogFolderLocationProvider), typeof(IDatabaseFolderLocationProvider), typeof(IPersistentConfigFolderLocationProvider),
-                typeof(IAppVersionProvider), typeof(IStorage), typeof(IBleScanningPrerequisites), typeof(IBleAvailabilityService), typeof(IDevice)).ExternallyOwned();
+                typeof(IAppVersionProvider), typeof(IBleScanningPrerequisites), typeof(IBleAvailabilityService)).ExternallyOwned();
+            builder.RegisterInstance(new PhoneStorage(Folder)).As<IStorage>();
+            builder.RegisterType<LibraryDevice>().As<IDevice>();
             builder.RegisterInstance(Barrel.Create(Path.Combine(Folder, "barrel"))).As<IBarrel>();
             builder.RegisterType<TestLogger>().As<ILog>();
             // The app's files go in the phone's documents folder; here, the temporary one.
@@ -93,32 +95,11 @@ namespace EvdaFen.Tests.App
 
         public string Build => "1";
 
-        public void Save(string filename, string contents) => File.WriteAllText(Path.Combine(Folder, filename), contents);
-
-        public string Load(string filename) => File.Exists(Path.Combine(Folder, filename)) ? File.ReadAllText(Path.Combine(Folder, filename)) : null;
-
-        public T LoadObject<T>(string filename) => Load(filename) is string json ? JsonConvert.DeserializeObject<T>(json) : default(T);
-
-        public void SaveObject(string filename, object value) => Save(filename, JsonConvert.SerializeObject(value));
-
         public void EnsureAllPrerequisitesAreMet()
         {
         }
 
         public System.Threading.Tasks.Task<bool> CheckBleAvailability() => System.Threading.Tasks.Task.FromResult(true);
-
-        public string Uuid => "test";
-        public Platform Platform => Platform.Test;
-        public string Manufacturer => "test";
-        public string Model => "test";
-        string IDevice.Version => "1.0";
-        public DeviceModel DeviceModel => DeviceModel.Unknown;
-        public string SerialNumber => "test";
-        public bool IsVirtual => true;
-
-        public void EnableLocationServices()
-        {
-        }
 
         public void Dispose()
         {

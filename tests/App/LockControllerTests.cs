@@ -17,23 +17,12 @@ namespace EvdaFen.Tests.App
     [Collection("MockApi")]
     public class LockControllerTests
     {
-        private const string Key = "05508227a7af2d80864a1c717ac179e5";
-
-        private const string OtherKey = "5E647C6D8CAB411E8451C3DD8C764D7B";
-
-        private static readonly string TwoLocks = $@"[
-            {{ LockId: 7, MasterDoorKey: '{Key}', Size: 'Medium', DynamicLockerState: 'NotDynamic', EncryptionKey: '{Key}',
-               EngineerKey: '{OtherKey}', CarrierFreeDoorKey: '{OtherKey}' }},
-            {{ LockId: 8, MasterDoorKey: '{Key}', Size: 'Large', DynamicLockerState: 'ContainsDelivery', EncryptionKey: '{Key}',
-               CompanyCode: 'ABC', CollectionCode: '123456', FieldCompanyFreeDoorKey: '{OtherKey}' }}
-        ]";
-
         [Fact]
         public async Task FindNearbyLocks_FindsTheSimulatorsLocks()
         {
             using var app = new AppContainer();
             app.Resolve<IFeatureToggles>().UseBleLockSimulator = true;
-            SelfServe.App.App.StartBleLockSimulator(new LockSimulatorJsonConfiguration { Name = "two", JsonConfiguration = TwoLocks, Selected = true });
+            SelfServe.App.App.StartBleLockSimulator(new LockSimulatorJsonConfiguration { Name = "two", JsonConfiguration = Simulator.SimulatorTests.TwoLocks, Selected = true });
 
             var completed = new TaskCompletionSource<FindNearbyLocksComplete>();
             var subscriber = new object();

@@ -17,8 +17,7 @@ namespace EvdaFen.Tests.Common
 
         public CommonTestFolder()
         {
-            Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "evdafen-common-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path);
+            Path = Directory.CreateTempSubdirectory("evdafen-common-").FullName;
             Logger = new FileLogger(this, new Lazy<IAppConfiguration>(() => new SsApiMockConfiguration()));
             Logger.Initialise();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Autofac;
 using EvdaFen.SelfServe.App.Common.Messages;
 using EvdaFen.SelfServe.Host;
 using Phone;
@@ -27,7 +26,7 @@ namespace EvdaFen.Tests.Host
         {
             Close();
             PhonePlatform.Init();
-            _app = Program.Start(Path.Combine(Path.GetTempPath(), "evdafen-host-" + Guid.NewGuid().ToString("N")), configFolder ?? AppContext.BaseDirectory);
+            _app = Program.Start(Directory.CreateTempSubdirectory("evdafen-host-").FullName, configFolder ?? AppContext.BaseDirectory);
             var screen = WaitFor("SignInPage)");
             return user == null ? screen : SignIn(screen, user);
         }
@@ -84,7 +83,9 @@ namespace EvdaFen.Tests.Host
             }
 
             _app.MainPage = new ContentPage();
-            SelfServe.App.App.Container.Resolve<IMessagingCenter>().Send(new ApplicationDestroyed(), nameof(ApplicationDestroyed));
+            // The instance the app registers as its IMessagingCenter; the container may be another
+            // test's by now.
+            MessagingCenter.Instance.Send(new ApplicationDestroyed(), nameof(ApplicationDestroyed));
             Run("wait 1");
             _app = null;
         }

@@ -76,8 +76,7 @@ namespace EvdaFen.Tests.Jobs
         {
             var config = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, PersistentConfigService.FileName)));
             config.SelectToken("$.WiremockConfigurations[?(@.Request.Path == '/Settings')].Response.BodyAsJson[?(@.Name == 'OneTimeAccessOn')]")["Value"] = "true";
-            var folder = Path.Combine(Path.GetTempPath(), "evdafen-ota-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
+            var folder = Directory.CreateTempSubdirectory("evdafen-ota-").FullName;
             File.WriteAllText(Path.Combine(folder, PersistentConfigService.FileName), config.ToString());
 
             return PhoneSession.Start(configFolder: folder);

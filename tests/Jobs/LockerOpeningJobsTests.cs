@@ -1,7 +1,5 @@
 using System.Linq;
-using System.Reflection;
 using EvdaFen.Tests.Host;
-using WireMock.Server;
 using Xunit;
 
 namespace EvdaFen.Tests.Jobs
@@ -17,8 +15,7 @@ namespace EvdaFen.Tests.Jobs
         /// <summary>How many posts to path the mock has answered with 200 so far.</summary>
         private static int Posted(string path)
         {
-            var server = (WireMockServer)typeof(SelfServeApiMock.Config).GetField("server", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            return server.LogEntries.Count(x => x.RequestMessage.Path == path && Equals(x.ResponseMessage.StatusCode, 200));
+            return Mock.MockApiFixture.Server.LogEntries.Count(x => x.RequestMessage.Path == path && Equals(x.ResponseMessage.StatusCode, 200));
         }
 
         /// <summary>

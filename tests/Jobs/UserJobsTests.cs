@@ -52,7 +52,7 @@ namespace EvdaFen.Tests.Jobs
             Assert.Contains("View map", site);
 
             var lookup = PhoneSession.Run(PhoneSession.Tap(site, "Site lookup"), "wait 1");
-            lookup = PhoneSession.Run(PhoneSession.Tap(lookup, "Search for a site").Replace("tap", "type") + " Park");
+            lookup = PhoneSession.Run(PhoneSession.Type(lookup, "Search for a site", "Park"));
             lookup = PhoneSession.Run(PhoneSession.Tap(lookup, "(tap)"), "wait 1");
             Assert.Contains("(SiteDetailsPage)", PhoneSession.Run(PhoneSession.Tap(lookup, "14792 FRAT Park ·"), "wait 1"));
             Assert.Contains("(SiteLookupPage)", PhoneSession.Run("back", "wait 1"));

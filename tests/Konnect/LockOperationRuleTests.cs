@@ -10,7 +10,7 @@ using EvdaFen.Konnect.Core.Lock;
 using EvdaFen.Konnect.Core.Lock.Locks;
 using EvdaFen.Konnect.Core.Lock.Locks.Commands;
 using EvdaFen.Konnect.Core.Lock.Operations;
-using EvdaFen.Konnect.Core.Logging;
+using EvdaFen.Konnect.Testing;
 using Xunit;
 
 namespace EvdaFen.Tests.Konnect
@@ -70,7 +70,7 @@ namespace EvdaFen.Tests.Konnect
         public void ExtendedSignIn_SendsSizeFlagsUserHashAndCustomDataWithoutTheOpenBit()
         {
             var lockInfo = ElevenLock(0x01);
-            var eleLock = new EleLock2(new NoLog(), null, lockInfo, new TestDevice(), null, null);
+            var eleLock = new EleLock2(new TestLogger(), null, lockInfo, new LibraryDevice(), null, null);
             var request = new CustomOperationBuilder(2365, 7, Key)
                 .WithCustomData(new DynamicCustomData { DynamicState = DynamicLockerState.ContainsDelivery, DoorSize = DoorSize.Medium })
                 .WithOpen()
@@ -80,7 +80,7 @@ namespace EvdaFen.Tests.Konnect
             eleLock.Result = new LockOpenResult((LockOpenRequest)request);
             eleLock.LockKey = Key;
 
-            var frame = new ExtendedSignInCommand(new NoLog(), request, eleLock).Build().Data;
+            var frame = new ExtendedSignInCommand(new TestLogger(), request, eleLock).Build().Data;
 
             Assert.Equal(0x5F, frame[0]);
             Assert.Equal(frame.Length, frame[1]);
@@ -117,27 +117,5 @@ namespace EvdaFen.Tests.Konnect
                 return withOpen ? builder.WithOpen() : builder;
             }
         }
-    }
-
-    internal class NoLog : ILog
-    {
-        public void Verbose(string tag, string text) { }
-        public void Debug(string tag, string text) { }
-        public void Info(string tag, string text) { }
-        public void Warn(string tag, string text) { }
-        public void Error(string tag, string text) { }
-    }
-
-    internal class TestDevice : IDevice
-    {
-        public string Uuid => "test";
-        public Platform Platform => Platform.Test;
-        public string Manufacturer => "test";
-        public string Model => "test";
-        public string Version => "1.0";
-        public DeviceModel DeviceModel => DeviceModel.Unknown;
-        public string SerialNumber => "0";
-        public bool IsVirtual => true;
-        public void EnableLocationServices() { }
     }
 }

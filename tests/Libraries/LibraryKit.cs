@@ -2,7 +2,7 @@ using EvdaFen.AppLockAccess;
 using EvdaFen.Konnect.Core.Ble;
 using EvdaFen.Konnect.Core.Common;
 
-namespace EvdaFen.Tests.Libraries
+namespace EvdaFen.Tests
 {
     /// <summary>
     /// The phone as the library calls see it, and a resolver handing out one adapter.

@@ -33,8 +33,7 @@ namespace EvdaFen.Tests.Mock
 
         public MockApiFixture()
         {
-            _folder = Path.Combine(Path.GetTempPath(), "evdafen-mock-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_folder);
+            _folder = Directory.CreateTempSubdirectory("evdafen-mock-").FullName;
             File.WriteAllText(Path.Combine(_folder, PersistentConfigService.FileName), StoredSettingsMapping);
 
             Configuration = new SsApiMockConfiguration();
@@ -49,14 +48,20 @@ namespace EvdaFen.Tests.Mock
         public string GetFolderLocation() => _folder;
 
         /// <summary>
+        /// The mock's one server, which Config keeps in a private static field.
+        /// </summary>
+        internal static WireMockServer Server => (WireMockServer)ServerField.GetValue(null);
+
+        private static FieldInfo ServerField => typeof(SelfServeApiMock.Config).GetField("server", BindingFlags.NonPublic | BindingFlags.Static);
+
+        /// <summary>
         /// Config keeps its one server in a private static field and has no stop of its own: the
         /// server is stopped and the field cleared, so that a later StartUp starts a new one.
         /// </summary>
         public void Dispose()
         {
-            var field = typeof(SelfServeApiMock.Config).GetField("server", BindingFlags.NonPublic | BindingFlags.Static);
-            (field.GetValue(null) as WireMockServer)?.Stop();
-            field.SetValue(null, null);
+            Server?.Stop();
+            ServerField.SetValue(null, null);
             Directory.Delete(_folder, true);
         }
     }

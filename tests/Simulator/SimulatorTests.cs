@@ -21,10 +21,10 @@ namespace EvdaFen.Tests.Simulator
     /// </summary>
     public class SimulatorTests
     {
-        private const string Key = "05508227a7af2d80864a1c717ac179e5";
-        private const string OtherKey = "5E647C6D8CAB411E8451C3DD8C764D7B";
+        internal const string Key = "05508227a7af2d80864a1c717ac179e5";
+        internal const string OtherKey = "5E647C6D8CAB411E8451C3DD8C764D7B";
 
-        private static readonly string TwoLocks = $@"[
+        internal static readonly string TwoLocks = $@"[
             {{ LockId: 7, MasterDoorKey: '{Key}', Size: 'Medium', DynamicLockerState: 'NotDynamic', EncryptionKey: '{Key}',
                EngineerKey: '{OtherKey}', CarrierFreeDoorKey: '{OtherKey}', CloseAfter: 1 }},
             {{ LockId: 8, MasterDoorKey: '{Key}', Size: 'Large', DynamicLockerState: 'ContainsDelivery', EncryptionKey: '{Key}',
@@ -35,15 +35,15 @@ namespace EvdaFen.Tests.Simulator
 
         private static LockManagerEventWrapper LockManager(TestBleAdapter adapter)
         {
-            return new LockManagerEventWrapper(new TestLogger(), new Device(), adapter);
+            return new LockManagerEventWrapper(new TestLogger(), new LibraryDevice(), adapter);
         }
 
         [Fact]
         public async Task Presets_LocksAreFoundWithTheirDynamicState()
         {
-            var noLocks = new AppLockDiscoveryService(new Resolver(helper.SetConfig(0)), null, new TestLogger(), new Device(), null);
-            var delivery = new AppLockDiscoveryService(new Resolver(helper.SetConfig(1)), null, new TestLogger(), new Device(), null);
-            var dynamic = new AppLockDiscoveryService(new Resolver(helper.SetConfig(2)), null, new TestLogger(), new Device(), null);
+            var noLocks = new AppLockDiscoveryService(new LibraryResolver(helper.SetConfig(0)), null, new TestLogger(), new LibraryDevice(), null);
+            var delivery = new AppLockDiscoveryService(new LibraryResolver(helper.SetConfig(1)), null, new TestLogger(), new LibraryDevice(), null);
+            var dynamic = new AppLockDiscoveryService(new LibraryResolver(helper.SetConfig(2)), null, new TestLogger(), new LibraryDevice(), null);
 
             var found = await noLocks.FindAllNearbyAppLocks(1).ToListAsync();
             var withDelivery = await delivery.FindAppLock(2365, 3);
@@ -111,37 +111,6 @@ namespace EvdaFen.Tests.Simulator
 
             Assert.Empty(helper.SetConfig(3, bothFreeDoorKeys).Locks);
             Assert.ThrowsAny<System.Exception>(() => JsonLockDeserialiser.Valid(bothFreeDoorKeys));
-        }
-
-        private class Resolver : IBleAdapterResolver
-        {
-            private readonly IBleAdapter bleAdapter;
-
-            public Resolver(IBleAdapter bleAdapter)
-            {
-                this.bleAdapter = bleAdapter;
-            }
-
-            public IBleAdapter Resolve()
-            {
-                return bleAdapter;
-            }
-        }
-
-        private class Device : IDevice
-        {
-            public string Uuid => "test";
-            public Platform Platform => Platform.Test;
-            public string Manufacturer => "test";
-            public string Model => "test";
-            public string Version => "1.0";
-            public DeviceModel DeviceModel => DeviceModel.Unknown;
-            public string SerialNumber => "test";
-            public bool IsVirtual => true;
-
-            public void EnableLocationServices()
-            {
-            }
         }
     }
 }
