@@ -190,7 +190,8 @@ namespace EvdaFen.SelfServe.App.Tasks.Refresh
                         _logger.LogDebug($"Dynamic Access On: {isDynamicAccessOn}");
                         if (isDynamicAccessOn)
                         {
-                            App.SetLightTheme();
+                            // The runner is on a pool thread; the app's resources change on the main thread.
+                            Device.BeginInvokeOnMainThread(App.SetLightTheme);
                         }
                         
 
