@@ -11,9 +11,9 @@ namespace EvdaFen.Tests.Host
         [Fact]
         public void Start_RefreshesThenSignsInToTheHomeMenu()
         {
-            Assert.Contains("(SignInPage)", PhoneSession.Start());
+            Assert.Contains("(OTASignInPage)", PhoneSession.Start());
 
-            var home = PhoneSession.Run("type 1 thin7050", "type 2 password", "tap 3", "wait 8");
+            var home = PhoneSession.Run("type 4 thin7050", "type 5 password", "tap 6", "wait 8");
 
             Assert.Contains("(HomePage)", home);
             Assert.Contains("Sign out", home);

@@ -18,15 +18,15 @@ namespace EvdaFen.Tests.Host
         private static Application _app;
 
         /// <summary>
-        /// Closes the app of an earlier session, then starts the app with the config of
-        /// configFolder (default: the host's) and lets its refresh settle; with a user, signs in as
-        /// that user and returns the screen that follows (the home page).
+        /// Closes the app of an earlier session, then starts the app with the host's config and
+        /// lets its refresh settle; with a user, signs in as that user and returns the screen that
+        /// follows (the home page).
         /// </summary>
-        public static string Start(string user = null, string configFolder = null)
+        public static string Start(string user = null)
         {
             Close();
             PhonePlatform.Init();
-            _app = Program.Start(Directory.CreateTempSubdirectory("evdafen-host-").FullName, configFolder ?? AppContext.BaseDirectory);
+            _app = Program.Start(Directory.CreateTempSubdirectory("evdafen-host-").FullName, AppContext.BaseDirectory);
             var screen = WaitFor("SignInPage)");
             return user == null ? screen : SignIn(screen, user);
         }

@@ -1,15 +1,11 @@
-using System;
-using System.IO;
-using EvdaFen.SelfServe.App.Common.Config;
 using EvdaFen.Tests.Host;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
     /// J12: collection with a collection code, signed out (the one-time access button of the
-    /// sign-in page that the OneTimeAccessOn setting shows) and job-based (the signed-in pick-up
+    /// sign-in page that the shipped config's OneTimeAccessOn setting shows) and job-based (the signed-in pick-up
     /// flow of a company in mixed job-based mode, for a user with no deliveries). The shipped
     /// config serves the code's deliveries and a simulated lock whose engineer key is the hash of
     /// the company code, the collection code and its lock id.
@@ -18,11 +14,11 @@ namespace EvdaFen.Tests.Jobs
     public class CollectionCodeJobsTests
     {
         /// <summary>
-        /// The job-based collection opens the door holding the code's delivery; a search stopped on
-        /// the way and started again still finds it.
+        /// The job-based collection opens the door holding the code's delivery; an opening stopped on
+        /// the way and searched again still opens it.
         /// </summary>
         [Fact]
-        public void JobBased_TheCodeOpensItsDoor_AlsoAfterAStoppedSearch()
+        public void JobBased_TheCodeOpensItsDoor_AlsoAfterAStoppedOpening()
         {
             var home = PhoneSession.Start("nodeliveries");
 
@@ -35,11 +31,12 @@ namespace EvdaFen.Tests.Jobs
             Assert.Contains("(DeliveryDetailsFoundPage)", found);
             Assert.Contains("Your items are in door:", found);
 
-            var searching = PhoneSession.Run(PhoneSession.Tap(found, "[Open locker]"));
-            var stopped = PhoneSession.Run(PhoneSession.Tap(searching, "[Stop searching]"), "wait 1");
-            Assert.Contains("(DeliveryDetailsFoundPage)", stopped);
-            var open = PhoneSession.Run(PhoneSession.Tap(stopped, "[Open locker]"), "wait 12");
-            Assert.Contains("(DoorOpenPage)", open);
+            // The stored door leads the search straight to the lock; it is stopped while opening.
+            var opening = PhoneSession.Run(PhoneSession.Tap(found, "[Open locker]"));
+            var stopped = PhoneSession.Run(PhoneSession.Tap(opening, "[Stop opening]"), "wait 1");
+            Assert.Contains("(NoDoorsFoundPage)", stopped);
+            var open = PhoneSession.Run(PhoneSession.Tap(stopped, "[Search again]"), "wait 12");
+            Assert.Contains("Door 7 is open", open);
 
             var complete = PhoneSession.Run("wait 6", PhoneSession.Tap(open, "[Continue]"), "wait 2");
             Assert.Contains("Collection complete", complete);
@@ -52,7 +49,7 @@ namespace EvdaFen.Tests.Jobs
         [Fact]
         public void SignedOut_TheCodeFindsItsDelivery_AndThatSignInPageSignsIn()
         {
-            var signIn = StartWithOneTimeAccess();
+            var signIn = PhoneSession.Start();
             Assert.Contains("(OTASignInPage)", signIn);
 
             var details = PhoneSession.Run(PhoneSession.Tap(signIn, "[One-time access]"));
@@ -66,20 +63,6 @@ namespace EvdaFen.Tests.Jobs
             var entry = PhoneSession.Run(PhoneSession.Tap(found, "[Cancel]"), "wait 1");
             var signInAgain = PhoneSession.Run(PhoneSession.Tap(entry, "[Cancel]"), "wait 2");
             Assert.Contains("(HomePage)", PhoneSession.SignIn(signInAgain, "thin7050"));
-        }
-
-        /// <summary>
-        /// Starts the app as PhoneSession does, with the shipped config whose settings turn
-        /// OneTimeAccessOn on.
-        /// </summary>
-        private static string StartWithOneTimeAccess()
-        {
-            var config = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, PersistentConfigService.FileName)));
-            config.SelectToken("$.WiremockConfigurations[?(@.Request.Path == '/Settings')].Response.BodyAsJson[?(@.Name == 'OneTimeAccessOn')]")["Value"] = "true";
-            var folder = Directory.CreateTempSubdirectory("evdafen-ota-").FullName;
-            File.WriteAllText(Path.Combine(folder, PersistentConfigService.FileName), config.ToString());
-
-            return PhoneSession.Start(configFolder: folder);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace EvdaFen.Tests.Jobs
             Assert.Contains("Only Fools and Horses", profile);
 
             var signIn = PhoneSession.Run("back", "wait 1", PhoneSession.Tap(home, "Sign out"), "wait 2");
-            Assert.Contains("(SignInPage)", signIn);
+            Assert.Contains("(OTASignInPage)", signIn);
             Assert.Null(AppClass.Container.Resolve<ITokenStore>().Get("UserToken"));
         }
 
@@ -83,7 +83,7 @@ namespace EvdaFen.Tests.Jobs
         {
             var signIn = PhoneSession.Start();
 
-            var card = PhoneSession.Run(PhoneSession.Tap(signIn, "Change configuration"), "wait 1");
+            var card = PhoneSession.Run(PhoneSession.Tap(signIn, "[Test card]"), "wait 1");
             var config = PhoneSession.Run(PhoneSession.Tap(card, "Change Config"), "wait 1");
             config = PhoneSession.Run(PhoneSession.Tap(config, "Development"));
             config = PhoneSession.Run(PhoneSession.Tap(config, ") CI"));
