@@ -68,6 +68,9 @@ namespace EvdaFen.Tests.Host
         /// <summary>Typing value into the first entry of the screen whose line holds text.</summary>
         public static string Type(string screen, string text, string value) => $"type {Number(screen, text)} {value}";
 
+        /// <summary>Choosing option in the first picker of the screen whose line holds text.</summary>
+        public static string Pick(string screen, string text, string option) => $"pick {Number(screen, text)} {option}";
+
         private static string Number(string screen, string text) =>
             screen.Split('\n').First(x => x.Contains(text)).Trim().Split('.')[0];
 

@@ -5,7 +5,7 @@ using Xunit;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J7, J8 and J10 as a user drives them on the stand-in phone, against the mock API and the
+    /// J7, J8, J9 and J10 as a user drives them on the stand-in phone, against the mock API and the
     /// simulated locks of the host's config (doors 1, 3 and 5 of site 20507; each door shuts itself
     /// five seconds after it opens).
     /// </summary>
@@ -54,16 +54,19 @@ namespace EvdaFen.Tests.Jobs
         }
 
         /// <summary>
-        /// A return dropped off can be reopened from help and support with the return key kept
-        /// from the drop-off.
+        /// The carrier free-door key opens the locker available for dynamic use and the return is
+        /// complete once the simulated door has closed itself; that locker can be reopened from
+        /// help and support with the return key kept from the drop-off.
         /// </summary>
         [Fact]
-        public void ReopenALocker_ReopensTheDoorOfTheReturnJustDroppedOff()
+        public void DropOffMyReturn_Completes_ThenReopenALockerReopensItsDoor()
         {
             var home = PhoneSession.Start("thin7050");
             var found = PhoneSession.Run(PhoneSession.Tap(home, "Drop off my return"), "wait 8");
+            Assert.Contains("Lockers found", found);
             var open = PhoneSession.Run(PhoneSession.Tap(found, "Open a return door"), "wait 8");
             var done = PhoneSession.Run("wait 6", PhoneSession.Tap(open, "Continue"), "wait 1");
+            Assert.Contains("Returns complete", done);
             home = PhoneSession.Run(PhoneSession.Tap(done, "toolbar: Home"), "wait 1");
 
             var help = PhoneSession.Run(PhoneSession.Tap(home, "Help and support"), "wait 1");

@@ -5,29 +5,38 @@ using Xunit;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J9, J13 and J15 as a user drives them on the stand-in phone, signed in as thin7050 against
+    /// J13, J14 and J15 as a user drives them on the stand-in phone, signed in as thin7050 against
     /// the mock API and the simulated locks of the host's config.
     /// </summary>
     [Collection("MockApi")]
     public class ReturnsCollectionsJobsTests
     {
         /// <summary>
-        /// The carrier free-door key opens the locker available for dynamic use; the return is
-        /// complete once the simulated door has closed itself.
+        /// A verified return placed in a locker: once the door has shut and the return is done,
+        /// its items go to the API with their condition and serial number, and nothing is left
+        /// unsent.
         /// </summary>
         [Fact]
-        public void DropOffMyReturn_OpensAnAvailableLocker_ThenCompletes()
+        public void VerifyReturns_PlacedInALocker_SendsTheItems()
         {
             var home = PhoneSession.Start("thin7050");
 
-            var found = PhoneSession.Run(PhoneSession.Tap(home, "Drop off my return"), "wait 8");
-            Assert.Contains("Lockers found", found);
-
+            var page = PhoneSession.Run(PhoneSession.Tap(home, "Verify returns"), "wait 1");
+            var scanned = PhoneSession.Run(PhoneSession.Tap(page, "[Scan item]"), "scan 0210123456789012147900", "wait 1");
+            var details = PhoneSession.Run(PhoneSession.Tap(scanned, "- 123456789012"), "wait 1");
+            PhoneSession.Run(PhoneSession.Type(details, "(No data)", "SN-778899"), PhoneSession.Pick(details, "Picker", "Waste"));
+            var verified = PhoneSession.Run(PhoneSession.Tap(details, "[OK]"), "wait 1");
+            var found = PhoneSession.Run(PhoneSession.Tap(verified, "Place in locker now"), "wait 8");
             var open = PhoneSession.Run(PhoneSession.Tap(found, "Open a return door"), "wait 8");
-            Assert.Contains("(DoorOpenModal)", open);
-
             var done = PhoneSession.Run("wait 6", PhoneSession.Tap(open, "Continue"), "wait 1");
-            Assert.Contains("Returns complete", done);
+            var confirm = PhoneSession.Run(PhoneSession.Tap(done, "[Done]"), "wait 1");
+            Assert.Contains("Submit 1 return item?", confirm);
+            var sent = PhoneSession.Run(PhoneSession.Tap(confirm, "[Yes]"), "wait 2");
+
+            var body = Mock.MockApiFixture.Server.LogEntries.Last(x => x.RequestMessage.Path == "/returnconditioning").RequestMessage.Body;
+            Assert.Contains("\"SerialNumber\":\"SN-778899\"", body);
+            Assert.Contains("\"Description\":\"Waste\"", body);
+            Assert.DoesNotContain("Some data has not been sent yet", PhoneSession.Run(PhoneSession.Tap(sent, "[OK]"), "wait 1"));
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ using EvdaFen.SelfServe.App.Workflows.DynamicReturns;
 using EvdaFen.SelfServe.Collection;
 using EvdaFen.SelfServe.Configuration;
 using EvdaFen.SelfServe.Core;
+using EvdaFen.SelfServe.ReturnConditioning;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using IApplicationController = EvdaFen.SelfServe.App.Common.Services.IApplicationController;
@@ -138,8 +139,8 @@ namespace EvdaFen.SelfServe.App.Core
 
         /// <summary>
         /// With collected items waiting to be verified, the user confirms sending them (for the
-        /// signed-in field person and company); otherwise there is nothing to submit and home is
-        /// shown.
+        /// signed-in field person and company); otherwise, with a started return's verified items,
+        /// the user confirms sending those; with nothing to submit, home is shown.
         /// </summary>
         public async Task RouteBasedOnState()
         {
@@ -150,6 +151,27 @@ namespace EvdaFen.SelfServe.App.Core
 
             if (!collectionInstance.TrackingNumbers.Any())
             {
+                // A return whose drop-off was started from Verify returns sends its verified items.
+                var returnsInstanceService = _scope.Resolve<IInstanceService<ReturnItemsConditioningInstance>>();
+                var returnsInstance = returnsInstanceService.GetInstance();
+                if (returnsInstance.ReturnsInstanceState == ReturnsInstanceState.STARTED && returnsInstance.ItemsHaveBeenScanned())
+                {
+                    var returnsAnalytics = _scope.Resolve<IAnalyticsAdapter>();
+                    var returnCount = returnsInstance.Items.Count;
+                    _logger.LogDebug($"{methodId} {returnCount} verified return items to submit - asking to confirm");
+                    await _scope.Resolve<INavigationService>().PushAsync(_scope.Resolve<IPageBuilder>().ConfirmSubmit(new CommonSubmitDataInstance(
+                        _scope.Resolve<IAppConfiguration>().ReturnsConditioningUrl().AsUri(),
+                        returnsInstanceService.Clear,
+                        returnsInstance,
+                        Resources.ReturnItems_ReturnsComplete,
+                        Resources.Common_ProcessingError,
+                        $"Submit {returnCount} return item{(returnCount == 1 ? string.Empty : "s")}?",
+                        Resources.Common_VerifyReturns,
+                        returnsAnalytics.TrackVerifyReturnSubmitted,
+                        returnsAnalytics.TrackVerifyReturnFailed)));
+                    return;
+                }
+
                 _logger.LogDebug($"{methodId} No collected items to submit - showing home");
                 ShowHomePage();
                 return;

@@ -159,8 +159,14 @@ public class DynamicDoorOpeningPageViewModel : SecureViewModelBase
             }
         );
 
-        DoneCommand = Xamarin.CommunityToolkit.ObjectModel.CommandFactory.Create(() =>
+        DoneCommand = Xamarin.CommunityToolkit.ObjectModel.CommandFactory.Create(async () =>
         {
+            // A finished return moves on to sending the items verified for it, if any.
+            if (PageMode == DoorOpenMode.Return)
+            {
+                await Controller.RouteBasedOnState();
+                return;
+            }
             Controller.ShowHomePage();
         });
 
