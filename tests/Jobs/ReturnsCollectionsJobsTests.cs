@@ -60,7 +60,7 @@ namespace EvdaFen.Tests.Jobs
         }
 
         /// <summary>
-        /// A label chosen and sent to the user's own site is ordered.
+        /// Next waits for a label; a label chosen and sent to the user's own site is ordered.
         /// </summary>
         [Fact]
         public void OrderReturnLabels_PlacesTheOrder()
@@ -68,6 +68,7 @@ namespace EvdaFen.Tests.Jobs
             var home = PhoneSession.Start("thin7050");
 
             var list = PhoneSession.Run(PhoneSession.Tap(home, "Order return labels"), "wait 2");
+            Assert.Contains("[Next] (disabled)", list);
             var location = PhoneSession.Run(PhoneSession.Tap(list, "Return labels - Sample"), PhoneSession.Tap(list, "Next"), "wait 2");
             var confirm = PhoneSession.Run(PhoneSession.Tap(location, "BB1973 Sampletown"), "wait 2");
             Assert.Contains("Qty · 75", confirm);

@@ -112,7 +112,7 @@ namespace EvdaFen.SelfServe.App.Common.Config
 
         public string SiteSearchUrl(string criteria)
         {
-            return ApiBaseUrl + "/site/search?crit=" + criteria;
+            return ApiBaseUrl + "/site/search?crit=" + Uri.EscapeDataString(criteria);
         }
         public string DynamicImageScanConfigurationUrl(int fieldCompanyId)
         {
