@@ -292,12 +292,18 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
 
         private void DriverUndoCollect()
         {
-
+            var calc = new UKLockOperations(_eli.LockInfo, _eli.Keys.ControllerKey,
+                _eli.Keys.EncryptionKey, SelectedFreeDoorKey.Key, SelectedEngineerKey.Key);
+            var request = calc.DriverUndoCollect();
+            _lockManager.ExecuteLockOperation(request);
         }
 
         private void DriverCollectReturn()
         {
-
+            var calc = new UKLockOperations(_eli.LockInfo, _eli.Keys.ControllerKey,
+                _eli.Keys.EncryptionKey, SelectedFreeDoorKey.Key, SelectedEngineerKey.Key);
+            var request = calc.DriverCollectReturn();
+            _lockManager.ExecuteLockOperation(request);
         }
 
         private void ResetAppLock()

@@ -73,6 +73,30 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
             return WithCustomData(customData, true);
         }
 
+        /// <summary>
+        /// Opens the door for the driver to take the return and makes it available again.
+        /// </summary>
+        public LockOperationRequest DriverCollectReturn()
+        {
+            var customData = CurrentCustomData();
+            customData.DynamicState = DynamicState.AvailableForDynamic;
+            customData.GroupId = 0;
+
+            return WithCustomData(customData, true);
+        }
+
+        /// <summary>
+        /// Opens the door for the driver to put the return back and marks it as holding a return
+        /// again.
+        /// </summary>
+        public LockOperationRequest DriverUndoCollect()
+        {
+            var customData = CurrentCustomData();
+            customData.DynamicState = DynamicState.ContainsReturn;
+
+            return WithCustomData(customData, true);
+        }
+
         private UKCustomData CurrentCustomData()
         {
             var customData = new UKCustomData();
