@@ -1,3 +1,5 @@
+// Stand-in for the phone's Android head (006, 017): what it registered in the container,
+// answered on this machine.
 using System;
 using System.IO;
 using System.Reflection;

@@ -95,9 +95,8 @@ namespace EvdaFen.AppLockAccess
                     return;
                 }
 
-                var oldState = state;
                 state = value;
-                StateChanged?.Invoke(this, new AppLockStateChangedEventArgs(Id, oldState, value));
+                StateChanged?.Invoke(this, new AppLockStateChangedEventArgs());
             }
         }
 
@@ -145,7 +144,7 @@ namespace EvdaFen.AppLockAccess
                 throw new AppLockOperationFailedException(result.ErrorMessage ?? $"Operation on lock {Id} failed");
             }
 
-            Success?.Invoke(this, new AppLockOperationSuccessEventArgs(Id, request));
+            Success?.Invoke(this, new AppLockOperationSuccessEventArgs());
         }
 
         private void LockManager_OnLockClosed(object sender, LockClosedEventArgs e)

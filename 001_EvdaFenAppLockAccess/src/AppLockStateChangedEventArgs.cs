@@ -3,21 +3,9 @@ using System;
 namespace EvdaFen.AppLockAccess
 {
     /// <summary>
-    /// The lock's State changed.
+    /// The lock's State changed; the sender's State is the new one.
     /// </summary>
     public class AppLockStateChangedEventArgs : EventArgs
     {
-        public int LockId { get; }
-
-        public AppLockState OldState { get; }
-
-        public AppLockState NewState { get; }
-
-        public AppLockStateChangedEventArgs(int lockId, AppLockState oldState, AppLockState newState)
-        {
-            LockId = lockId;
-            OldState = oldState;
-            NewState = newState;
-        }
     }
 }

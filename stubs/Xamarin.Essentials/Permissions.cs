@@ -9,9 +9,6 @@ namespace Xamarin.Essentials
     /// </summary>
     public enum PermissionStatus
     {
-        /// <summary>Not known yet.</summary>
-        Unknown,
-
         /// <summary>The app holds the permission.</summary>
         Granted
     }
@@ -43,17 +40,6 @@ namespace Xamarin.Essentials
         /// it.
         /// </summary>
         public class Camera : BasePermission
-        {
-            public override Task<PermissionStatus> RequestAsync()
-            {
-                return Task.FromResult(PermissionStatus.Granted);
-            }
-        }
-
-        /// <summary>
-        /// Location while the app is in use. Nothing gates it on this machine, so asking grants it.
-        /// </summary>
-        public class LocationWhenInUse : BasePermission
         {
             public override Task<PermissionStatus> RequestAsync()
             {

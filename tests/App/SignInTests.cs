@@ -8,23 +8,11 @@ namespace EvdaFen.Tests.App
 {
     /// <summary>
     /// J2: signing in through SignInService, AuthenticationService and ClientWrapper against the
-    /// mock API's identity endpoints.
+    /// mock API's identity endpoints (a successful sign-in is the host's start test).
     /// </summary>
     [Collection("MockApi")]
     public class SignInTests
     {
-        [Fact]
-        public async Task SignIn_StoresTheUserToken_AndTheUserIsAuthenticated()
-        {
-            using var app = new AppContainer();
-
-            var result = await app.Resolve<ISignInService>().DoSignIn("thin7050", "a password");
-
-            Assert.Equal(SignInResult.Successful, result);
-            Assert.NotNull(app.Resolve<ITokenStore>().Get("UserToken"));
-            Assert.True(await app.Resolve<IAuthenticationService>().IsUserAuthenticated());
-        }
-
         /// <summary>
         /// The identity server refuses the credentials (400, as for a wrong password).
         /// </summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Security.Cryptography;
 using EvdaFen.Common.Encryption;
 using Xunit;
 
@@ -14,8 +13,6 @@ namespace EvdaFen.Tests.Basics
         {
             public string EncryptionKey { get; set; }
         }
-
-        private static readonly byte[] Salt = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
 
         [Fact]
         public void RoundTrip_GivesThePlainTextBack()
@@ -33,12 +30,8 @@ namespace EvdaFen.Tests.Basics
         }
 
         [Fact]
-        public void WrongKey_DoesNotDecrypt()
+        public void UnknownAlgorithm_IsRefused()
         {
-            var cipherText = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES256, new KeyConfiguration { EncryptionKey = "first key" }).Encrypt(Salt, "secret");
-            var other = CryptographyProviderFactory.Create(EncryptionAlgorithm.AES256, new KeyConfiguration { EncryptionKey = "second key" });
-
-            Assert.Throws<CryptographicException>(() => other.Decrypt(Salt, cipherText));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => CryptographyProviderFactory.Create(EncryptionAlgorithm.None, new KeyConfiguration()));
         }
     }

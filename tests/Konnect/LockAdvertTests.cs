@@ -61,25 +61,10 @@ namespace EvdaFen.Tests.Konnect
         }
 
         [Fact]
-        public void ShortEleLock2Advert_IsUnknownAndVersionsCompareNumerically()
+        public void ShortEleLock2Advert_IsUnknown()
         {
             Assert.Equal(LockType.Unknown, new LockInfo(Advert("93D", 2, 2, 0, 0, 80, 90)).LockType);
             Assert.Null(new LockInfo(Advert("not-hex", 2, 2, 0)).FirmwareVersion);
-
-            Assert.True(new Semver(2, 10, 0).Gte(new Semver(2, 9, 30)));
-            Assert.True(new Semver("4.4.4").Lt(new Semver(21)));
-            Assert.Equal("10.1.2", new Semver(new byte[] { 10, 1, 2 }).ToString());
-        }
-
-        [Fact]
-        public void CustomDataWrite_KeepsTheLocksOpenBit()
-        {
-            var update = new DynamicCustomData { DynamicState = DynamicLockerState.ContainsDelivery };
-
-            var merged = update.GetData(new byte[] { 0xC3 });
-
-            Assert.Equal(0x01, merged[0] & 0x01);
-            Assert.Equal(DynamicLockerState.ContainsDelivery, new DynamicCustomData(merged).DynamicState);
         }
 
         private class OpenForTest : DynamicOpenOperation

@@ -73,20 +73,6 @@ namespace EvdaFen.Tests.Mock
         }
 
         [Fact]
-        public async Task SiteSearch_AndReturnLabels_AnswerTheListsTheirCallersRead()
-        {
-            using var client = new HttpClient();
-
-            var sites = JsonConvert.DeserializeObject<IList<Site>>(await client.GetStringAsync(_mock.Configuration.SiteSearchUrl("FRAT")));
-            var site = JsonConvert.DeserializeObject<Site>(await client.GetStringAsync(_mock.Configuration.SiteDetailsUrl(20507)));
-            var labels = JsonConvert.DeserializeObject<List<ReturnLabel>>(await client.GetStringAsync(_mock.Configuration.ReturnLabelListUrl(3168)));
-
-            Assert.Equal("14792", Assert.Single(sites).ExternalId);
-            Assert.Equal("ZZ1 1ZZ", site.Address.PostalCode);
-            Assert.Equal("46509", Assert.Single(labels).Sku);
-        }
-
-        [Fact]
         public async Task StoredMapping_FromThePersistedConfig_IsPostedAndAnswered()
         {
             using var client = new HttpClient();

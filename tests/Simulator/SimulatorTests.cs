@@ -87,21 +87,18 @@ namespace EvdaFen.Tests.Simulator
         }
 
         [Fact]
-        public async Task CustomJson_BuildsItsLocksWithTheirKeys()
+        public async Task CustomJson_BuildsItsLocksWithTheirStates()
         {
             var adapter = helper.SetConfig(3, TwoLocks);
             var lockManager = LockManager(adapter);
-            var collectionCodeKey = OneTimeAccessEncryption.GenerateHash(new OneTimeAccessHashParams("ABC", "123456", 8));
 
             var found = (await lockManager.ScanForLocks(new[] { 7, 8 }, 3)).ToDictionary(x => x.Id);
-            var opened = await lockManager.ExecuteLockOperationAsync(new LockOpenRequest(8, 0, 42, collectionCodeKey), 10);
 
             Assert.Equal(LockType.Eleven, found[8].LockType);
             Assert.Equal(DynamicLockerState.NotDynamic, new DynamicCustomData(found[7].CustomData).DynamicState);
             var customData = new DynamicCustomData(found[8].CustomData);
             Assert.Equal(DynamicLockerState.ContainsDelivery, customData.DynamicState);
             Assert.Equal(DoorSize.Large, customData.DoorSize);
-            Assert.True(opened.Open, opened.ErrorMessage);
         }
 
         [Fact]

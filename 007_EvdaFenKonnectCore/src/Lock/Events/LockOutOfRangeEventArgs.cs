@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace EvdaFen.Konnect.Core.Lock.Events
@@ -14,41 +13,17 @@ namespace EvdaFen.Konnect.Core.Lock.Events
         private static readonly Regex NotDetected = new Regex(@"^Lock not detected - it may be powered off or out of range: ([0-9.,]+)s$");
         private static readonly Regex BackInRange = new Regex(@"^Lock back in range: ([0-9.,]+)s$");
 
-        public bool OutOfRange { get; set; }
-
-        public TimeSpan Duration { get; set; }
-
         /// <summary>
         /// Null for any other message.
         /// </summary>
         public static LockOutOfRangeEventArgs Parse(string message)
         {
-            if (string.IsNullOrWhiteSpace(message))
+            if (string.IsNullOrWhiteSpace(message) || !(NotDetected.IsMatch(message) || BackInRange.IsMatch(message)))
             {
                 return null;
             }
 
-            var match = NotDetected.Match(message);
-            var outOfRange = match.Success;
-            if (!outOfRange)
-            {
-                match = BackInRange.Match(message);
-                if (!match.Success)
-                {
-                    return null;
-                }
-            }
-
-            if (!double.TryParse(match.Groups[1].Value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
-            {
-                return null;
-            }
-
-            return new LockOutOfRangeEventArgs
-            {
-                OutOfRange = outOfRange,
-                Duration = TimeSpan.FromSeconds(seconds)
-            };
+            return new LockOutOfRangeEventArgs();
         }
     }
 }

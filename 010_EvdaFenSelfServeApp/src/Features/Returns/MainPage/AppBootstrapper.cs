@@ -9,9 +9,9 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
     /// </summary>
     public class AppBootstrapper
     {
-        public const string ReturnsScopeTag = "Returns";
+        private const string ReturnsScopeTag = "Returns";
 
-        public ILifetimeScope ReturnsContainer { get; private set; }
+        private ILifetimeScope ReturnsContainer { get; set; }
 
         public void RegisterReturnsContainer()
         {
