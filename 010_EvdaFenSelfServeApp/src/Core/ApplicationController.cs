@@ -148,55 +148,57 @@ namespace EvdaFen.SelfServe.App.Core
 
             var collectionInstanceService = _scope.Resolve<IInstanceService<CollectionInstance>>();
             var collectionInstance = collectionInstanceService.GetInstance();
+            var analyticsAdapter = _scope.Resolve<IAnalyticsAdapter>();
+            var configuration = _scope.Resolve<IAppConfiguration>();
+            CommonSubmitDataInstance submitDataInstance;
 
-            if (!collectionInstance.TrackingNumbers.Any())
+            if (collectionInstance.TrackingNumbers.Any())
+            {
+                if (UserInfo != null)
+                {
+                    collectionInstance.FieldPersonId = UserInfo.FieldPersonId();
+                    collectionInstance.FieldCompanyId = UserInfo.FieldCompanyId.AsInt(0);
+                }
+
+                var itemCount = collectionInstance.TrackingNumbers.Length;
+                submitDataInstance = new CommonSubmitDataInstance(
+                    configuration.SubmitCollectionUrl().AsUri(),
+                    collectionInstanceService.Clear,
+                    collectionInstance,
+                    Resources.CollectItems_Complete,
+                    Resources.Common_ProcessingError,
+                    $"Submit {itemCount} collected item{(itemCount == 1 ? string.Empty : "s")}?",
+                    Resources.Common_VerifyCollections,
+                    analyticsAdapter.TrackVerifyCollectSubmitted,
+                    analyticsAdapter.TrackVerifyCollectFailed);
+                _logger.LogDebug($"{methodId} {itemCount} collected items to submit - asking to confirm");
+            }
+            else
             {
                 // A return whose drop-off was started from Verify returns sends its verified items.
                 var returnsInstanceService = _scope.Resolve<IInstanceService<ReturnItemsConditioningInstance>>();
                 var returnsInstance = returnsInstanceService.GetInstance();
-                if (returnsInstance.ReturnsInstanceState == ReturnsInstanceState.STARTED && returnsInstance.ItemsHaveBeenScanned())
+                if (returnsInstance.ReturnsInstanceState != ReturnsInstanceState.STARTED || !returnsInstance.ItemsHaveBeenScanned())
                 {
-                    var returnsAnalytics = _scope.Resolve<IAnalyticsAdapter>();
-                    var returnCount = returnsInstance.Items.Count;
-                    _logger.LogDebug($"{methodId} {returnCount} verified return items to submit - asking to confirm");
-                    await _scope.Resolve<INavigationService>().PushAsync(_scope.Resolve<IPageBuilder>().ConfirmSubmit(new CommonSubmitDataInstance(
-                        _scope.Resolve<IAppConfiguration>().ReturnsConditioningUrl().AsUri(),
-                        returnsInstanceService.Clear,
-                        returnsInstance,
-                        Resources.ReturnItems_ReturnsComplete,
-                        Resources.Common_ProcessingError,
-                        $"Submit {returnCount} return item{(returnCount == 1 ? string.Empty : "s")}?",
-                        Resources.Common_VerifyReturns,
-                        returnsAnalytics.TrackVerifyReturnSubmitted,
-                        returnsAnalytics.TrackVerifyReturnFailed)));
+                    _logger.LogDebug($"{methodId} No collected or verified return items to submit - showing home");
+                    ShowHomePage();
                     return;
                 }
 
-                _logger.LogDebug($"{methodId} No collected items to submit - showing home");
-                ShowHomePage();
-                return;
+                var returnCount = returnsInstance.Items.Count;
+                submitDataInstance = new CommonSubmitDataInstance(
+                    configuration.ReturnsConditioningUrl().AsUri(),
+                    returnsInstanceService.Clear,
+                    returnsInstance,
+                    Resources.ReturnItems_ReturnsComplete,
+                    Resources.Common_ProcessingError,
+                    $"Submit {returnCount} return item{(returnCount == 1 ? string.Empty : "s")}?",
+                    Resources.Common_VerifyReturns,
+                    analyticsAdapter.TrackVerifyReturnSubmitted,
+                    analyticsAdapter.TrackVerifyReturnFailed);
+                _logger.LogDebug($"{methodId} {returnCount} verified return items to submit - asking to confirm");
             }
 
-            if (UserInfo != null)
-            {
-                collectionInstance.FieldPersonId = UserInfo.FieldPersonId();
-                collectionInstance.FieldCompanyId = UserInfo.FieldCompanyId.AsInt(0);
-            }
-
-            var analyticsAdapter = _scope.Resolve<IAnalyticsAdapter>();
-            var itemCount = collectionInstance.TrackingNumbers.Length;
-            var submitDataInstance = new CommonSubmitDataInstance(
-                _scope.Resolve<IAppConfiguration>().SubmitCollectionUrl().AsUri(),
-                collectionInstanceService.Clear,
-                collectionInstance,
-                Resources.CollectItems_Complete,
-                Resources.Common_ProcessingError,
-                $"Submit {itemCount} collected item{(itemCount == 1 ? string.Empty : "s")}?",
-                Resources.Common_VerifyCollections,
-                analyticsAdapter.TrackVerifyCollectSubmitted,
-                analyticsAdapter.TrackVerifyCollectFailed);
-
-            _logger.LogDebug($"{methodId} {itemCount} collected items to submit - asking to confirm");
             await _scope.Resolve<INavigationService>().PushAsync(_scope.Resolve<IPageBuilder>().ConfirmSubmit(submitDataInstance));
         }
     }

@@ -74,15 +74,12 @@ namespace EvdaFen.SelfServe.App.Features.TestCard
         }
 
         /// <summary>
-        /// Opens the door for the driver to take the return and makes it available again.
+        /// Opens the door for the driver to take the return and makes it available again: the same
+        /// request as taking a delivery back.
         /// </summary>
         public LockOperationRequest DriverCollectReturn()
         {
-            var customData = CurrentCustomData();
-            customData.DynamicState = DynamicState.AvailableForDynamic;
-            customData.GroupId = 0;
-
-            return WithCustomData(customData, true);
+            return DriverUndoDelivery();
         }
 
         /// <summary>
