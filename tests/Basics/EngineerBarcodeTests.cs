@@ -44,6 +44,7 @@ namespace EvdaFen.Tests.Basics
             Assert.False(EngineerBarcodeV3.Validate("05397118650001200003450001", out error));
             Assert.False(EngineerBarcodeV3.Validate("0539711865000120000345000", out error));
             Assert.Equal("barcodeData is not the expected length.", error);
+            Assert.False(EngineerBarcodeV3.TryParse("05397118650000000003450000", out parsed));
         }
     }
 }

@@ -159,6 +159,12 @@ namespace EvdaFen.Barcodes.EngineerBarcodes
             // Positions 22-25, the four zero digits, are never checked.
             int fieldCompanyId = int.Parse(barcodeData.Substring(10, 5));
             int fieldPersonId = int.Parse(barcodeData.Substring(15, 7));
+            if (fieldCompanyId == 0 || fieldPersonId == 0)
+            {
+                errorMessage = "barcodeData contains invalid data.";
+                return false;
+            }
+
             barcode = new EngineerBarcodeV3((short)externalSiteId, (short)boxId, fieldCompanyId, fieldPersonId);
             return true;
         }
