@@ -18,6 +18,10 @@ namespace EvdaFen.Tests.Basics
             Assert.Equal(5, parser.Door());
             Assert.Equal("?src=app", parser.Query);
             Assert.Equal(0, parser.Warehouse());
+
+            var upperCase = new LocationBarcodeParser("SITE/1234/DOOR/5");
+            Assert.Equal(1234, upperCase.Site());
+            Assert.Equal(5, upperCase.Door());
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 
 namespace EvdaFen.Barcodes.LocationBarcodes
@@ -193,10 +194,10 @@ namespace EvdaFen.Barcodes.LocationBarcodes
             {
                 return 0;
             }
-            // Comparison is case-sensitive, while the regex ignores case, so "SITE/5" gives 0
+            // Comparison ignores case, as the regex does, so "SITE/5" gives 5
             // here. The LocationTypes array must stay in the same order as LocationTypeEnum,
             // because the enum value is used as the index.
-            if (LocationType != LocationTypes[(int)locationTypeEnum])
+            if (!string.Equals(LocationType, LocationTypes[(int)locationTypeEnum], StringComparison.OrdinalIgnoreCase))
             {
                 return 0;
             }
@@ -219,7 +220,7 @@ namespace EvdaFen.Barcodes.LocationBarcodes
             {
                 return null;
             }
-            if (LocationType == LocationTypes[(int)locationTypeEnum])
+            if (string.Equals(LocationType, LocationTypes[(int)locationTypeEnum], StringComparison.OrdinalIgnoreCase))
             {
                 return LocationId;
             }
@@ -232,9 +233,9 @@ namespace EvdaFen.Barcodes.LocationBarcodes
             {
                 return 0;
             }
-            // Same case-sensitive lookup; SubLocationTypes must keep the order of
+            // Same case-insensitive lookup; SubLocationTypes must keep the order of
             // SubLocationTypeEnum.
-            if (SubLocationType != SubLocationTypes[(int)subLocationTypeEnum])
+            if (!string.Equals(SubLocationType, SubLocationTypes[(int)subLocationTypeEnum], StringComparison.OrdinalIgnoreCase))
             {
                 return 0;
             }
@@ -257,7 +258,7 @@ namespace EvdaFen.Barcodes.LocationBarcodes
             {
                 return null;
             }
-            if (SubLocationType == SubLocationTypes[(int)subLocationTypeEnum])
+            if (string.Equals(SubLocationType, SubLocationTypes[(int)subLocationTypeEnum], StringComparison.OrdinalIgnoreCase))
             {
                 return SubLocationId;
             }
