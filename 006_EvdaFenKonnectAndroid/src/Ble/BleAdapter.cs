@@ -212,9 +212,9 @@ namespace EvdaFen.Konnect.Android.Ble
         {
             //Ensure location services are enabled before you can scan
             LocationManager locationManager = context.GetSystemService(Context.LocationService) as LocationManager;
-            // Only the GPS provider is checked; with that off the scan is refused, even if the
-            // network provider is enabled.
-            if (locationManager != null && !locationManager.IsProviderEnabled(LocationManager.GpsProvider))
+            // The GPS and network providers are checked; the scan is refused only when both are
+            // off.
+            if (locationManager != null && !locationManager.IsProviderEnabled(LocationManager.GpsProvider) && !locationManager.IsProviderEnabled(LocationManager.NetworkProvider))
             {
                 logger.Error(TAG, $"Location Services not available");
                 throw new LocationServicesRequiredForBleScanException();
@@ -264,9 +264,9 @@ namespace EvdaFen.Konnect.Android.Ble
             }
             else
             {
-                // Throws if BluetoothLeScanner is null, for example when the adapter has been
+                // Does nothing if BluetoothLeScanner is null, for example when the adapter has been
                 // turned off.
-                adapter.BluetoothLeScanner.StopScan(scanCallback);
+                adapter.BluetoothLeScanner?.StopScan(scanCallback);
             }
         }
 
