@@ -37,6 +37,8 @@ namespace EvdaFen.Konnect.Core.Ble
         private readonly IBleDevice bleDevice;
         private List<Notification> notifications = new List<Notification>();
         private BleDeviceState state;
+        private readonly object notificationsLock = new object();
+        private volatile bool stateReported;
 
         public event DeviceStateChangedHandler OnDeviceStateChanged;
         public event NotificationEnabledHandler OnNotificationEnabled;
@@ -70,13 +72,21 @@ namespace EvdaFen.Konnect.Core.Ble
             }
             // Registrations from an earlier connection are dropped, so RegisterForNotify asks the
             // device again after reconnecting.
-            this.notifications.Clear();
+            lock (this.notificationsLock)
+            {
+                this.notifications.Clear();
+            }
             bool result = false;
+            this.stateReported = false;
             this.bleDevice.Connect(this.wrapper, timeout);
             await Task.Run(() =>
             {
                 SpinWait.SpinUntil(() =>
                 {
+                    if (!this.stateReported)
+                    {
+                        return false;
+                    }
                     switch (this.state)
                     {
                         case BleDeviceState.Ready:
@@ -153,7 +163,10 @@ namespace EvdaFen.Konnect.Core.Ble
         /// </summary>
         private Notification GetNotification(string serviceUuid, string characteristicUuid)
         {
-            return this.notifications.FirstOrDefault(x => x.ServiceUuid == serviceUuid && x.CharacteristicUuid == characteristicUuid);
+            lock (this.notificationsLock)
+            {
+                return this.notifications.FirstOrDefault(x => x.ServiceUuid == serviceUuid && x.CharacteristicUuid == characteristicUuid);
+            }
         }
 
         /// <summary>
@@ -194,6 +207,7 @@ namespace EvdaFen.Konnect.Core.Ble
             // Stored before the event is raised, so Connect's polling sees the state even if a
             // handler throws.
             this.state = state;
+            this.stateReported = true;
             var emitOnDeviceStateEventArgs = new DeviceStateChangedEventArgs
             {
                 Address = address,
@@ -229,11 +243,14 @@ namespace EvdaFen.Konnect.Core.Ble
             // Enabling the same pair again resets its slot instead of adding a duplicate.
             if (notification == null)
             {
-                this.notifications.Add(new Notification
+                lock (this.notificationsLock)
                 {
-                    ServiceUuid = serviceUuid,
-                    CharacteristicUuid = characteristicUuid
-                });
+                    this.notifications.Add(new Notification
+                    {
+                        ServiceUuid = serviceUuid,
+                        CharacteristicUuid = characteristicUuid
+                    });
+                }
             }
             else
             {
