@@ -73,20 +73,27 @@ namespace EvdaFen.Konnect.Core.Ble
             this.scanTimer = new System.Timers.Timer(250);
             this.scanTimer.Elapsed += async (sender, e) =>
             {
-                var responseString = await Client.GetStringAsync("/scan");
-                IEnumerable<DeviceInfo> response = JsonConvert.DeserializeObject<IEnumerable<DeviceInfo>>(responseString);
-                foreach (var d in response)
+                try
                 {
-                    if (this.CanAddDevice(d))
+                    var responseString = await Client.GetStringAsync("/scan");
+                    IEnumerable<DeviceInfo> response = JsonConvert.DeserializeObject<IEnumerable<DeviceInfo>>(responseString);
+                    foreach (var d in response)
                     {
-                        if (this.OnDeviceFoundDelay > 0)
+                        if (this.CanAddDevice(d))
                         {
-                            // The sleep blocks the poll, so the next poll waits an extra delay for
-                            // each new device found.
-                            Thread.Sleep(this.OnDeviceFoundDelay);
+                            if (this.OnDeviceFoundDelay > 0)
+                            {
+                                // The sleep blocks the poll, so the next poll waits an extra delay for
+                                // each new device found.
+                                Thread.Sleep(this.OnDeviceFoundDelay);
+                            }
+                            this.OnDeviceFound(d, new HttpBleDevice(this, this.logger, d));
                         }
-                        this.OnDeviceFound(d, new HttpBleDevice(this, this.logger, d));
                     }
+                }
+                catch (Exception)
+                {
+                    // A failed poll is skipped; the next poll is still scheduled below.
                 }
 
                 if (this.IsScanning)
