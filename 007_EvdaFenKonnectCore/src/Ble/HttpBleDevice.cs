@@ -88,6 +88,7 @@ namespace EvdaFen.Konnect.Core.Ble
             base.Disconnect(expected);
             // There is no link to close, so the state moves straight from Disconnecting to
             // Disconnected.
+            this.isConnected = false;
             this.SetDeviceState(BleDeviceState.Disconnected);
         }
 
