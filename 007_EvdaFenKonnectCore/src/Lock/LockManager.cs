@@ -434,13 +434,19 @@ namespace EvdaFen.Konnect.Core.Lock
             lockOpenTaskCompletingSource = new TaskCompletionSource<LockOpenResult>();
             ExecuteLockOperation(lockOpenRequest, true);
             // On timeout the task ends with a null result and the current lock is disconnected
-            // with reason "Timeout". This reads LockId.Value, so it expects a LockId to be set by
-            // then.
+            // with reason "Timeout". When no LockId is set, all locks are disconnected instead.
             return lockOpenTaskCompletingSource.TimeoutAfter(TimeSpan.FromSeconds(timeout), () =>
             {
-                int lockId = currentLockOperationRequest.LockId.Value;
+                var lockId = currentLockOperationRequest?.LockId;
                 logger.Debug(TAG, $"Timeout after {timeout}s waiting for lock {lockId} to open.");
-                Disconnect(lockId, null, "Timeout");
+                if (lockId.HasValue)
+                {
+                    Disconnect(lockId.Value, null, "Timeout");
+                }
+                else
+                {
+                    Disconnect();
+                }
                 return null;
             });
         }
@@ -450,7 +456,7 @@ namespace EvdaFen.Konnect.Core.Lock
             lockOpenTaskCompletingSource = null;
             lockOperationTaskCompletingSource = new TaskCompletionSource<LockOperationResult>();
             ExecuteLockOperation(lockOperationRequest, true);
-            // Unlike the open variant, a missing LockId is tolerated here: all locks are
+            // As in the open variant, a missing LockId is tolerated here: all locks are
             // disconnected instead.
             return lockOperationTaskCompletingSource.TimeoutAfter(TimeSpan.FromSeconds(timeout), () =>
             {
