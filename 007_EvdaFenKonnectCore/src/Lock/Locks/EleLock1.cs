@@ -275,9 +275,9 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
                 }
                 catch (Ble.BluetoothNotAvailableException)
                 {
-                    // Bluetooth being unavailable is reported only for open requests. For other
-                    // operations the exception is swallowed, and the not-found timer may never
-                    // start.
+                    // Bluetooth being unavailable is reported for open requests and firmware
+                    // updates. For other operations the exception is swallowed, and the not-found
+                    // timer may never start.
                     if (Request.LockOperation == LockOperation.Open)
                     {
                         string reason = LockCloseReasons.GetReason(ReasonCode.BleUnavailable);
@@ -285,6 +285,14 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
 
                         EventManager?.AddDoorLockedEvent(lockOpenRequest.LockId.Value, lockOpenRequest.DoorId, reason);
                         OnLockClosed(LockInfo.Id, reason);
+                    }
+                    else if (Request.LockOperation == LockOperation.UpdateFirmware)
+                    {
+                        string reason = LockCloseReasons.GetReason(ReasonCode.BleUnavailable);
+                        logger.Error(TAG, reason);
+
+                        Result.Failed(reason);
+                        OnLockOperationResult(Result, false);
                     }
                 }
             });
