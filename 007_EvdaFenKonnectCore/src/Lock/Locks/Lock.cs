@@ -563,6 +563,10 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
             if (startId > endId)
             {
                 startId = endId - MAXLOGS;
+                if (startId < 0)
+                {
+                    startId = 0;
+                }
             }
 
             //Offset our log count to pull MAXLOGS or rest of logs
