@@ -60,7 +60,7 @@ namespace EvdaFen.Konnect.Core.Lock.Operations {
 
             BatteryLevels = new BatteryLevels(new List<BatteryLevel> {
                 new BatteryLevel(batteryLevelType, data[1], isBatteryLevelVoltage),
-                new BatteryLevel(batteryLevelType, data[2], isBatteryLevelVoltage)
+                new BatteryLevel(BatteryLevelType.PrimaryOffLoad, data[2], isBatteryLevelVoltage)
             });
 
             this.CurrentLogId = LockUtils.GetInt(data, 3);
