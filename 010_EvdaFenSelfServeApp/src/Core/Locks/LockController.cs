@@ -165,9 +165,11 @@ public class LockController : ILockController
             return;
         }
 
-        // Both handlers detach themselves when they fire, so each open attaches them once.
+        // Any earlier attachment is removed first, so each lock holds the handlers once.
+        rentedLock.Opened -= HandleRentedLockOpened;
         rentedLock.Opened += HandleRentedLockOpened;
 
+        rentedLock.Closed -= HandleRentedLockClosed;
         rentedLock.Closed += HandleRentedLockClosed;
 
         // Replaces any stale key for the same lock so the handlers see the one used for this open.
@@ -226,9 +228,12 @@ public class LockController : ILockController
 
         _logger.LogVerbose($"{methodId} Entered method for lock id [{args.LockId}]");
 
-        // Assumes the lock is still in the rented list. If Locks was replaced and no longer holds
-        // it, this would hit a null reference.
-        GetRentedAppLock(args.LockId).Opened -= HandleRentedLockOpened;
+        // If Locks was replaced and no longer holds the lock, there is nothing to detach here.
+        var appLock = GetRentedAppLock(args.LockId);
+        if (appLock != null)
+        {
+            appLock.Opened -= HandleRentedLockOpened;
+        }
 
         AppLockerKey key = null;
 
@@ -243,8 +248,8 @@ public class LockController : ILockController
             _analyticsAdapter.TrackAppLockerOpened(key.SiteId, key.DoorNumber, key.LockId, args.TimeTakenInMilliseconds);
         }
 
-        // Reads key.LockId even when no key was cached.
-        var message = new LockOpened(key.LockId);
+        // Falls back to the event's lock id when no key was cached.
+        var message = new LockOpened(key?.LockId ?? (int)args.LockId);
 
         _logger.LogDebug($"{methodId} Sending LockOpened ({message.Guid}) message to be handled...");
         _messagingCenter.Send(message, "LockOpened");
