@@ -58,6 +58,8 @@ namespace EvdaFen.SelfServe.App.Core.Locks
 
             // User info and keys are loaded only for an authenticated user. SetDefaultDoorFlag
             // reads _userInfo whenever a key is matched.
+            _userInfo = null;
+            _keys = null;
             if (await _authenticationService.IsUserAuthenticated())
             {
                 _userInfo = await _userInfoService.GetUserInfo(false);
