@@ -157,10 +157,11 @@ namespace EvdaFen.SelfServe.App.Features.Dynamic {
         public override async void OnAppearing() {
             base.OnAppearing();
             IsVisible = true;
-            // ProcessScan is never cleared here, so every later OnAppearing rebuilds the list and
-            // calls ScanHasCompleted again.
-            if (ProcessScan)
+            // ProcessScan is cleared here, so a held scan result is applied only once.
+            if (ProcessScan) {
+                ProcessScan = false;
                 await OnScanCompleted();
+            }
             if (LockedOpened != null) {
                 ProcessLockOpened(LockedOpened.GetValueOrDefault());
             }
@@ -366,8 +367,8 @@ namespace EvdaFen.SelfServe.App.Features.Dynamic {
             if (ret.Stage != SelectionStage.UnSelected) {
                 return;
             }
-            // This blocks further taps in HandleDoorTapped until a LockClosed message sets it back
-            // to true.
+            // This blocks further taps in HandleDoorTapped until a LockClosed message or a failed
+            // open result sets it back to true.
             _allDoorsClosed = false;
             ret.SelectionInProgress();
             ret.UpdateDetail($"{Resources.AppLockerDoorOpening_Status_DoorOpening}");
@@ -384,7 +385,9 @@ namespace EvdaFen.SelfServe.App.Features.Dynamic {
                     Logger.LogDebug($"{methodId} Unsubscribing from OpenRentedLockResult message");
                     _messagingCenter.Unsubscribe<OpenRentedLockResult>(this, nameof(OpenRentedLockResult));
                     if (message.Result != OpenRentedLockResult.LockOpenResult.Success) {
+                        _allDoorsClosed = true;
                         DoorMultiStageSelectLabelOption doorLabel = FindDoorLabelById(message.LockId);
+                        doorLabel?.UnSelect();
                         doorLabel?.UpdateDetail($"{Resources.AppLockerDoorOpening_Status_DoorOpeningFailed}");
                     }
                 });
