@@ -82,8 +82,8 @@ namespace EvdaFen.SelfServe.App.Features.OTA
 			Site = OtaManager.Site;
 			// Door numbers for this site only: items without a door or belonging to another site
 			// are dropped, and a door holding several items is listed once, ascending. Site.Id is
-			// read without a null check, so a null Site throws here whenever Delivery has items.
-			DeliveryDoors = Delivery?.Items?.Where(di => di.DoorNumber != null && di.SiteId == Site.Id).Select(di => (int)di.DoorNumber).Distinct().OrderBy(dn => dn).ToList();
+			// read with a null check, so a null Site does not throw here.
+			DeliveryDoors = Delivery?.Items?.Where(di => di.DoorNumber != null && di.SiteId == Site?.Id).Select(di => (int)di.DoorNumber).Distinct().OrderBy(dn => dn).ToList();
 			// These commands are built in Init, not the constructor, so they bind to OtaManager's
 			// state at the time the page is shown.
 			CancelCommand = CommandFactory.Create(OtaManager.StartAgain);
