@@ -113,7 +113,13 @@ namespace EvdaFen.SelfServe.App.Features.SiteDetails
             set => SetProperty(ref _site, value);
         }
 
-        public ICommand OkCommand { get; set; }
+        private ICommand _okCommand;
+
+        public ICommand OkCommand
+        {
+            get => _okCommand;
+            set => SetProperty(ref _okCommand, value);
+        }
         public ICommand SiteSearchCommand { get; set; }
         public ICommand ViewMapCommand { get; set; }
         public ICommand LockerDoorsCommand { get; set; }
@@ -202,7 +208,15 @@ namespace EvdaFen.SelfServe.App.Features.SiteDetails
         {
             // When there is no connectivity, the second argument is true, so the entity service is
             // asked to serve the site without going online.
-            Site = await _siteEntityService.GetEntity(value, !_connectivityService.IsConnected, "UserToken");
+            try
+            {
+                Site = await _siteEntityService.GetEntity(value, !_connectivityService.IsConnected, "UserToken");
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex.Message);
+                Site = null;
+            }
 
             if (Site != null)
             {
