@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace EvdaFen.SelfServe.App.Features.TestCard
 {
-    public abstract class ModelBase
+    public abstract class ModelBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
