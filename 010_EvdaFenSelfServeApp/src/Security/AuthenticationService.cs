@@ -177,7 +177,7 @@ namespace EvdaFen.SelfServe.App.Security
 
             // When offline, an expired token gives Stale rather than Unauthenticated, because the
             // refresh cannot be tried and the session may still be recoverable.
-            if (!_connectivityService.IsConnected)
+            if (!_connectivityService.IsConnected && t != null)
             {
                 return AuthenticationState.Stale;
             }
