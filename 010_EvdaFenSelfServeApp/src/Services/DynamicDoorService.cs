@@ -118,8 +118,8 @@ namespace EvdaFen.SelfServe.App.Services
 
             if (!anonymous)
             {
-                // In anonymous mode _userInfo is not cleared, so a user from an earlier
-                // transaction can still appear in analytics and history.
+                // In anonymous mode _userInfo is cleared, so a user from an earlier
+                // transaction does not appear in analytics and history.
                 _userInfo = _applicationController.UserInfo;
 
                 if (_userInfo == null)
@@ -127,6 +127,10 @@ namespace EvdaFen.SelfServe.App.Services
                     _logger.LogDebug(methodId+" - No user info found.");
                     return false;
                 }
+            }
+            else
+            {
+                _userInfo = null;
             }
 
             // Both counters are reset before the empty-state filtering, so an early return below
@@ -741,13 +745,13 @@ namespace EvdaFen.SelfServe.App.Services
         
         private void TrackError(Exception e, Dictionary<string, string> errorPayload)
         {
-            // A missing setting gives an empty list, so nothing is reported. Errors are sent only
-            // when the current company's id is in this list, and never when there is no company
+            // A missing setting gives an empty list, so every error is reported. Errors are sent only
+            // when the current company's id is not in this list, and never when there is no company
             // configuration.
             var nonBugReportingCompanyIds = _settingsService.GetIntArraySetting(Setting.NonBugReportingCompanyIds, new int[] { });
             var companyId = _applicationController.FieldCompanyConfiguration?.FieldCompanyId;
 
-            if (companyId.HasValue && nonBugReportingCompanyIds.Contains(companyId.Value)) 
+            if (companyId.HasValue && !nonBugReportingCompanyIds.Contains(companyId.Value)) 
             {
                 _errorReportingService.TrackError(e, errorPayload);
             }
