@@ -665,9 +665,13 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
 
             var showingLockerNotNearbyPage = false;
 
-            // Blocking wait on the shared semaphore. It is created only in StartScan, so this call
-            // needs a scan to have begun.
-            _searchCancellationSemaphore.Wait();
+            // Non-blocking attempt on the shared semaphore. It is created only in StartScan, so this
+            // call needs a scan to have begun. While the completion handler holds it, that handler
+            // sets the flag, so the stop does nothing.
+            if (!_searchCancellationSemaphore.Wait(0))
+            {
+                return;
+            }
 
             // A result already handled, or a stop already made, sets the flag. A second stop, or a
             // stop after the result, then does nothing.
@@ -1115,7 +1119,7 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
                 {
                     await HandleFindNearbyLocksCompleteMessage(message);
                     // The flag is set only after the handler has finished. A StopSearching call
-                    // made meanwhile waits on the semaphore, then sees the flag and does nothing.
+                    // made meanwhile cannot take the semaphore and does nothing.
                     _searchCancellationFlag = true;
                 }
 
@@ -1125,6 +1129,12 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
 
         private async Task StartScan()
         {
+            // The flag is reset and a fresh semaphore created before the scan starts.
+            // StopSearching and the completion handler both depend on these. Calling StopSearching
+            // before any scan has started meets a null semaphore.
+            _searchCancellationFlag = false;
+            _searchCancellationSemaphore = new SemaphoreSlim(1);
+
             // Half-second pause before the scan starts. The search page has already been displayed
             // by this point.
             await Task.Delay(500);
@@ -1132,12 +1142,6 @@ namespace EvdaFen.SelfServe.App.Workflows.DynamicReturns
             var methodId = ClassName + ".[StartScan]";
 
             _logger.LogDebug($"{methodId} entered method");
-
-            // The flag is reset and a fresh semaphore created before the scan starts.
-            // StopSearching and the completion handler both depend on these. Calling StopSearching
-            // before any scan has started meets a null semaphore.
-            _searchCancellationFlag = false;
-            _searchCancellationSemaphore = new SemaphoreSlim(1);
 
             await _lockController.FindNearbyLocksAsync();
         }
