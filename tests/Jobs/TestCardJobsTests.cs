@@ -20,7 +20,8 @@ namespace EvdaFen.Tests.Jobs
         /// <summary>
         /// Lock setup lists the simulator's locks; the QA page of the one the app holds keys for
         /// sets up its door with the tester's keys, and the free door key then opens it. The scan
-        /// spike lists a scanned package barcode and its OK returns home.
+        /// spike lists a scanned package barcode and its OK returns home. The OTA collection demo
+        /// walks on from the door left open to the collection's end and the sign-in page.
         /// </summary>
         [Fact]
         public void LockSetupAndQa_SetUpAndOpenADoor_AndTheScanSpikeListsAScan()
@@ -47,7 +48,23 @@ namespace EvdaFen.Tests.Jobs
             var spike = PhoneSession.Run(PhoneSession.Tap(demos, "[Scan Spike]"), "wait 1");
             var scanned = PhoneSession.Run(PhoneSession.Tap(spike, "[Scan]"), "scan 1209810011234567890123456789", "wait 1");
             Assert.Contains("- 10011234567890", scanned);
-            Assert.Contains("(HomePage)", PhoneSession.Run(PhoneSession.Tap(scanned, "[OK]"), "wait 1"));
+            var homeAgain = PhoneSession.Run(PhoneSession.Tap(scanned, "[OK]"), "wait 1");
+            Assert.Contains("(HomePage)", homeAgain);
+
+            var demo = PhoneSession.Run(PhoneSession.Tap(homeAgain, "Test Card"), "wait 1");
+            demo = PhoneSession.Run(PhoneSession.Tap(demo, "[UI Demos]"), "wait 1");
+            foreach (var (button, next) in new[]
+            {
+                ("[OTA Collection Demo]", "(AddCollectionDetailsPage)"), ("[Continue]", "No delivery was found"),
+                ("[Continue]", "(RetrieveDeliveryDetailsErrorPage)"), ("[Open locker]", "(DeliveryDetailsFoundPage)"),
+                ("[Open locker]", "(BluetoothIsNotAvailablePage)"), ("[Continue]", "(DoorOpenPage)"),
+                ("[Continue]", "(DoorStillOpenPage)"), ("[Continue]", "Collection complete"), ("[Done]", "SignInPage)")
+            })
+            {
+                PhoneSession.Run(PhoneSession.Tap(demo, button));
+                demo = PhoneSession.WaitFor(next);
+                Assert.Contains(next, demo);
+            }
         }
     }
 }

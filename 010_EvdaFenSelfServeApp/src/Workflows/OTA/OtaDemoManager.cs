@@ -209,6 +209,10 @@ namespace EvdaFen.SelfServe.App.Workflows.OTA
             {
                 ShowDoorStillOpenPage();
             }
+            else if (currentPage is DoorStillOpenPage)
+            {
+                ShowCollectionsCompletePage();
+            }
             else if (currentPage is CollectionsCompletePage)
             {
                 ShowSignInPagePage();
