@@ -205,9 +205,10 @@ namespace EvdaFen.SelfServe.App.Workflows
         {
             var methodId = $"{ClassName}.[ReopenLockersAsync]";
             Logger.LogDebug($"{methodId} Reopening lockers");
-            // Releases the semaphore without a matching Wait in this method. A later Wait can then
-            // pass while another holder is inside, so this count matters to anyone changing the
-            // locking here.
+            // Clears the open-cancellation flag under the semaphore so a stop tap during this pass
+            // can cancel the door service and navigate.
+            await _stopSemaphore.WaitAsync();
+            _openCancellationFlag = false;
             _stopSemaphore.Release();
             // Works out the candidates again from the current lock state instead of reusing the
             // scan message. Under control toggles this list is always empty.
@@ -582,6 +583,9 @@ namespace EvdaFen.SelfServe.App.Workflows
                 case DoorOpenResult.NoLongerAvailableForOperation:
                 case DoorOpenResult.UnableToConnect:
                     _errorOpeningDoors = true;
+                    await _stopSemaphore.WaitAsync();
+                    _openCancellationFlag = false;
+                    _stopSemaphore.Release();
                     await OpenNextLockerAsync();
                     break;
             }
@@ -655,6 +659,9 @@ namespace EvdaFen.SelfServe.App.Workflows
 
         private async Task OpenAnotherLockerAsync()
         {
+            await _stopSemaphore.WaitAsync();
+            _openCancellationFlag = false;
+            _stopSemaphore.Release();
             ShowLockerReopenPage();
             await OpenNextLockerAsync();
         }
