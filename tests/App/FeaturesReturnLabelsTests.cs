@@ -13,7 +13,7 @@ using Xunit;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J15: a return label order is built from the chosen labels across the ordering pages, and
+    /// A return label order is built from the chosen labels across the ordering pages, and
     /// removing its last refused line ends the order.
     /// </summary>
     [Collection("MockApi")]

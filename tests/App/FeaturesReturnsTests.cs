@@ -13,7 +13,7 @@ using Xunit;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J14: return labels scanned on the returns page go into the stored returns instance in the
+    /// Return labels scanned on the returns page go into the stored returns instance in the
     /// company's first condition, for the user's own site, and a label scanned twice is refused.
     /// </summary>
     [Collection("MockApi")]

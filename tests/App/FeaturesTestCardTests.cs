@@ -18,7 +18,7 @@ using SecondaryKey = EvdaFen.SelfServe.App.Features.TestCard.SecondaryKey;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J17: the lock QA page's driver buttons for returns: Collect Return opens a door holding a
+    /// The lock QA page's driver buttons for returns: Collect Return opens a door holding a
     /// return and makes it available again, Undo Collect opens it and marks it as holding the
     /// return again.
     /// </summary>

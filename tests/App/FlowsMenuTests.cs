@@ -15,7 +15,7 @@ using static EvdaFen.SelfServe.App.Core.Menus.MenuOptionName;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// The home menu (every job starts there) and the help and support menu (J10, J11) are built
+    /// The home menu (every job starts there) and the help and support menu are built
     /// from the signed-in user's state.
     /// </summary>
     public class FlowsMenuTests

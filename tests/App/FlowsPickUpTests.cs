@@ -26,7 +26,7 @@ using Delivery = EvdaFen.SelfServe.App.Common.Models.Delivery;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J8 (pick up my delivery): the choice between the three collection flows, and the pick-up
+    /// Pick up my delivery: the choice between the three collection flows, and the pick-up
     /// manager's rules for scan results and door results. The pages are the page builder's: each
     /// test reads which page the manager asked for last.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J7: with the lock simulator on, the lock controller's scan goes through the background task,
+    /// With the lock simulator on, the lock controller's scan goes through the background task,
     /// the lock scanner and lock discovery to the simulated locks, and sorts what it finds.
     /// </summary>
     [Collection("MockApi")]

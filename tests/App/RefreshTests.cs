@@ -16,7 +16,7 @@ using Xunit;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J1: the refresh runner loads the signed-in user's data from the mock API and keeps it on
+    /// The refresh runner loads the signed-in user's data from the mock API and keeps it on
     /// the device.
     /// </summary>
     [Collection("MockApi")]

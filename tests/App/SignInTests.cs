@@ -7,7 +7,7 @@ using Xunit;
 namespace EvdaFen.Tests.App
 {
     /// <summary>
-    /// J2: signing in through SignInService, AuthenticationService and ClientWrapper against the
+    /// Signing in through SignInService, AuthenticationService and ClientWrapper against the
     /// mock API's identity endpoints (a successful sign-in is the host's start test).
     /// </summary>
     [Collection("MockApi")]

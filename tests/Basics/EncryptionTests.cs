@@ -5,7 +5,7 @@ using Xunit;
 namespace EvdaFen.Tests.Basics
 {
     /// <summary>
-    /// L2: AES-256 through CryptographyProviderFactory, the way the app's cache helper calls it.
+    /// AES-256 through CryptographyProviderFactory, the way the app's cache helper calls it.
     /// </summary>
     public class EncryptionTests
     {

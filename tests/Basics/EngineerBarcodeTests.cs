@@ -4,7 +4,7 @@ using Xunit;
 namespace EvdaFen.Tests.Basics
 {
     /// <summary>
-    /// L1: engineer barcodes, built, parsed back and validated. The expected strings were worked
+    /// Engineer barcodes, built, parsed back and validated. The expected strings were worked
     /// out by hand from the encoding and checksum rules.
     /// </summary>
     public class EngineerBarcodeTests

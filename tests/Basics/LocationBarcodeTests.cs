@@ -4,7 +4,7 @@ using Xunit;
 namespace EvdaFen.Tests.Basics
 {
     /// <summary>
-    /// L1: location barcodes, as a qrcodes URL and as a bare path.
+    /// Location barcodes, as a qrcodes URL and as a bare path.
     /// </summary>
     public class LocationBarcodeTests
     {

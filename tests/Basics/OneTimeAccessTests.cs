@@ -5,7 +5,7 @@ using Xunit;
 namespace EvdaFen.Tests.Basics
 {
     /// <summary>
-    /// L3: the one-time access hash and the checks on its inputs.
+    /// The one-time access hash and the checks on its inputs.
     /// </summary>
     public class OneTimeAccessTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace EvdaFen.Tests.Basics
 {
     /// <summary>
-    /// L1: each package barcode layout through PackageBarcodeParser, as the app's barcode capture
+    /// Each package barcode layout through PackageBarcodeParser, as the app's barcode capture
     /// uses it. The checksums were worked out by hand from the Modulo103 rule.
     /// </summary>
     public class PackageBarcodeTests

@@ -11,8 +11,8 @@ using Xunit;
 namespace EvdaFen.Tests.Common
 {
     /// <summary>
-    /// L2 as the app uses it: cached data goes into the barrel as AES ciphertext and comes back
-    /// whole with the same key.
+    /// AES as the app's cache uses it: cached data goes into the barrel as AES ciphertext and
+    /// comes back whole with the same key.
     /// </summary>
     public class CacheHelperTests
     {

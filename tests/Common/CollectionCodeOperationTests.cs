@@ -12,7 +12,7 @@ using Xunit;
 namespace EvdaFen.Tests.Common
 {
     /// <summary>
-    /// J12 (collection with a collection code): the operation for a lock holding a delivery marks
+    /// Collection with a collection code: the operation for a lock holding a delivery marks
     /// the code as issued, activates the secondary keys and opens the door, all signed with the
     /// one-time hash of that lock.
     /// </summary>

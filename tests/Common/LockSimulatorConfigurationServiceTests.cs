@@ -6,7 +6,7 @@ using Xunit;
 namespace EvdaFen.Tests.Common
 {
     /// <summary>
-    /// J17 (test card, simulator configurations): named configurations are kept in SQLite and at
+    /// The test card's simulator configurations: named configurations are kept in SQLite and at
     /// most one of them stays selected.
     /// </summary>
     public class LockSimulatorConfigurationServiceTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace EvdaFen.Tests.Common
 {
     /// <summary>
-    /// J1/J16: the signed-in user's details are kept in a file with a hash of their content, and a
+    /// The signed-in user's details are kept in a file with a hash of their content, and a
     /// file changed behind the app's back is not trusted.
     /// </summary>
     public class ObjectRepositoryTests

@@ -14,8 +14,8 @@ using Setting = EvdaFen.SelfServe.Core.Enums.Setting;
 namespace EvdaFen.Tests.Common
 {
     /// <summary>
-    /// J1 (refresh data) and J17 (toggles): settings fetched from the API are kept in the SQLite
-    /// database and read back by type.
+    /// Refresh data and the test card's toggles: settings fetched from the API are kept in the
+    /// SQLite database and read back by type.
     /// </summary>
     public class SettingsServiceTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J12: collection with a collection code, signed out (the one-time access button of the
+    /// Collection with a collection code, signed out (the one-time access button of the
     /// sign-in page that the shipped config's OneTimeAccessOn setting shows) and job-based (the signed-in pick-up
     /// flow of a company in mixed job-based mode, for a user with no deliveries). The shipped
     /// config serves the code's deliveries and a simulated lock whose engineer key is the hash of

@@ -5,9 +5,10 @@ using Xunit;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J7, J8, J9 and J10 as a user drives them on the stand-in phone, against the mock API and the
-    /// simulated locks of the host's config (doors 1, 3 and 5 of site 20507; each door shuts itself
-    /// five seconds after it opens).
+    /// Opening a rented locker, picking up a delivery, dropping off a return and reopening a locker,
+    /// as a user drives them on the stand-in phone, against the mock API and the simulated locks
+    /// of the host's config (doors 1, 3 and 5 of site 20507; each door shuts itself five seconds
+    /// after it opens).
     /// </summary>
     [Collection("MockApi")]
     public class LockerOpeningJobsTests

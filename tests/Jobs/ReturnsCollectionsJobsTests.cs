@@ -5,8 +5,9 @@ using Xunit;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J13, J14 and J15 as a user drives them on the stand-in phone, signed in as thin7050 against
-    /// the mock API and the simulated locks of the host's config.
+    /// Verify collections, verify returns and return labels as a user drives them on the stand-in
+    /// phone, signed in as thin7050 against the mock API and the simulated locks of the host's
+    /// config.
     /// </summary>
     [Collection("MockApi")]
     public class ReturnsCollectionsJobsTests

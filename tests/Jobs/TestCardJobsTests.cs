@@ -9,7 +9,7 @@ using AppClass = EvdaFen.SelfServe.App.App;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J17: the test card as a tester drives it on the stand-in phone, signed in as thin7050.
+    /// The test card as a tester drives it on the stand-in phone, signed in as thin7050.
     /// </summary>
     [Collection("MockApi")]
     public class TestCardJobsTests

@@ -20,15 +20,16 @@ using AppClass = EvdaFen.SelfServe.App.App;
 namespace EvdaFen.Tests.Jobs
 {
     /// <summary>
-    /// J3, J4, J5, J6, J16 and J18 as a user drives them on the stand-in phone against the mock
-    /// API, signed in as thin7050 where the job needs a user.
+    /// Sign-out, deliveries, site details, site lookup, the profile and Change Config as a user
+    /// drives them on the stand-in phone against the mock API, signed in as thin7050 where the
+    /// job needs a user.
     /// </summary>
     [Collection("MockApi")]
     public class UserJobsTests
     {
         /// <summary>
-        /// J4 (the deliveries and one delivery's items and doors), J5 (its delivery location, and
-        /// the user's own site from the home menu) and J6 (a site looked up from there). Each site
+        /// The deliveries and one delivery's items and doors, its delivery location, the user's own
+        /// site from the home menu, and a site looked up from there. Each site
         /// option runs its command once: one tap on Site lookup pushes one page, so one back
         /// returns to the site.
         /// </summary>
@@ -96,7 +97,7 @@ namespace EvdaFen.Tests.Jobs
     }
 
     /// <summary>
-    /// J11: online help opens the help page the settings give, one for signed-in users and one for
+    /// Online help opens the help page the settings give, one for signed-in users and one for
     /// anonymous users, falling back to the configured page.
     /// </summary>
     public class HelpSupportTests

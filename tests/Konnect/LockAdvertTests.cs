@@ -11,7 +11,7 @@ using Xunit;
 namespace EvdaFen.Tests.Konnect
 {
     /// <summary>
-    /// L4/L8: what LockInfo reads from an advert, and the dynamic state kept in its custom data byte.
+    /// What LockInfo reads from an advert, and the dynamic state kept in its custom data byte.
     /// </summary>
     public class LockAdvertTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 namespace EvdaFen.Tests.Konnect
 {
     /// <summary>
-    /// L4/L8: how custom operations are put together and what the extended sign-in sends.
+    /// How custom operations are put together and what the extended sign-in sends.
     /// </summary>
     public class LockOperationRuleTests
     {

@@ -14,7 +14,7 @@ using Task = System.Threading.Tasks.Task;
 namespace EvdaFen.Tests.Libraries
 {
     /// <summary>
-    /// L6: EddyStone adverts reported by the beacon client for the groups scanned for, and a Moko
+    /// EddyStone adverts reported by the beacon client for the groups scanned for, and a Moko
     /// beacon given a new uuid and major once its password is accepted.
     /// </summary>
     public class BeaconTests

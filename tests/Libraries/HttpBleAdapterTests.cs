@@ -19,7 +19,7 @@ using Task = System.Threading.Tasks.Task;
 namespace EvdaFen.Tests.Libraries
 {
     /// <summary>
-    /// L7: the lock manager reaching a simulated lock through HttpBleAdapter and a local HTTP
+    /// The lock manager reaching a simulated lock through HttpBleAdapter and a local HTTP
     /// bridge: GET /scan (adverts as JSON), GET /connect?address=, POST /write?address= (base64
     /// bytes in, the lock's notifications as a JSON array of base64 out).
     /// </summary>

@@ -13,7 +13,7 @@ using Xunit;
 namespace EvdaFen.Tests.Libraries
 {
     /// <summary>
-    /// L8: a dynamic open operation run through AppLockModel on a lock the discovery service found
+    /// A dynamic open operation run through AppLockModel on a lock the discovery service found
     /// in the simulator, and the door closing reported back through the model.
     /// </summary>
     public class LockAccessTests

@@ -18,7 +18,7 @@ using Task = System.Threading.Tasks.Task;
 namespace EvdaFen.Tests.Libraries
 {
     /// <summary>
-    /// L4: LockManager's maintenance requests, custom operations and firmware update against
+    /// LockManager's maintenance requests, custom operations and firmware update against
     /// simulated locks.
     /// </summary>
     public class LockManagerTests

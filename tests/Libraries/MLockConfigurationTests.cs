@@ -14,7 +14,7 @@ using Task = System.Threading.Tasks.Task;
 namespace EvdaFen.Tests.Libraries
 {
     /// <summary>
-    /// L5: an MLock hub configured through MLockConfigurationService, over a fake hub that answers
+    /// An MLock hub configured through MLockConfigurationService, over a fake hub that answers
     /// the extended sign-in and the hub's locker count, node assignment and configuration reads.
     /// </summary>
     public class MLockConfigurationTests

@@ -13,7 +13,7 @@ using Setting = EvdaFen.SelfServe.App.Common.DTOs.Setting;
 namespace EvdaFen.Tests.Mock
 {
     /// <summary>
-    /// L10: the mock API answers the app's token and data calls at the addresses that the mock
+    /// The mock API answers the app's token and data calls at the addresses that the mock
     /// environment's configuration gives, in the shapes the app's DTOs read.
     /// </summary>
     [Collection("MockApi")]

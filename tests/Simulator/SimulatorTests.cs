@@ -17,7 +17,7 @@ using Task = System.Threading.Tasks.Task;
 namespace EvdaFen.Tests.Simulator
 {
     /// <summary>
-    /// L9: the lock simulator built from presets and JSON, driven by the real lock classes.
+    /// The lock simulator built from presets and JSON, driven by the real lock classes.
     /// </summary>
     public class SimulatorTests
     {
