@@ -8,8 +8,8 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 {
     /// <summary>
     /// Returns screen page; its data and actions come from ReturnsPageViewModel through the
-    /// base page. Its constructor is in ReturnsPage.3.xaml.cs and its list rows in
-    /// ReturnsPage.4.xaml.cs.
+    /// base page. Its constructor is in ReturnsPage.Constructor.cs and its list rows in
+    /// ReturnsPage.ItemCell.cs.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReturnsPage : ExtendedContentPage<ReturnsPageViewModel>

@@ -19,7 +19,7 @@ namespace EvdaFen.SelfServe.App.Features.Returns.MainPage
 
             // Bindings declared in the XAML resolve against this view model.
             BindingContext = ViewModel;
-            // Each return item is shown through the row built in ReturnsPage.4.xaml.cs.
+            // Each return item is shown through the row built in ReturnsPage.ItemCell.cs.
             ReturnItemList.ItemTemplate = new DataTemplate(CreateReturnItemCell);
 
             // Runs after InitializeComponent, so the named XAML elements it may rely on already
