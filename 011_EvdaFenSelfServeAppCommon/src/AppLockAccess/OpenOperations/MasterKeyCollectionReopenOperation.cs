@@ -43,13 +43,13 @@ namespace EvdaFen.SelfServe.App.Common.AppLockAccess.OpenOperations
             {
                 operation = operation.WithOpen()
                 .WithCustomData(customData)
-                .WithActivateSecondaryKey(1);
+                .WithActivateSecondaryKey(SecondaryKeySlots.FreeDoorKey);
             }
             else
             {
                 operation = operation
                 .WithCustomData(customData)
-                .WithActivateSecondaryKey(1)
+                .WithActivateSecondaryKey(SecondaryKeySlots.FreeDoorKey)
                 .WithOpen();
             }
 
