@@ -44,8 +44,7 @@ namespace EvdaFen.SelfServe.App.Common.Models
                 foreach (var item in DeliveryItems)
                     sb.AppendLine("DeliveryItem [" + (item == null ? "NULL" : item.ToString()) + "]");
 
-            var x = $"Date : {Date:R}\tSite : {(Site == null ? "NULL" : Site.ToString())}\nDeliveryItems :\n{sb}";
-            return x;
+            return $"Date : {Date:R}\tSite : {(Site == null ? "NULL" : Site.ToString())}\nDeliveryItems :\n{sb}";
         }
     }
 }

@@ -196,17 +196,17 @@ namespace EvdaFen.SelfServe.App.Common.Services
 
                 var itemsDeliveryStateMatchInCache = deliveryItemsInCache.Join(
                         newDeliveryItemsFromApi,
-                        nai => nai.TrackingNumber,
+                        cachedItem => cachedItem.TrackingNumber,
                         ndi => ndi.TrackingNumber,
-                        (nai, ndi) => new
+                        (cachedItem, ndi) => new
                         {
-                            NotAvailableItem = nai,
+                            CachedItem = cachedItem,
                             NewDeliveryItem = ndi
                         }).ToList();
 
                 // Matching is by tracking number; if one number appears more than once in either
                 // list, every pair is joined, and a later pair overwrites an earlier one.
-                itemsDeliveryStateMatchInCache.ForEach(anon => anon.NewDeliveryItem.CollectionState = anon.NotAvailableItem.CollectionState);
+                itemsDeliveryStateMatchInCache.ForEach(anon => anon.NewDeliveryItem.CollectionState = anon.CachedItem.CollectionState);
             }
 
             _cacheHelper.Store(deliveries, CacheKey, TimeSpan.FromMinutes(5));

@@ -59,9 +59,9 @@ namespace EvdaFen.SelfServe.App.Common.Data.SQLitePersistence
                 _logger.LogDebug(methodName + " Database [" + fullPath +
                                  "] is encrypted but can't be opened - deleting and opening new database");
                 // Data in an unreadable file is lost; a new empty database replaces it.
-                var deleteAndOpen = DeleteAndOpen(unknownDatabaseConnection, fullPath);
-                LogVersion(deleteAndOpen);
-                return deleteAndOpen;
+                var newDatabaseConnection = DeleteAndOpen(unknownDatabaseConnection, fullPath);
+                LogVersion(newDatabaseConnection);
+                return newDatabaseConnection;
             }
 
             try

@@ -74,9 +74,7 @@ namespace EvdaFen.SelfServe.App.Common.Services.LockerInfoData
             // A site shared by several of the given locks is asked for only once.
             var siteIds = lockerInfos.Select(s => s.SiteId).Distinct().ToList();
 
-            var res = await GetLockerInfosAsync(siteIds, null, AccessStrategy.Online);
-
-            return res;
+            return await GetLockerInfosAsync(siteIds, null, AccessStrategy.Online);
         }
 
         public async Task<IEnumerable<LockerInfo>> GetLockerInfosAsync(int? siteId, int? fieldUserId, AccessStrategy accessStrategy = AccessStrategy.Standard, string tokenName = "UserToken")
@@ -537,8 +535,7 @@ namespace EvdaFen.SelfServe.App.Common.Services.LockerInfoData
             var siteIdsString = string.Join(",", siteIds);
             // The key depends on the order of the site ids. For field user 7 and sites [3, 5] it
             // is "7!3,5", and [5, 3] gives a different key. With no field user it is "!3,5".
-            var tmp = $"{fieldUserId}!{siteIdsString}";
-            return _hashStrings.Hash(tmp);
+            return _hashStrings.Hash($"{fieldUserId}!{siteIdsString}");
         }
 
         private void StoreQueryHash(IList<int> siteIds, int? fieldUserId)

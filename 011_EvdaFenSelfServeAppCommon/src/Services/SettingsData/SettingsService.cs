@@ -196,8 +196,7 @@ namespace EvdaFen.SelfServe.App.Common.Services.SettingsData
             try{
                 // An empty value or an empty element such as "1,,2" fails int.Parse and is
                 // reported as unparsable.
-                var temp = x.Value.Split( ',' ).Select( o => int.Parse(o) ).ToArray();
-                return temp;
+                return x.Value.Split( ',' ).Select( o => int.Parse(o) ).ToArray();
             }
             catch{
                 throw new Exception("Setting could not be parsed as an int array");

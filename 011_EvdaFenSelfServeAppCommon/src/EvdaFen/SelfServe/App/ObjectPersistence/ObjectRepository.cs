@@ -75,10 +75,10 @@ namespace EvdaFen.SelfServe.App.ObjectPersistence
                 if (cachedValue == string.Empty)
                     return null;
 
-                var returnValue = JsonConvert.DeserializeObject<ObjectWithItsHash<T>>(cachedValue, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Error });
-                var hashMatches = HashIsCorrect(returnValue);
+                var objectWithHash = JsonConvert.DeserializeObject<ObjectWithItsHash<T>>(cachedValue, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Error });
+                var hashMatches = HashIsCorrect(objectWithHash);
 
-                return hashMatches ? returnValue.UnderlyingObject : null;
+                return hashMatches ? objectWithHash.UnderlyingObject : null;
             }
             catch (Exception ex)
             {

@@ -27,8 +27,8 @@ namespace EvdaFen.SelfServe.App.ObjectPersistence
 
             if (validationStrategy.ValidMinutes.HasValue)
             {
-                var storeDate = DateTime.UtcNow.Subtract(TimeSpan.FromMinutes(validationStrategy.ValidMinutes.Value));
-                result = returnedObject.DateStamp < storeDate ? ObjectVersionStatus.Stale : ObjectVersionStatus.Valid;
+                var staleBefore = DateTime.UtcNow.Subtract(TimeSpan.FromMinutes(validationStrategy.ValidMinutes.Value));
+                result = returnedObject.DateStamp < staleBefore ? ObjectVersionStatus.Stale : ObjectVersionStatus.Valid;
             }
 
             _logger.LogDebug($"Object is {result}");
