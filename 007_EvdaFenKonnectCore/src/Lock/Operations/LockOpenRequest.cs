@@ -30,8 +30,8 @@ namespace EvdaFen.Konnect.Core.Lock.Operations {
                 // becomes 10s and 70000s becomes 65535s.
                 if (value != null) {
                     var seconds = value.Value.TotalSeconds;
-                    if (seconds < 10) {
-                        value = TimeSpan.FromSeconds(10);
+                    if (seconds < Consts.LOCK_SESSION_MIN) {
+                        value = TimeSpan.FromSeconds(Consts.LOCK_SESSION_MIN);
                     } else if (seconds > 65535) {
                         value = TimeSpan.FromSeconds(65535);
                     }

@@ -26,9 +26,9 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands
 
             // Accepted range is 10 to 65535 seconds, sent as the two bytes produced by
             // LockUtils.GetBytes.
-            if (timeOutVal < 10 || timeOutVal > ushort.MaxValue)
+            if (timeOutVal < Consts.LOCK_SESSION_MIN || timeOutVal > ushort.MaxValue)
             {
-                logger.Error(TAG, $"Invalid Lock Session Timeout, {timeOutVal} expected to be between 10 and {ushort.MaxValue}");
+                logger.Error(TAG, $"Invalid Lock Session Timeout, {timeOutVal} expected to be between {Consts.LOCK_SESSION_MIN} and {ushort.MaxValue}");
                 return null;
             }
 

@@ -1,3 +1,5 @@
+using EvdaFen.Konnect.Core.Lock.Locks;
+
 namespace EvdaFen.Konnect.Core.Lock.Operations.MLockOperations
 {
     /// <summary>
@@ -21,11 +23,11 @@ namespace EvdaFen.Konnect.Core.Lock.Operations.MLockOperations
             {
                 switch (extenderResponse.ResponseType)
                 {
-                    case 176: //0xb0 - in config mode
+                    case Consts.MLOCK_HUB_RESULT_SET_CONFIGURATION_STATE: // in config mode
                         // Only a payload of 1 counts as config mode.
                         IsInConfigMode = extenderResponse.Data[0] == 1;
                         break;
-                    case 178: //0xb2 - door count
+                    case Consts.MLOCK_HUB_RESULT_SET_NUMBER_OF_DOORS: // door count
                         // Any nonzero payload counts as a door count that was accepted.
                         DoorCountSet = extenderResponse.Data[0] != 0;
                         break;

@@ -60,16 +60,16 @@ namespace EvdaFen.Konnect.Core.Lock.Operations.MLockOperations
                 // still be sent for a Wifi type.
                 if (config.CommsType == CommsType.Wifi && config.HaveWifiDetails())
                 {
-                    AddRequest(5, config.Wifi.SSID);
-                    AddRequest(6, config.Wifi.Password);
+                    AddRequest(Consts.QREADER_SET_COMMS_SET_WIFI_SSID_COMMAND, config.Wifi.SSID);
+                    AddRequest(Consts.QREADER_SET_COMMS_SET_WIFI_PASSWORD_COMMAND, config.Wifi.Password);
                 }
                 else
                 {
                     if (config.HaveModemDetails())
                     {
-                        AddRequest(7, config.Gprs.Apn);
-                        AddRequest(8, config.Gprs.Username);
-                        AddRequest(9, config.Gprs.Password);
+                        AddRequest(Consts.QREADER_SET_COMMS_SET_GPRS_APN_COMMAND, config.Gprs.Apn);
+                        AddRequest(Consts.QREADER_SET_COMMS_SET_GPRS_APN_USERNAME_COMMAND, config.Gprs.Username);
+                        AddRequest(Consts.QREADER_SET_COMMS_SET_GPRS_APN_PASSWORD_COMMAND, config.Gprs.Password);
                     }
                 }
             }

@@ -69,7 +69,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.MLockCommands
                 }
 
                 // Response type 0x80 marks a hub error whose first payload byte is the error code.
-                if (responseType == 0x80)
+                if (responseType == Consts.MLOCK_HUB_RESULT_ERROR)
                 {
                     var error = payload.FirstOrDefault();
                     string description;
