@@ -1,7 +1,7 @@
 namespace EvdaFen.Enums
 {
     /// <summary>
-    /// This was implemented as part of requirement #1772
+    /// Which date an item-tracking search filters on.
     /// </summary>
     public enum ItemTrackingDateSearchType
     {

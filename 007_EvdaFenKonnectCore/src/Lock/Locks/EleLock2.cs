@@ -136,7 +136,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
                 lockInfoChanged = true;
             }
 
-            // Temp fix for iOS Bug #9212: Lock remains closed when door opens
+            // Temp fix for iOS: Lock remains closed when door opens
             if (!lockInfoChanged && lockInfoUnchangedCounter > 5)
             {
                 logger.Debug(TAG, "Forcing lockinfo change, counter exceeded");
