@@ -44,12 +44,12 @@ namespace EvdaFen.AppLockAccess
         /// Yields each lock as it is found and ends when the scan stops or the token is cancelled,
         /// which also stops the scan.
         /// </summary>
-        public IAsyncEnumerable<AppLockModel> FindAllNearbyAppLocks(AppLockAccessScanOptions alaso, CancellationToken cancellationToken = default)
+        public IAsyncEnumerable<AppLockModel> FindAllNearbyAppLocks(AppLockAccessScanOptions scanOptions, CancellationToken cancellationToken = default)
         {
             return Scan(new LockScanOptions
             {
-                ScanDuration = alaso.ScanDuration,
-                AdaptiveScanDuration = alaso.AdaptiveScanDuration
+                ScanDuration = scanOptions.ScanDuration,
+                AdaptiveScanDuration = scanOptions.AdaptiveScanDuration
             }, cancellationToken);
         }
 

@@ -11,7 +11,7 @@ namespace EvdaFen.AppLockAccess
         /// </summary>
         IAsyncEnumerable<AppLockModel> FindAllNearbyAppLocks(int scanDurationInSeconds = 10, CancellationToken cancellationToken = default);
 
-        IAsyncEnumerable<AppLockModel> FindAllNearbyAppLocks(AppLockAccessScanOptions alaso, CancellationToken cancellationToken = default);
+        IAsyncEnumerable<AppLockModel> FindAllNearbyAppLocks(AppLockAccessScanOptions scanOptions, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Looks for one lock by id, scanning up to the given number of seconds.

@@ -53,14 +53,14 @@ namespace EvdaFen.Common.Encryption
 				var encryptor = symmetricProvider.CreateEncryptor(symmetricKey, initVector);
 				using (var memStream = new MemoryStream())
 				{
-					using (var crptyoStream = new CryptoStream(memStream, encryptor, CryptoStreamMode.Write))
+					using (var cryptoStream = new CryptoStream(memStream, encryptor, CryptoStreamMode.Write))
 					{
-						crptyoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
-						crptyoStream.FlushFinalBlock();
+						cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
+						cryptoStream.FlushFinalBlock();
 
 						cipherTextBytes = memStream.ToArray();
 
-						crptyoStream.Close();
+						cryptoStream.Close();
 					}
 					memStream.Close();
 				}
@@ -114,12 +114,12 @@ namespace EvdaFen.Common.Encryption
 				var decryptor = symmetricProvider.CreateDecryptor(symmetricKey, initVector);
 				using (var memStream = new MemoryStream(cipherText))
 				{
-					using (var crptyoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
+					using (var cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 					{
 						plainTextBytes = new byte[cipherText.Length];
 						// One Read may stop short of the last block, so read until the stream ends.
-						decryptedByteCount = crptyoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, throwOnEndOfStream: false);
-						crptyoStream.Close();
+						decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, throwOnEndOfStream: false);
+						cryptoStream.Close();
 					}
 					memStream.Close();
 				}
@@ -163,14 +163,14 @@ namespace EvdaFen.Common.Encryption
 				var encryptor = symmetricProvider.CreateEncryptor(symmetricKey, initVectorBytes);
 				using (var memStream = new MemoryStream())
 				{
-					using (var crptyoStream = new CryptoStream(memStream, encryptor, CryptoStreamMode.Write))
+					using (var cryptoStream = new CryptoStream(memStream, encryptor, CryptoStreamMode.Write))
 					{
-						crptyoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
-						crptyoStream.FlushFinalBlock();
+						cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
+						cryptoStream.FlushFinalBlock();
 
 						cipherTextBytes = memStream.ToArray();
 
-						crptyoStream.Close();
+						cryptoStream.Close();
 					}
 					memStream.Close();
 				}
@@ -215,11 +215,11 @@ namespace EvdaFen.Common.Encryption
 				var decryptor = symmetricProvider.CreateDecryptor(symmetricKey, initVectorBytes);
 				using (var memStream = new MemoryStream(cipherTextBytes))
 				{
-					using (var crptyoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
+					using (var cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 					{
 						plainTextBytes = new byte[cipherTextBytes.Length];
-						decryptedByteCount = crptyoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
-						crptyoStream.Close();
+						decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+						cryptoStream.Close();
 					}
 					memStream.Close();
 				}

@@ -52,13 +52,12 @@ namespace EvdaFen.Konnect.Core.Lock
                     // Doors are packed eight per byte starting at byte 1 after the offset; e.g.
                     // door 9 gives ceiling(9/8) = 2, so byte index 5.
                     int ByteCount = Convert.ToInt32(Math.Ceiling(DoorIndex / 8.0));
-                    var ibs = new BitArray(new[] { DeviceInfo.ManufacturerData[ByteCount + DOOR_OFFSET] });
+                    var doorBits = new BitArray(new[] { DeviceInfo.ManufacturerData[ByteCount + DOOR_OFFSET] });
                     // Bit position within that byte is 1-based here; door 9 gives 9 - 8 = 1, then
                     // bit index 0. Door 0 would give a negative index.
-                    var bitsInside = DoorIndex - Convert.ToInt32((ByteCount - 1) * 8);
+                    var bitsInside = DoorIndex - (ByteCount - 1) * 8;
                     var bitsIndex = bitsInside - 1;
-                    var bitSet = ibs[bitsIndex];
-                    LockOpen = bitSet;
+                    LockOpen = doorBits[bitsIndex];
                     break;
 
                 case LockType.MLockMode2:

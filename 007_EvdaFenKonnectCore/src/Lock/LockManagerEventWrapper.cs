@@ -220,10 +220,10 @@ namespace EvdaFen.Konnect.Core.Lock {
       {
         // Parse returns null when the message holds no out-of-range data, and then no
         // OnLockOutOfRange event is raised.
-        LockOutOfRangeEventArgs loorea = LockOutOfRangeEventArgs.Parse(message);
-          if (loorea != null)
+        LockOutOfRangeEventArgs outOfRangeArgs = LockOutOfRangeEventArgs.Parse(message);
+          if (outOfRangeArgs != null)
         {
-          this.OnLockOutOfRange?.Invoke(this, loorea);
+          this.OnLockOutOfRange?.Invoke(this, outOfRangeArgs);
         }
             
       }

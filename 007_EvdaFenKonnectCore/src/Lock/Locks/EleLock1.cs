@@ -154,9 +154,9 @@ namespace EvdaFen.Konnect.Core.Lock.Locks
 
             // The first command whose Handle accepts the bytes takes the notification. Any that
             // are not claimed fall through to the base handling.
-            var handled = lockCommands.FirstOrDefault(x => x.Handle(value));
+            var handlingCommand = lockCommands.FirstOrDefault(x => x.Handle(value));
 
-            if (handled != null)
+            if (handlingCommand != null)
             {
                 return true;
             }

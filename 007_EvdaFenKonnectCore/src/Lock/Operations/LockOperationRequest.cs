@@ -269,9 +269,9 @@ namespace EvdaFen.Konnect.Core.Lock.Operations
         {
             Result = new UpdateFirmwareResult(this);
 
-            if (@lock is Locks.Capabilities.IOTABootloadingCapability obtBootloader)
+            if (@lock is Locks.Capabilities.IOTABootloadingCapability otaBootloader)
             {
-                obtBootloader.Execute(this);
+                otaBootloader.Execute(this);
                 return true;
             }
 

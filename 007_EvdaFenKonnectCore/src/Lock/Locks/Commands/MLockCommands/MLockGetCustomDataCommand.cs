@@ -37,9 +37,9 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.MLockCommands
             var result = data[0];
             var handled = false;
 
-            var x = @lock as MLockDoor;
+            var mLockDoor = @lock as MLockDoor;
             // Works on either the hub itself or a door, whose controller hub collects the data.
-            var mLock = @lock as MLock ?? x.MLockController;
+            var mLock = @lock as MLock ?? mLockDoor.MLockController;
 
             if (result == Consts.MLOCK_RESULT_GET_CUSTOMDATA)
             {
@@ -56,7 +56,7 @@ namespace EvdaFen.Konnect.Core.Lock.Locks.Commands.MLockCommands
                 mLock.SetCustomData(customData);
                 if (request != null)
                 {
-                    (request.Result as MLockGetCustomDataResponse).SetCustomData(customData, x?.LockIndex);
+                    (request.Result as MLockGetCustomDataResponse).SetCustomData(customData, mLockDoor?.LockIndex);
                     @lock.Result.Success();
                     logger.Debug(TAG, "Finished Retrieving MLock Custom Data");
                     // The connection is dropped when the request asks for it or when no custom

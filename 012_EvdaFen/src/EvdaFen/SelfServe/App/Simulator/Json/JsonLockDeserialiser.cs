@@ -92,8 +92,8 @@ namespace EvdaFen.SelfServe.App.Simulator.Json
             if (!result)
             {
                 // Every schema error is joined with commas into a single exception message.
-                var count = string.Join(",", errors);
-                throw new Exception($"{count}");
+                var errorMessages = string.Join(",", errors);
+                throw new Exception(errorMessages);
             }
 
             return result;
