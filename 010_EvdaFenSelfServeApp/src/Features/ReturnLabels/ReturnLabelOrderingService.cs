@@ -36,9 +36,9 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
         /// </summary>
         public async Task<SelectLabelOption[]> GetReturnLabelsOptionsForCompany(int fieldCompanyId)
         {
-            var returnLabelOrdering = _applicationController.FieldCompanyConfiguration;
+            var fieldCompanyConfig = _applicationController.FieldCompanyConfiguration;
 
-            var rlOrderingConfig = returnLabelOrdering.ReturnLabelOrdering;
+            var rlOrderingConfig = fieldCompanyConfig.ReturnLabelOrdering;
             
             var selectLabelOptions = new List<SelectLabelOption>();
             if (rlOrderingConfig.ReturnLabelOrderingEnabled)
@@ -127,7 +127,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
 
             // Delivery destination codes: 1 for the default site, 2 for another site, 3 for the
             // default home address, 4 for another address.
-            instance.DeliveryDestination = isDefaultSiteId ? 1 : 2;
+            instance.DeliveryDestination = isDefaultSiteId ? (int)EvdaFen.Enums.DeliveryDestination.CurrentSite : (int)EvdaFen.Enums.DeliveryDestination.OtherSite;
             instance.SiteId = siteId;
             instance.Address = address;
             instance.SiteName = siteName;
@@ -140,7 +140,7 @@ namespace EvdaFen.SelfServe.App.Features.ReturnLabels
         {
             var instance = _instanceService.GetInstance();
 
-            instance.DeliveryDestination = isDefaultHomeAddress ? 3 : 4;
+            instance.DeliveryDestination = isDefaultHomeAddress ? (int)EvdaFen.Enums.DeliveryDestination.HomeAddress : (int)EvdaFen.Enums.DeliveryDestination.OtherAddress;
             // The site fields are cleared so an address delivery carries no stale site from an
             // earlier choice.
             instance.SiteId = null;
