@@ -64,20 +64,20 @@ namespace EvdaFen.SelfServe.App.Controls
         {
             // The cast always holds because this callback is registered only on a property owned
             // by this control type.
-            var backgroundColor = (CollectionsLockerBankHeaderControl) bindable;
-            backgroundColor.HeaderTitle.Text = newValue?.ToString() ?? string.Empty;
+            var control = (CollectionsLockerBankHeaderControl) bindable;
+            control.HeaderTitle.Text = newValue?.ToString() ?? string.Empty;
         }
 
         static void ImageButtonSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var backgroundColor = (CollectionsLockerBankHeaderControl) bindable;
-            backgroundColor.HeaderImageButton.Source = newValue as ImageSource;
+            var control = (CollectionsLockerBankHeaderControl) bindable;
+            control.HeaderImageButton.Source = newValue as ImageSource;
         }
 
         static void ImageButtonCommandPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var backgroundColor = (CollectionsLockerBankHeaderControl) bindable;
-            backgroundColor.HeaderImageButton.Command = newValue as ICommand;
+            var control = (CollectionsLockerBankHeaderControl) bindable;
+            control.HeaderImageButton.Command = newValue as ICommand;
         }
     }
 }

@@ -30,8 +30,8 @@ namespace EvdaFen.SelfServe.App.Controls
         static void TitleTextPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // This callback is registered only on this type's property, so the cast always holds.
-            var backgroundColor = (ModalHeaderControl) bindable;
-            backgroundColor.ModalHeaderTitle.Text = newValue?.ToString() ?? string.Empty;
+            var control = (ModalHeaderControl) bindable;
+            control.ModalHeaderTitle.Text = newValue?.ToString() ?? string.Empty;
         }
     }
 }

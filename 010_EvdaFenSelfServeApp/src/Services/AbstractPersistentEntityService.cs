@@ -81,7 +81,7 @@ namespace EvdaFen.SelfServe.App.Services
         public async Task<T> GetEntity(
             bool useOffLineDataOnly = false)
         {
-            return await GetEntityFooAsync(
+            return await GetEntityInternalAsync(
                 _applicationController.UserInfo.FieldPersonId.AsInt(0),
                 useOffLineDataOnly);
         }
@@ -91,10 +91,10 @@ namespace EvdaFen.SelfServe.App.Services
             bool useOffLineDataOnly = false,
             string tokenName = "UserToken")
         {
-            return await GetEntityFooAsync(id, useOffLineDataOnly, false, tokenName);
+            return await GetEntityInternalAsync(id, useOffLineDataOnly, false, tokenName);
         }
 
-        private async Task<T> GetEntityFooAsync(
+        private async Task<T> GetEntityInternalAsync(
             Int32 id,
             bool useOffLineDataOnly = false,
             Boolean forceRefresh = false,
@@ -227,12 +227,12 @@ namespace EvdaFen.SelfServe.App.Services
         public async Task<T> RefreshAsync()
         {
             // This uses the static App.Controller, not the injected controller.
-            return await GetEntityFooAsync(App.Controller.UserInfo.FieldPersonId.AsInt(0), false, true);
+            return await GetEntityInternalAsync(App.Controller.UserInfo.FieldPersonId.AsInt(0), false, true);
         }
         
         public async Task<T> RefreshAsync(Int32 id)
         {
-            return await GetEntityFooAsync(id, false, true);
+            return await GetEntityInternalAsync(id, false, true);
         }
 
         private Boolean IsValid(VersionedAndDateStampedObject<RetrievalResult<T>> obj)

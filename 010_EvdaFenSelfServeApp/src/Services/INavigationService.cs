@@ -46,7 +46,7 @@ namespace EvdaFen.SelfServe.App.Services
         /// <summary>
         /// Shell navigation is kept apart from the stack methods above.
         /// </summary>
-        Task ShellPushPageAsync(Page url);
+        Task ShellPushPageAsync(Page nextPage);
         void ToggleFlyoutState(bool presented);
         void BurgerVisibility(bool visible);
         Task ShellClosePageAsync();

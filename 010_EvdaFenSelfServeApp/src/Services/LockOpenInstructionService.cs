@@ -350,8 +350,7 @@ namespace EvdaFen.SelfServe.App.Services
                     {
                         // Widens the byte door number to int? so the anonymous key types on both
                         // sides of the join match and keys compare by value.
-                        var maybe = di.DoorNumber ?? (byte?) null;
-                        return new {DoorNumber = (int?) (maybe), SiteId = di.SiteId.Value};
+                        return new {DoorNumber = (int?) di.DoorNumber, SiteId = di.SiteId.Value};
                     },
                     fusdli => new {fusdli.DoorNumber, fusdli.SiteId}, (di, fusdli) => new LockFieldPerson(fusdli.LockId, di.IntendedFieldPersonId)).Distinct().ToArray();
         }

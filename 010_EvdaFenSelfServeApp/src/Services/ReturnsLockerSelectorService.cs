@@ -50,11 +50,11 @@ namespace EvdaFen.SelfServe.App.Services
 			// This must run before the predicates are built, because it sets the too-small size
 			// category that AddActivityPredicate reads.
 			var rejectedLockerIds = GetRejectedLockerIds(returnsFlowId);
-			var lockerWithoutindingAndRejections = GetLockersWithoutRejections(potentialLockerIdArray, rejectedLockerIds);
+			var lockersWithoutRejections = GetLockersWithoutRejections(potentialLockerIdArray, rejectedLockerIds);
 
 			// Doors with a null AssignedFieldCompanyId never match a user whose field company id
 			// is known. An example ordering: (size 1, door 7) comes before (size 2, door 3).
-			var ringFencedLockers = lockerWithoutindingAndRejections.Where(GetRingFencedPredicate().Compile()).OrderBy(r => r.DoorSizeCategory).ThenBy(r => r.DoorNumber).ToList();
+			var ringFencedLockers = lockersWithoutRejections.Where(GetRingFencedPredicate().Compile()).OrderBy(r => r.DoorSizeCategory).ThenBy(r => r.DoorNumber).ToList();
 
 			if (ringFencedLockers.Any())
 			{
@@ -63,7 +63,7 @@ namespace EvdaFen.SelfServe.App.Services
 				return ringFenceLockerId;
 			}
 
-			var publicLockers = lockerWithoutindingAndRejections.Where(GetPublicDynamicPredicate().Compile()).OrderBy(r => r.DoorSizeCategory).ThenBy(r => r.DoorNumber).ToList();
+			var publicLockers = lockersWithoutRejections.Where(GetPublicDynamicPredicate().Compile()).OrderBy(r => r.DoorSizeCategory).ThenBy(r => r.DoorNumber).ToList();
 
 			// A return of null here means that every door, reserved or public, was filtered out.
 			if (!publicLockers.Any()) return null;
@@ -110,15 +110,15 @@ namespace EvdaFen.SelfServe.App.Services
 		private List<LockerInfo> GetLockersWithoutRejections(int[] potentialLockIds, int[] rejectedLockerIds)
 		{
 			var methodName = $"{ClassName}.[{nameof(GetLockersWithoutRejections)}]";
-			var lockersWithoutindingAndRejections = _applicationFastCache.LockerInfoAtCurrentSites.Where(lwd => potentialLockIds.Contains(lwd.LockId)).ToList();
-			_logger.LogDebug($"{methodName} {lockersWithoutindingAndRejections.Count} lockers found");
+			var potentialLockers = _applicationFastCache.LockerInfoAtCurrentSites.Where(lwd => potentialLockIds.Contains(lwd.LockId)).ToList();
+			_logger.LogDebug($"{methodName} {potentialLockers.Count} lockers found");
 
 			if (rejectedLockerIds != null && rejectedLockerIds.Length > 0)
 			{
-				return lockersWithoutindingAndRejections.Where(lwd => !rejectedLockerIds.Contains(lwd.LockId)).ToList();
+				return potentialLockers.Where(lwd => !rejectedLockerIds.Contains(lwd.LockId)).ToList();
 			}
 			_logger.LogDebug($"{methodName} no rejected lockers found");
-			return lockersWithoutindingAndRejections;
+			return potentialLockers;
 		}
 
 		/// <summary>

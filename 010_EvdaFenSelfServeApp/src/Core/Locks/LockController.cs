@@ -249,7 +249,7 @@ public class LockController : ILockController
         }
 
         // Falls back to the event's lock id when no key was cached.
-        var message = new LockOpened(key?.LockId ?? (int)args.LockId);
+        var message = new LockOpened(key?.LockId ?? args.LockId);
 
         _logger.LogDebug($"{methodId} Sending LockOpened ({message.Guid}) message to be handled...");
         _messagingCenter.Send(message, "LockOpened");
@@ -263,7 +263,7 @@ public class LockController : ILockController
         {
             _logger.LogVerbose($"{methodId} Entered method for lock id [{args.LockId}]");
 
-            var appLock = GetRentedAppLock((long)args.LockId);
+            var appLock = GetRentedAppLock(args.LockId);
             if (appLock != null)
             {
                 appLock.Closed -= HandleRentedLockClosed;

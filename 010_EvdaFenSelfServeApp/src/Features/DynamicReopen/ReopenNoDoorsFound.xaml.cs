@@ -31,16 +31,16 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReopen
                                                               object oldValue,
                                                               object newValue)
         {
-            var learnMoreContentView = (ReopenNoDoorsFound)bindable;
+            var control = (ReopenNoDoorsFound)bindable;
 
             // A null command clears the button's command rather than keeping the previous one.
             if (newValue == null)
             {
-                learnMoreContentView.SearchAgainButton.Command = null;
+                control.SearchAgainButton.Command = null;
                 return;
             }
 
-            learnMoreContentView.SearchAgainButton.Command = (ICommand)newValue;
+            control.SearchAgainButton.Command = (ICommand)newValue;
         }
 
         /// <summary>
@@ -68,16 +68,16 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReopen
                                                                  object oldValue,
                                                                  object newValue)
         {
-            var learnMoreContentView = (ReopenNoDoorsFound)bindable;
+            var control = (ReopenNoDoorsFound)bindable;
 
             // Null falls back to the same resource text the XAML uses.
             if (newValue == null)
             {
-                learnMoreContentView.SearchAgainButton.Text = global::EvdaFen.SelfServe.App.Resources.Common_SearchAgain;
+                control.SearchAgainButton.Text = global::EvdaFen.SelfServe.App.Resources.Common_SearchAgain;
                 return;
             }
 
-            learnMoreContentView.SearchAgainButton.Text = newValue.ToString();
+            control.SearchAgainButton.Text = newValue.ToString();
         }
 
         public static readonly BindableProperty CancelCommandProperty =
@@ -102,15 +102,15 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReopen
                                                          object oldValue,
                                                          object newValue)
         {
-            var bluetoothIsNotAvailable = (ReopenNoDoorsFound)bindable;
+            var control = (ReopenNoDoorsFound)bindable;
 
             if (newValue == null)
             {
-                bluetoothIsNotAvailable.CancelButton.Command = null;
+                control.CancelButton.Command = null;
                 return;
             }
 
-            bluetoothIsNotAvailable.CancelButton.Command = (ICommand)newValue;
+            control.CancelButton.Command = (ICommand)newValue;
         }
 
         public ReopenNoDoorsFound()
