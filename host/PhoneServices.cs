@@ -1,5 +1,6 @@
-// Stand-in for the phone's Android head (006, 017): what it registered in the container,
-// answered on this machine.
+// Stand-in for the phone's Android head (EvdaFen.Konnect.Android,
+// EvdaFen.SelfServe.Droid.Permissions): what it registered in the container, answered on this
+// machine.
 using System;
 using System.IO;
 using System.Reflection;
