@@ -437,16 +437,7 @@ namespace EvdaFen.Konnect.Core.Lock
             // with reason "Timeout". When no LockId is set, all locks are disconnected instead.
             return lockOpenTaskCompletingSource.TimeoutAfter(TimeSpan.FromSeconds(timeout), () =>
             {
-                var lockId = currentLockOperationRequest?.LockId;
-                logger.Debug(TAG, $"Timeout after {timeout}s waiting for lock {lockId} to open.");
-                if (lockId.HasValue)
-                {
-                    Disconnect(lockId.Value, null, "Timeout");
-                }
-                else
-                {
-                    Disconnect();
-                }
+                DisconnectAfterTimeout(timeout, "open");
                 return null;
             });
         }
@@ -460,18 +451,27 @@ namespace EvdaFen.Konnect.Core.Lock
             // disconnected instead.
             return lockOperationTaskCompletingSource.TimeoutAfter(TimeSpan.FromSeconds(timeout), () =>
             {
-                var lockId = currentLockOperationRequest?.LockId;
-                logger.Debug(TAG, $"Timeout after {timeout}s waiting for lock {lockId} to complete operation.");
-                if (lockId.HasValue)
-                {
-                    Disconnect(lockId.Value, null, "Timeout");
-                }
-                else
-                {
-                    Disconnect();
-                }
+                DisconnectAfterTimeout(timeout, "complete operation");
                 return null;
             });
+        }
+
+        /// <summary>
+        /// Disconnects the current request's lock with reason "Timeout", or every lock when the
+        /// request names none.
+        /// </summary>
+        private void DisconnectAfterTimeout(int timeout, string waitingTo)
+        {
+            var lockId = currentLockOperationRequest?.LockId;
+            logger.Debug(TAG, $"Timeout after {timeout}s waiting for lock {lockId} to {waitingTo}.");
+            if (lockId.HasValue)
+            {
+                Disconnect(lockId.Value, null, "Timeout");
+            }
+            else
+            {
+                Disconnect();
+            }
         }
 
         /// <summary>
