@@ -205,11 +205,7 @@ namespace EvdaFen.SelfServe.App.Workflows
         {
             var methodId = $"{ClassName}.[ReopenLockersAsync]";
             Logger.LogDebug($"{methodId} Reopening lockers");
-            // Clears the open-cancellation flag under the semaphore so a stop tap during this pass
-            // can cancel the door service and navigate.
-            await _stopSemaphore.WaitAsync();
-            _openCancellationFlag = false;
-            _stopSemaphore.Release();
+            await AllowStopWhileOpeningAsync();
             // Works out the candidates again from the current lock state instead of reusing the
             // scan message. Under control toggles this list is always empty.
             var scannedLocks = GetPotentialLocksToReopen();
@@ -583,9 +579,7 @@ namespace EvdaFen.SelfServe.App.Workflows
                 case DoorOpenResult.NoLongerAvailableForOperation:
                 case DoorOpenResult.UnableToConnect:
                     _errorOpeningDoors = true;
-                    await _stopSemaphore.WaitAsync();
-                    _openCancellationFlag = false;
-                    _stopSemaphore.Release();
+                    await AllowStopWhileOpeningAsync();
                     await OpenNextLockerAsync();
                     break;
             }
@@ -657,11 +651,20 @@ namespace EvdaFen.SelfServe.App.Workflows
             _mainThreadService.RunOnMainThread(ShowMenu);
         }
 
-        private async Task OpenAnotherLockerAsync()
+        /// <summary>
+        /// Clears the open-cancellation flag under the semaphore so a stop tap during the next
+        /// door attempt can cancel the door service and navigate.
+        /// </summary>
+        private async Task AllowStopWhileOpeningAsync()
         {
             await _stopSemaphore.WaitAsync();
             _openCancellationFlag = false;
             _stopSemaphore.Release();
+        }
+
+        private async Task OpenAnotherLockerAsync()
+        {
+            await AllowStopWhileOpeningAsync();
             ShowLockerReopenPage();
             await OpenNextLockerAsync();
         }
