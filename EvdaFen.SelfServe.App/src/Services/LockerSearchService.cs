@@ -148,12 +148,11 @@ namespace EvdaFen.SelfServe.App.Services
 
             foreach (var availableForDynamicLockId in lockIds)
             {
-                // With no cached info, every requested lock is returned unfiltered. All() also
-                // holds when each remaining entry is this lock marked Unknown. Example: ids [5,
-                // 7] with only lock 5 cached as Unknown gives back [5, 7] on the first pass.
-                // Because this check runs inside the loop, it can fire on a later id after earlier
-                // ids were already checked.
-                if (lockerInfoAtCurrentSites == null || lockerInfoAtCurrentSites.All(r => r.LockId == availableForDynamicLockId && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.Unknown))
+                // With no site data cached, every requested lock is returned unfiltered. So it is
+                // when every requested lock is cached and each entry is this lock marked Unknown. A
+                // requested lock with no cached info keeps the filter on: ids [5, 7] with only lock
+                // 5 cached as Unknown give back no door.
+                if (lockerInfoAtCurrentSites == null || (lockIds.All(id => lockerInfoAtCurrentSites.Any(r => r.LockId == id)) && lockerInfoAtCurrentSites.All(r => r.LockId == availableForDynamicLockId && r.FieldSupportDoorConfiguration == FieldSupportDoorConfiguration.Unknown)))
                 {
                     return lockIds;
                 }
