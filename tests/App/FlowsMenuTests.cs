@@ -22,6 +22,11 @@ namespace EvdaFen.Tests.App
     {
         private static MenuOptionName[] HomeMenu(bool lockersOn, bool accessGranted, AppMode mode)
         {
+            return HomeMenuOptions(lockersOn, accessGranted, mode, new CollectionInstance(FieldPersonCommandSource.SelfServeApp)).Select(x => x.MenuOptionName).ToArray();
+        }
+
+        private static MenuOption[] HomeMenuOptions(bool lockersOn, bool accessGranted, AppMode mode, CollectionInstance collection)
+        {
             var configuration = new FieldCompanyConfiguration();
             configuration.AppBoxProvisioning.Enabled = lockersOn;
             configuration.AppBoxOpening.Enabled = lockersOn;
@@ -33,11 +38,11 @@ namespace EvdaFen.Tests.App
 
             var factory = new HomeMenuOptionFactory(controller.Object,
                 Fake<IInstanceService<ReturnItemsConditioningInstance>>.Create().Object,
-                Fake<IInstanceService<CollectionInstance>>.Create().On("GetInstance", new CollectionInstance(FieldPersonCommandSource.SelfServeApp)).Object,
+                Fake<IInstanceService<CollectionInstance>>.Create().On("GetInstance", collection).Object,
                 settings.Object,
                 Fake<IAppModeService>.Create().On(nameof(IAppModeService.GetMode), mode).Object);
 
-            return factory.BuildOptions().Select(x => x.MenuOptionName).ToArray();
+            return factory.BuildOptions();
         }
 
         [Fact]
@@ -49,6 +54,11 @@ namespace EvdaFen.Tests.App
                 HomeMenu(lockersOn: true, accessGranted: false, AppMode.Production));
             Assert.Equal(new[] { ViewLatestDeliveries, DefaultDeliveryLocation, VerifyCollections, UserProfile, Help, SignOut },
                 HomeMenu(lockersOn: false, accessGranted: true, AppMode.Production));
+
+            // Unsent collection data shows its warning in the alert colour.
+            var unsent = new CollectionInstance(FieldPersonCommandSource.SelfServeApp) { TrackingNumbers = new[] { "TRK1" } };
+            var verifyCollections = HomeMenuOptions(lockersOn: false, accessGranted: true, AppMode.Production, unsent).Single(x => x.MenuOptionName == VerifyCollections);
+            Assert.Equal(EvdaFen.SelfServe.App.AppColors.AlertDetailTextColor, verifyCollections.DetailColor);
         }
 
         [Theory]

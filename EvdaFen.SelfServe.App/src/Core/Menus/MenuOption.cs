@@ -136,7 +136,8 @@ namespace EvdaFen.SelfServe.App.Core.Menus
         }
 
         /// <summary>
-        /// Loading and any unlisted state use the normal colour; only Alert gets the alert colour.
+        /// Loading and any unlisted state use the normal colour; Alert and AttentionRequired get the
+        /// alert colour.
         /// </summary>
         private void SetDetailColor()
         {
@@ -148,6 +149,7 @@ namespace EvdaFen.SelfServe.App.Core.Menus
                     DetailColor = AppColors.NormalDetailTextColor;
                     break;
                 case MenuState.Alert:
+                case MenuState.AttentionRequired:
                     DetailColor = AppColors.AlertDetailTextColor;
                     break;
             }
