@@ -134,10 +134,8 @@ namespace SelfServeApiMock
         /// </summary>
         public static AppLockerUserKeys GetKeys()
         {
-            // DateTime.Parse converts each expiry string that carries an offset to the machine's
-            // local time and returns Kind Local. The earliest-date strings equal DateTime.MinValue
-            // only on a machine whose offset is zero. At UTC+1 they read one hour later, and so
-            // does the FieldManager expiry.
+            // DateTimeOffset.Parse keeps each expiry's own zero offset, so the earliest-date strings
+            // equal DateTimeOffset.MinValue whatever the machine's time zone.
             return new AppLockerUserKeys()
             {
                 AppLockerUserId = 3356056,
@@ -155,7 +153,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 1,
                         DoorNumber = 1,
                         LockId = 6965,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.Access,
                         SharedFromFieldPersonId = 0
                     },
@@ -167,7 +165,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 2,
                         DoorNumber = 2,
                         LockId = 4066,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.Access,
                         SharedFromFieldPersonId = 0
                     },
@@ -179,7 +177,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 3,
                         DoorNumber = 3,
                         LockId = 4067,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.Access,
                         SharedFromFieldPersonId = 0
                     },
@@ -191,7 +189,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 4,
                         DoorNumber = 4,
                         LockId = 4068,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.Access,
                         SharedFromFieldPersonId = 0
                     },
@@ -204,7 +202,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 0,
                         DoorNumber = 0,
                         LockId = 0,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.MasterKey,
                         SharedFromFieldPersonId = 0
                     },
@@ -217,7 +215,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 0,
                         DoorNumber = 0,
                         LockId = 0,
-                        ExpiryTime = DateTime.Parse("2023-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("2023-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.FieldManager,
                         SharedFromFieldPersonId = 3356260
                     },
@@ -230,7 +228,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 0,
                         DoorNumber = 0,
                         LockId = 0,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.Service,
                         SharedFromFieldPersonId = 0
                     },
@@ -243,7 +241,7 @@ namespace SelfServeApiMock
                         DoorConfigurationId = 0,
                         DoorNumber = 0,
                         LockId = 0,
-                        ExpiryTime = DateTime.Parse("0001-01-01T00:00:00+00:00"),
+                        ExpiryTime = DateTimeOffset.Parse("0001-01-01T00:00:00+00:00"),
                         KeyType = AppLockerKeyTypes.CrewAccess,
                         SharedFromFieldPersonId = 0
                     },
