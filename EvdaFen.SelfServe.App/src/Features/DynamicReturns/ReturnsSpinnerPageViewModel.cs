@@ -15,6 +15,8 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
     {
         private static string ClassName => "[ReturnsSpinnerPageViewModel]";
 
+        private readonly IMessagingCenter _messagingCenter;
+
         private ICommand _stopOpeningCommand;
         public ICommand StopOpeningCommand { get => _stopOpeningCommand; set => SetProperty(ref _stopOpeningCommand, value); }
 
@@ -23,11 +25,12 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
         {
             string methodId = ClassName + $".[{nameof(ReturnsSpinnerPageViewModel)}].ctor";
 
+            _messagingCenter = messagingCenter;
             PageHeaderIcon = PageHeaderControl.Icons.InformationBlue;
             StopOpeningCommand = CommandFactory.Create(dynamicReturnsManager.StopOpening);
 
-            // On the first "Sleep" message the opening is stopped, so the locker does not keep
-            // opening while the device sleeps.
+            // On the first "Sleep" message while this page shows, the opening is stopped, so the
+            // locker does not keep opening while the device sleeps.
             messagingCenter.Subscribe<Sleep>(this, "Sleep", message =>
             {
                 // Unsubscribes before stopping, so a repeated "Sleep" message never calls
@@ -47,6 +50,15 @@ namespace EvdaFen.SelfServe.App.Features.DynamicReturns
             {
                 PageHeaderTitle = dataValue;
             }
+        }
+
+        public override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            // The page blocks back and leaves only once the opening has ended, so a later "Sleep"
+            // must not stop another opening.
+            _messagingCenter.Unsubscribe<Sleep>(this, "Sleep");
         }
     }
 }
