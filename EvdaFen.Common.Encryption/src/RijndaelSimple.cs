@@ -218,7 +218,8 @@ namespace EvdaFen.Common.Encryption
 					using (var cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 					{
 						plainTextBytes = new byte[cipherTextBytes.Length];
-						decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+						// One Read may stop short of the last block, so read until the stream ends.
+						decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, throwOnEndOfStream: false);
 						cryptoStream.Close();
 					}
 					memStream.Close();

@@ -27,6 +27,13 @@ namespace EvdaFen.Tests.Basics
             Assert.Equal(32, salt.Length);
             Assert.NotEqual(System.Text.Encoding.UTF8.GetBytes(plainText), cipherText);
             Assert.Equal(plainText, provider.Decrypt(salt, cipherText));
+
+            // The legacy overloads, kept to read values that they encrypted, give the whole text back
+            // too, also when it ends inside a cipher block.
+#pragma warning disable CS0618
+            var legacy = RijndaelSimple.Encrypt(plainText + ".", "first key", "salt value", "SHA1", 2, "0123456789abcdef", 256);
+            Assert.Equal(plainText + ".", RijndaelSimple.Decrypt(legacy, "first key", "salt value", "SHA1", 2, "0123456789abcdef", 256));
+#pragma warning restore CS0618
         }
 
         [Fact]
